@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class BlockHud : TutorialAction
+{
+    public BlockHud()
+    {
+    }
+}

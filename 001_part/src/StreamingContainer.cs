@@ -1,0 +1,143 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shows or hides a group of renderers, lens flares and objects, spreading the work over frames.
+/// </summary>
+public class StreamingContainer : MonoBehaviour {
+	public GameObject[] ObjectsToActivate;
+	public bool startHidden;
+
+	List<Renderer> objects = new List<Renderer>();
+	List<LensFlare> flares = new List<LensFlare>();
+	
+	public float flareSpeedChandge = 1f;
+	
+	private void Start()
+	{
+	    foreach (Renderer n in GetComponentsInChildren<Renderer>())
+        {
+	        objects.Add(n);
+        }
+
+        foreach (LensFlare l in GetComponentsInChildren<LensFlare>())
+        {
+            flares.Add(l);
+        }
+
+        if (startHidden)
+        {
+            hide(flareSpeedChandge);
+        }
+        else
+        {
+            show(flareSpeedChandge);
+        }
+	}
+
+	public void hide(float duration)
+    {
+        StartCoroutine(SetObjectsActive(false));
+        StartCoroutine(SetVisibleRenderers(false));
+        // A string stop does not stop coroutines started from an IEnumerator, so an earlier flare
+        // fade can keep running.
+        StopCoroutine("SetVisibleFlares");
+        StartCoroutine(SetVisibleFlares(false, duration));
+    }
+
+    public void show(float duration)
+    {
+        // An inactive object cannot run coroutines, so showing is skipped while it is inactive.
+        if (!gameObject.activeSelf) return;
+        StartCoroutine(SetObjectsActive(true));
+        StartCoroutine(SetVisibleRenderers(true));
+        StopCoroutine("SetVisibleFlares");
+        StartCoroutine(SetVisibleFlares(true, duration));
+    }
+
+    /// <summary>
+    /// One renderer per frame, so a large group toggles over as many frames as it has renderers.
+    /// </summary>
+    IEnumerator SetVisibleRenderers(bool show)
+    {
+        foreach (Renderer rend in objects)
+        {
+            rend.enabled = show;
+            yield return new WaitForEndOfFrame();
+        }
+    }
+    private IEnumerator SetVisibleFlares(bool show, float duration)
+    {
+        // Keeps each flare's configured fadeSpeed so the fade scales from it and hiding can put it
+        // back.
+        var flareSpeeds = new Dictionary<LensFlare, float>();
+        foreach (LensFlare lens in flares)
+        {
+            flareSpeeds.Add(lens, lens.fadeSpeed);
+        }
+
+        if (show)
+        {
+            foreach (LensFlare lens in flares)
+            {
+                lens.enabled = true;
+                lens.fadeSpeed = 0f;
+
+            }
+            float start = Time.timeSinceLevelLoad;
+            while (Time.timeSinceLevelLoad <= start + duration)
+            {
+                foreach (LensFlare l in flares)
+                {
+                    // Ramps from 0 to the stored speed; with duration 2 at 1 second a stored 4
+                    // gives 2.
+                    l.fadeSpeed = flareSpeeds[l] * ((Time.timeSinceLevelLoad - start) / duration);
+                }
+                yield return new WaitForEndOfFrame();
+            }
+        }
+        else
+        {
+            float start = Time.timeSinceLevelLoad;
+            while (Time.timeSinceLevelLoad <= start + duration)
+            {
+                foreach (LensFlare l in flares)
+                {
+                    // Ramps down from the stored speed to 0 over the duration.
+                    l.fadeSpeed = flareSpeeds[l] * (1f - (Time.timeSinceLevelLoad - start) / duration);
+                }
+                yield return new WaitForEndOfFrame();
+            }
+            foreach (LensFlare lens in flares)
+            {
+                lens.enabled = false;
+                lens.fadeSpeed = flareSpeeds[lens];
+            }
+        }
+    }
+
+    /// <summary>
+    /// One object per frame; bonuses on an object are shown or hidden along with it.
+    /// </summary>
+    IEnumerator SetObjectsActive(bool show)
+    {
+        foreach (GameObject go in ObjectsToActivate)
+        {
+            go.SetActive(show);
+            ABonus b = go.GetComponent<ABonus>();
+            if (b != null)
+            {
+                if (show)
+                {
+                    b.show();
+                }
+                else
+                {
+                    b.hide();
+                }
+            }
+            yield return new WaitForEndOfFrame();
+        }
+    }
+}

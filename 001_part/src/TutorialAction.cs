@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class TutorialAction {
+	public TutorialAction() {
+	}
+	
+	public virtual void Execute() {
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class UnlockMinesHud : TutorialAction 
+{
+    public UnlockMinesHud()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class UnlockNitoHud : TutorialAction
+{
+    public UnlockNitoHud()
+    {
+    }
+}

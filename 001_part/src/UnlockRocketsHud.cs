@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class UnlockRocketsHud : TutorialAction
+{
+    public UnlockRocketsHud()
+    {
+    }
+}
