@@ -1,0 +1,242 @@
+// The start: does Unity's part and no more. It registers the scene table from data/game.json,
+// builds the prefabs and the first scene (the GameManager object filled from data/, kept across
+// scenes, and the splash), runs frames and carries out the typed commands (README.md).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static class GameStart
+    {
+        private static JObject data;
+        private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        private static readonly Assembly game = typeof(GameManager).Assembly;
+
+        public static void Main()
+        {
+            Boot();
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var output = Execute(line);
+                if (output.Length > 0) Console.WriteLine(output);
+                if (line.Trim() == "quit") break;
+            }
+        }
+
+        /// <summary>Starts the game from data/game.json: scene table, prefabs, the GameManager and
+        /// the first scene, then one frame.</summary>
+        public static void Boot()
+        {
+            Engine.Reset();
+            prefabs.Clear();
+            data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game.json")));
+            foreach (var prefab in ((JObject)data["Prefabs"]).Properties())
+                prefabs[prefab.Name] = null;
+            foreach (var prefab in ((JObject)data["Prefabs"]).Properties())
+                BuildPrefab(prefab.Name, (JObject)prefab.Value);
+            foreach (var scene in ((JObject)data["Scenes"]).Properties())
+            {
+                var values = (JObject)scene.Value;
+                Engine.RegisterScene(scene.Name, () => BuildScene(values));
+            }
+            var first = (string)data["FirstScene"];
+            Engine.Build(() =>
+            {
+                var manager = new GameObject("GameManager", typeof(GameManager));
+                Fill(manager.GetComponent<GameManager>(), (JObject)data["GameManager"]);
+                Object.DontDestroyOnLoad(manager);
+            });
+            Engine.LoadLevelNow(first);
+            Engine.Frame();
+        }
+
+        /// <summary>One GameObject for each component class that the scene holds, named after it,
+        /// then the Inspector values.</summary>
+        private static void BuildScene(JObject scene)
+        {
+            var made = scene.Properties()
+                .Select(p => new { Values = p.Value as JObject, Component = new GameObject(p.Name, GameType(p.Name)).GetComponent(GameType(p.Name)) })
+                .ToList();
+            foreach (var m in made)
+                if (m.Values != null) Fill(m.Component, m.Values);
+        }
+
+        private static void BuildPrefab(string name, JObject prefab)
+        {
+            var types = prefab["Components"].Select(t => GameType((string)t)).ToArray();
+            var go = Engine.CreateAsset(name);
+            prefabs[name] = go;
+            Engine.AsAsset(() => Engine.Build(() =>
+            {
+                foreach (var t in types) go.AddComponent(t);
+                var values = prefab["Values"] as JObject;
+                if (values != null)
+                    foreach (var p in values.Properties())
+                        Fill(go.GetComponent(GameType(p.Name)), (JObject)p.Value);
+            }));
+        }
+
+        private static Type GameType(string name)
+        {
+            return game.GetType(name) ?? typeof(UICamera).Assembly.GetType(name) ?? typeof(Object).Assembly.GetType("UnityEngine." + name)
+                   ?? throw new InvalidOperationException("No component class " + name);
+        }
+
+        /// <summary>Fills the Inspector values onto the object the way Unity fills serialized fields.</summary>
+        private static void Fill(object target, JObject values)
+        {
+            JsonSerializer.Create(Settings).Populate(values.CreateReader(), target);
+        }
+
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldResolver(),
+            Converters = { new ReferenceConverter() },
+            ObjectCreationHandling = ObjectCreationHandling.Replace
+        };
+
+        /// <summary>Unity's serialized fields: public ones and [SerializeField] ones, no properties.</summary>
+        private sealed class FieldResolver : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                var members = new List<MemberInfo>();
+                for (var t = objectType; t != null && t != typeof(object); t = t.BaseType)
+                    members.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+                return members;
+            }
+
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                property.Readable = property.Writable = true;
+                return property;
+            }
+        }
+
+        /// <summary>A reference to an object is its name: an object of the scene being built, else a prefab.</summary>
+        private sealed class ReferenceConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                var name = (string)reader.Value;
+                if (name == null) return null;
+                GameObject go = GameObject.Find(name);
+                GameObject prefab;
+                if (go == null && prefabs.TryGetValue(name, out prefab)) go = prefab;
+                if (go == null) throw new InvalidOperationException("No object or prefab named " + name);
+                if (objectType == typeof(GameObject)) return go;
+                return go.GetComponent(objectType) ?? throw new InvalidOperationException(name + " has no " + objectType.Name);
+            }
+
+            public override bool CanWrite { get { return false; } }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+        }
+
+        /// <summary>Carries out one typed command and returns what it prints.</summary>
+        public static string Execute(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            var rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "wait":
+                    Engine.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    return "";
+                case "click":
+                    return WithObject(rest, go => UICamera.Click(go));
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(rest, true, out key)) return "no key " + rest;
+                    Input.PressKey(key);
+                    UICamera.Key(key);
+                    Engine.Frame();
+                    return "";
+                case "gui":
+                    GUI.Press(rest);
+                    Engine.Frame();
+                    return "";
+                case "type":
+                    var typed = rest.Split(new[] { ' ' }, 2);
+                    return WithObject(typed[0], go => go.GetComponent<UIInput>().text = typed.Length > 1 ? typed[1] : "");
+                case "trigger":
+                case "collide":
+                    var pair = rest.Split(' ');
+                    var a = Lookup(pair[0]);
+                    var b = pair.Length > 1 ? Lookup(pair[1]) : null;
+                    if (a == null || b == null) return "no object " + (a == null ? pair[0] : pair.Length > 1 ? pair[1] : "");
+                    if (parts[0] == "trigger") Engine.Trigger(a, b); else Engine.Collide(a, b);
+                    Engine.Frame();
+                    return "";
+                case "show":
+                    return Show();
+                case "quit":
+                    Engine.QuitRequested = true;
+                    return "";
+                default:
+                    return "unknown command " + parts[0];
+            }
+        }
+
+        private static string WithObject(string path, Action<GameObject> action)
+        {
+            var go = Lookup(path);
+            if (go == null) return "no object " + path;
+            action(go);
+            Engine.Frame();
+            return "";
+        }
+
+        /// <summary>An active object by name, or by a path whose last names end its chain of parents.</summary>
+        public static GameObject Lookup(string path)
+        {
+            var names = path.Trim('/').Split('/');
+            foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.name == names[names.Length - 1]))
+            {
+                var t = go.transform.parent;
+                int i = names.Length - 2;
+                for (; i >= 0 && t != null; t = t.parent)
+                    if (t.gameObject.name == names[i]) i--;
+                if (i < 0) return go;
+            }
+            return null;
+        }
+
+        /// <summary>The screen as text: the scene's active objects, with each active label's text,
+        /// then what the last OnGUI pass drew.</summary>
+        public static string Show()
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine("scene " + Application.loadedLevelName);
+            foreach (var root in Engine.SceneObjects().Where(g => g.transform.parent == null && g.activeSelf))
+                ShowObject(root, 0, sb);
+            foreach (var text in GUI.Drawn) sb.AppendLine("gui " + text);
+            return sb.ToString().TrimEnd();
+        }
+
+        private static void ShowObject(GameObject go, int depth, StringBuilder sb)
+        {
+            sb.Append(new string(' ', depth * 2)).Append(go.name);
+            var label = go.GetComponent<UILabel>();
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(": \"").Append(label.text).Append('"');
+            sb.AppendLine();
+            foreach (Transform child in go.transform)
+                if (child.gameObject.activeSelf) ShowObject(child.gameObject, depth + 1, sb);
+        }
+    }
+}

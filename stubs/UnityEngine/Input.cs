@@ -1,0 +1,215 @@
+// Stand-in for UnityEngine.Input (Unity engine): keys, axes, buttons, touches and the mouse as
+// the start sets them for a frame. A key pressed with PressKey is down for that frame only.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        private static readonly HashSet<string> buttons = new HashSet<string>();
+        private static Touch[] _touches = new Touch[0];
+
+        /// <summary>Not Unity API: the start presses a key for the next frame.</summary>
+        public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
+
+        /// <summary>Not Unity API: the start holds an axis at a value (0 lets it go).</summary>
+        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+
+        /// <summary>Not Unity API: the start holds a virtual button (Fire1, Nitro ...).</summary>
+        public static void SetButton(string buttonName, bool pressed) { if (pressed) buttons.Add(buttonName); else buttons.Remove(buttonName); }
+
+        /// <summary>Not Unity API: the touches of the next frames.</summary>
+        public static void SetTouches(params Touch[] value) { _touches = value; }
+
+        /// <summary>Not Unity API: called by the engine at the end of each frame.</summary>
+        internal static void EndFrame()
+        {
+            up.Clear();
+            foreach (var k in held.Where(down.Contains).ToList()) { held.Remove(k); up.Add(k); }
+            down.Clear();
+        }
+
+        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); buttons.Clear(); _touches = new Touch[0]; mousePosition = Vector3.zero; }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetKey(string name) { return GetKey(ToKey(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(ToKey(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(ToKey(name)); }
+
+        private static KeyCode ToKey(string name)
+        {
+            KeyCode k;
+            var n = name.Replace(" ", "");
+            if (n == "up" || n == "down" || n == "left" || n == "right") n += "arrow";
+            if (n == "enter") n = "return";
+            return System.Enum.TryParse(n, true, out k) ? k : KeyCode.None;
+        }
+
+        /// <summary>An axis the start holds, else the keys that Unity's default input maps to it.</summary>
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            if (axes.TryGetValue(axisName, out v) && v != 0f) return v;
+            if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+            if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
+            return 0f;
+        }
+
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+
+        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName); }
+        public static bool GetButtonUp(string buttonName) { return false; }
+
+        public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
+
+        public static Vector3 mousePosition { get; set; }
+
+        public static bool anyKey { get { return held.Count > 0 || buttons.Count > 0; } }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+
+        public static Touch[] touches { get { return _touches; } }
+        public static int touchCount { get { return _touches.Length; } }
+        public static Touch GetTouch(int index) { return _touches[index]; }
+        public static bool multiTouchEnabled { get; set; }
+
+        public static Vector3 acceleration { get; set; }
+
+        public static string[] GetJoystickNames() { return new string[0]; }
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum KeyCode
+    {
+        None=0,
+        Backspace=8,
+        Tab=9,
+        Return=13,
+        Pause=19,
+        Escape=27,
+        Space=32,
+        Comma=44,
+        Minus=45,
+        Period=46,
+        Slash=47,
+        Alpha0=48,
+        Alpha1=49,
+        Alpha2=50,
+        Alpha3=51,
+        Alpha4=52,
+        Alpha5=53,
+        Alpha6=54,
+        Alpha7=55,
+        Alpha8=56,
+        Alpha9=57,
+        A=97,
+        B=98,
+        C=99,
+        D=100,
+        E=101,
+        F=102,
+        G=103,
+        H=104,
+        I=105,
+        J=106,
+        K=107,
+        L=108,
+        M=109,
+        N=110,
+        O=111,
+        P=112,
+        Q=113,
+        R=114,
+        S=115,
+        T=116,
+        U=117,
+        V=118,
+        W=119,
+        X=120,
+        Y=121,
+        Z=122,
+        Delete=127,
+        UpArrow=273,
+        DownArrow=274,
+        RightArrow=275,
+        LeftArrow=276,
+        Insert=277,
+        Home=278,
+        End=279,
+        PageUp=280,
+        PageDown=281,
+        F1=282,
+        F2=283,
+        F3=284,
+        F4=285,
+        F5=286,
+        F6=287,
+        F7=288,
+        F8=289,
+        F9=290,
+        F10=291,
+        F11=292,
+        F12=293,
+        RightShift=303,
+        LeftShift=304,
+        RightControl=305,
+        LeftControl=306,
+        RightAlt=307,
+        LeftAlt=308,
+        Menu=319,
+        Mouse0=323,
+        Mouse1=324,
+        Mouse2=325,
+        Mouse3=326,
+        Mouse4=327,
+        Mouse5=328,
+        Mouse6=329,
+        JoystickButton0=330,
+        JoystickButton1=331,
+        JoystickButton2=332,
+        JoystickButton3=333,
+        JoystickButton4=334,
+        JoystickButton5=335,
+        JoystickButton6=336,
+        JoystickButton7=337,
+        JoystickButton8=338,
+        JoystickButton9=339,
+        JoystickButton10=340,
+        JoystickButton11=341,
+        JoystickButton12=342,
+        JoystickButton13=343,
+        JoystickButton14=344,
+        JoystickButton15=345,
+        JoystickButton16=346,
+        JoystickButton17=347,
+        JoystickButton18=348,
+        JoystickButton19=349
+    }
+}

@@ -1,0 +1,89 @@
+// Stand-in for UnityEngine.MonoBehaviour (Unity engine): coroutines, Invoke and the life cycle
+// flags that the engine's frame loop (Engine) drives.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, enableCalled;
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal readonly List<Invocation> invocations = new List<Invocation>();
+
+        internal sealed class Invocation
+        {
+            public string methodName;
+            public float at;
+            public float repeatRate;
+        }
+
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        /// <summary>Runs the routine at once up to its first yield; it goes on in later frames.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var match = Regex.Match(routine.GetType().Name, "^<(.+)>d__");
+            return StartCoroutine(routine, match.Success ? match.Groups[1].Value : routine.GetType().Name);
+        }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var routine = Engine.Call(this, methodName, value) as IEnumerator;
+            return routine == null ? null : StartCoroutine(routine, methodName);
+        }
+
+        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { owner = this, methodName = methodName };
+            co.stack.Push(routine);
+            coroutines.Add(co);
+            Engine.Step(co);
+            return co;
+        }
+
+        /// <summary>Stops the coroutines of this script that run the method of that name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var co in coroutines.Where(c => c.methodName == methodName).ToList()) Engine.Stop(co);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in coroutines.Where(c => c.stack.Contains(routine)).ToList()) Engine.Stop(co);
+        }
+
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
+
+        public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) Engine.Stop(co); }
+
+        public void Invoke(string methodName, float time)
+        {
+            invocations.Add(new Invocation { methodName = methodName, at = Time.time + time, repeatRate = -1f });
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            invocations.Add(new Invocation { methodName = methodName, at = Time.time + time, repeatRate = repeatRate });
+        }
+
+        public void CancelInvoke() { invocations.Clear(); }
+
+        public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.methodName == methodName); }
+
+        public bool IsInvoking() { return invocations.Count > 0; }
+
+        public bool IsInvoking(string methodName) { return invocations.Any(i => i.methodName == methodName); }
+    }
+}
