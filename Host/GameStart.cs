@@ -1,6 +1,7 @@
 // The start: does Unity's part and no more. It registers the scene table from data/game.json,
-// builds the prefabs and the first scene (the GameManager object filled from data/, kept across
-// scenes, and the splash), runs frames and carries out the typed commands (README.md).
+// builds the prefabs and the first scene (the GameManager object with its components filled from
+// data/, kept across scenes, and the splash), runs frames and carries out the typed commands
+// (README.md).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,9 +53,11 @@ namespace Host
             var first = (string)data["FirstScene"];
             Engine.Build(() =>
             {
-                var manager = new GameObject("GameManager", typeof(GameManager));
-                Fill(manager.GetComponent<GameManager>(), (JObject)data["GameManager"]);
-                Object.DontDestroyOnLoad(manager);
+                var manager = (JObject)data["GameManager"];
+                var go = new GameObject("GameManager", manager.Properties().Select(p => GameType(p.Name)).ToArray());
+                foreach (var p in manager.Properties())
+                    Fill(go.GetComponent(GameType(p.Name)), (JObject)p.Value);
+                Object.DontDestroyOnLoad(go);
             });
             Engine.LoadLevelNow(first);
             Engine.Frame();
