@@ -20,6 +20,7 @@ namespace Host
     {
         private static JObject data;
         private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        private static readonly Dictionary<string, GameObject> building = new Dictionary<string, GameObject>();
         private static readonly Assembly game = typeof(GameManager).Assembly;
 
         public static void Main()
@@ -41,16 +42,12 @@ namespace Host
             Engine.Reset();
             prefabs.Clear();
             data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game.json")));
-            foreach (var prefab in ((JObject)data["Prefabs"]).Properties())
-                prefabs[prefab.Name] = null;
-            foreach (var prefab in ((JObject)data["Prefabs"]).Properties())
-                BuildPrefab(prefab.Name, (JObject)prefab.Value);
+            BuildPrefabs((JObject)data["Prefabs"]);
             foreach (var scene in ((JObject)data["Scenes"]).Properties())
             {
-                var values = (JObject)scene.Value;
-                Engine.RegisterScene(scene.Name, () => BuildScene(values));
+                var objects = (JObject)scene.Value;
+                Engine.RegisterScene(scene.Name, () => BuildScene(objects));
             }
-            var first = (string)data["FirstScene"];
             Engine.Build(() =>
             {
                 var manager = (JObject)data["GameManager"];
@@ -59,33 +56,58 @@ namespace Host
                     Fill(go.GetComponent(GameType(p.Name)), (JObject)p.Value);
                 Object.DontDestroyOnLoad(go);
             });
-            Engine.LoadLevelNow(first);
+            Engine.LoadLevelNow((string)data["FirstScene"]);
             Engine.Frame();
         }
 
-        /// <summary>One GameObject for each component class that the scene holds, named after it,
+        /// <summary>The scene's objects, named as in data/: each with its class (the name, or
+        /// "@class") and the classes of "@with", under "@parent", inactive when "@active" is false;
         /// then the Inspector values.</summary>
         private static void BuildScene(JObject scene)
         {
-            var made = scene.Properties()
-                .Select(p => new { Values = p.Value as JObject, Component = new GameObject(p.Name, GameType(p.Name)).GetComponent(GameType(p.Name)) })
-                .ToList();
-            foreach (var m in made)
-                if (m.Values != null) Fill(m.Component, m.Values);
+            building.Clear();
+            foreach (var p in scene.Properties())
+            {
+                var spec = (JObject)p.Value;
+                var go = new GameObject(p.Name, Classes(p.Name, spec).ToArray());
+                building[p.Name] = go;
+                var parent = (string)spec["@parent"];
+                if (parent != null) go.transform.parent = building[parent].transform;
+                var position = spec["@position"];
+                if (position != null) go.transform.position = new Vector3((float)position[0], (float)position[1], (float)position[2]);
+                if ((bool?)spec["@active"] == false) go.SetActive(false);
+            }
+            foreach (var p in scene.Properties())
+            {
+                var spec = (JObject)p.Value;
+                var go = building[p.Name];
+                Fill(go.GetComponent(MainClass(p.Name, spec)), new JObject(spec.Properties().Where(v => !v.Name.StartsWith("@"))));
+                foreach (var with in spec["@with"] is JObject w ? w.Properties() : Enumerable.Empty<JProperty>())
+                    Fill(go.GetComponent(GameType(with.Name)), (JObject)with.Value);
+            }
+            building.Clear();
         }
 
-        private static void BuildPrefab(string name, JObject prefab)
+        private static Type MainClass(string name, JObject spec) { return GameType((string)spec["@class"] ?? name); }
+
+        private static IEnumerable<Type> Classes(string name, JObject spec)
         {
-            var types = prefab["Components"].Select(t => GameType((string)t)).ToArray();
-            var go = Engine.CreateAsset(name);
-            prefabs[name] = go;
+            yield return MainClass(name, spec);
+            if (spec["@with"] is JObject with)
+                foreach (var p in with.Properties()) yield return GameType(p.Name);
+        }
+
+        /// <summary>All prefabs are made before any is filled, so that they can refer to each other.</summary>
+        private static void BuildPrefabs(JObject all)
+        {
             Engine.AsAsset(() => Engine.Build(() =>
             {
-                foreach (var t in types) go.AddComponent(t);
-                var values = prefab["Values"] as JObject;
-                if (values != null)
-                    foreach (var p in values.Properties())
-                        Fill(go.GetComponent(GameType(p.Name)), (JObject)p.Value);
+                foreach (var prefab in all.Properties())
+                    prefabs[prefab.Name] = new GameObject(prefab.Name, prefab.Value["Components"].Select(t => GameType((string)t)).ToArray());
+                foreach (var prefab in all.Properties())
+                    if (prefab.Value["Values"] is JObject values)
+                        foreach (var p in values.Properties())
+                            Fill(prefabs[prefab.Name].GetComponent(GameType(p.Name)), (JObject)p.Value);
             }));
         }
 
@@ -105,7 +127,8 @@ namespace Host
         {
             ContractResolver = new FieldResolver(),
             Converters = { new ReferenceConverter() },
-            ObjectCreationHandling = ObjectCreationHandling.Replace
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            TypeNameHandling = TypeNameHandling.Auto
         };
 
         /// <summary>Unity's serialized fields: public ones and [SerializeField] ones, no properties.</summary>
@@ -128,7 +151,8 @@ namespace Host
             }
         }
 
-        /// <summary>A reference to an object is its name: an object of the scene being built, else a prefab.</summary>
+        /// <summary>A reference to an object is its name: an object of the scene being built, else
+        /// an active object of that name, else a prefab.</summary>
         private sealed class ReferenceConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
@@ -137,7 +161,8 @@ namespace Host
             {
                 var name = (string)reader.Value;
                 if (name == null) return null;
-                GameObject go = GameObject.Find(name);
+                GameObject go;
+                if (!building.TryGetValue(name, out go)) go = GameObject.Find(name);
                 GameObject prefab;
                 if (go == null && prefabs.TryGetValue(name, out prefab)) go = prefab;
                 if (go == null) throw new InvalidOperationException("No object or prefab named " + name);

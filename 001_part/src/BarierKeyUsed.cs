@@ -20,7 +20,7 @@ public class BarierKeyUsed : TutorialCondition
     public override void InitializeCondition()
     {
         _bonusTaken = false;
-        _keys = (BarrierKey[])FindObjectsOfType(typeof(BarrierKey));
+        _keys = (BarrierKey[])UnityEngine.Object.FindObjectsOfType(typeof(BarrierKey));
         foreach (BarrierKey key in _keys)
         {
             key.BonusTakenEvent += HandleBonusTakenEvent;

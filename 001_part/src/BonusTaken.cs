@@ -18,7 +18,7 @@ public class BonusTaken : TutorialCondition
     {
         _bonusTaken = false;
         // Only these bonus types count; any other ABonus is neither marked nor watched.
-        _bonuses = ((ABonus[])FindObjectsOfType(typeof(ABonus))).Where(bonus => bonus is EnergyBonus || bonus is GunBonus || bonus is MinesBonus || bonus is NitroBonus || bonus is ShieldBonus || bonus is SmallPointsBonus).ToArray();
+        _bonuses = ((ABonus[])UnityEngine.Object.FindObjectsOfType(typeof(ABonus))).Where(bonus => bonus is EnergyBonus || bonus is GunBonus || bonus is MinesBonus || bonus is NitroBonus || bonus is ShieldBonus || bonus is SmallPointsBonus).ToArray();
         foreach (ABonus bonus in _bonuses)
         {
             bonus.CreateArrowAbove(5);

@@ -21,7 +21,7 @@ public class CheckpointReached : TutorialCondition
     public override void InitializeCondition()
     {
         _checkpointReached = false;
-        _checkpoints = (RaceCheckpoint[])FindObjectsOfType(typeof(RaceCheckpoint));
+        _checkpoints = (RaceCheckpoint[])UnityEngine.Object.FindObjectsOfType(typeof(RaceCheckpoint));
         foreach (RaceCheckpoint checkpoint in _checkpoints)
         {
             checkpoint.BonusTakenEvent += HandleBonusTakenEvent;

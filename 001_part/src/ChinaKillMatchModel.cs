@@ -99,9 +99,9 @@ public class ChinaKillMatchModel : AModeModel
     void HandleGameCreated(object sender, EventArgs e)
     {
         this.bonusGiven = false;
-        if (GameManager.Instance.GameDeployType == GameDeployType.Paid)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
-            // Entry cost is only taken in the Paid deploy type, and only once a game actually
+            // Entry cost is only taken in the China deploy type, and only once a game actually
             // exists.
             GameManager.Instance.dummy.player.BigPoints -= this.GetDifficultyCost(true);
             GameManager.Instance.dummy.player.SmallPoints -= this.GetDifficultyCost(false);
@@ -143,20 +143,20 @@ public class ChinaKillMatchModel : AModeModel
 
     public override int getRaceHardPrize(int place)
     {
-        if (GameManager.Instance.GameDeployType == GameDeployType.Paid && place == 1) return GetDifficultyPrize(true);
+        if (GameManager.Instance.GameDeployType == GameType.China && place == 1) return GetDifficultyPrize(true);
         return 0;
     }
 
     public override int getRaceSoftPrize(int place)
     {
-        if (GameManager.Instance.GameDeployType == GameDeployType.Paid && place == 1) return GetDifficultyPrize(false);
+        if (GameManager.Instance.GameDeployType == GameType.China && place == 1) return GetDifficultyPrize(false);
         return 0;
     }
 
     public override void checkScore()
     {
        
-        if (GameManager.Instance.GameDeployType == GameDeployType.Paid)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
             int hardprize = 0;
             int sp = 0;

@@ -97,9 +97,9 @@ public class ChinaSpeedMatchModel : AModeModel
     void HandleGameCreated(object sender, EventArgs e)
     {
         this.bonusGiven = false;
-        if (GameManager.Instance.GameDeployType == GameDeployType.Paid)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
-            // Entry cost is only charged in the Paid deploy type, once per created game.
+            // Entry cost is only charged in the China deploy type, once per created game.
             GameManager.Instance.dummy.player.BigPoints -= this.GetDifficultyCost(true);
             GameManager.Instance.dummy.player.SmallPoints -= this.GetDifficultyCost(false);
         }

@@ -17,7 +17,7 @@ public class ColideWithMine : TutorialCondition
     {
         _bonusTaken = false;
         // Only TrackMine bonuses count, and only those present when the condition starts.
-        _bonuses = ((ABonus[])FindObjectsOfType(typeof(ABonus))).Where(bonus => bonus is TrackMine).ToArray();
+        _bonuses = ((ABonus[])UnityEngine.Object.FindObjectsOfType(typeof(ABonus))).Where(bonus => bonus is TrackMine).ToArray();
         foreach (ABonus bonus in _bonuses)
         {
             bonus.BonusTakenEvent += HandleBonusTakenEvent;

@@ -24,7 +24,7 @@ public class DestroyMine : TutorialCondition
     public override void InitializeCondition()
     {
         _killed = false;
-        _ship = (PlayerShip)FindObjectOfType(typeof(PlayerShip));
+        _ship = (PlayerShip)UnityEngine.Object.FindObjectOfType(typeof(PlayerShip));
         _ship.ShipFight.gun.DealtDamadgeEvent += HandleDealtDamadgeEvent;
         _ship.ShipFight.rockets.UsedEvent += RocketUsedHandler;
         _ship.ShipFight.mines.UsedEvent += MineUsedHandler;
@@ -39,11 +39,11 @@ public class DestroyMine : TutorialCondition
             _destroyers.Clear();
         }
 
-        _bonuses = FindObjectsOfType<TrackMine>();
+        _bonuses = UnityEngine.Object.FindObjectsOfType<TrackMine>();
         foreach (var bonus in _bonuses)
         {
             // One arrow per mine, 3 units up and parented so it follows the mine.
-            var tArrowObject = Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
+            var tArrowObject = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
             tArrowObject.transform.parent = bonus.transform;
             tArrowObject.transform.localPosition = Vector3.up * 3f;
         }
@@ -95,7 +95,7 @@ public class DestroyMine : TutorialCondition
             var tArrow = bonus.gameObject.GetComponentInChildren<TutorialArrow>();
             if (tArrow != null)
             {
-                Destroy(tArrow.gameObject);
+                UnityEngine.Object.Destroy(tArrow.gameObject);
             }
         }
     }

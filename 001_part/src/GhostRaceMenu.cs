@@ -37,7 +37,7 @@ public class GhostRaceMenu : RefreshAfterActivate
 		// current ship's category.
 		GameManager.Instance.multiplayer.ghosts.MultiplayerDifficulty =
 			GameManager.Instance.DemoLockManager.IsGameLocked
-			? ShipProfile.MULTIPAYER_DIFF_CATEGORY.MAX
+			? ShipProfile.MULTIPAYER_DIFF_CATEGORY.HARD
 			: GameManager.Instance.dummy.player.Current.getShipProfile().multiplayerDiffCategory;
 		
 		DifficultyLabel.SetLocalizedText(GameManager.Instance.multiplayer.ghosts.MultiplayerDifficulty.ToString());
@@ -94,7 +94,7 @@ public class GhostRaceMenu : RefreshAfterActivate
 	{
 		GameManager.Instance.multiplayer.ghosts.MultiplayerDifficulty =
 			GameManager.Instance.DemoLockManager.IsGameLocked
-			? ShipProfile.MULTIPAYER_DIFF_CATEGORY.MAX
+			? ShipProfile.MULTIPAYER_DIFF_CATEGORY.HARD
 			: GameManager.Instance.dummy.player.Current.getShipProfile().multiplayerDiffCategory;
 		
 		RefreshLabels();

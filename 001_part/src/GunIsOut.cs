@@ -18,7 +18,7 @@ public class GunIsOut : TutorialCondition
 
     public override void InitializeCondition()
     {
-        ship = (PlayerShip)FindObjectOfType(typeof(PlayerShip));
+        ship = (PlayerShip)UnityEngine.Object.FindObjectOfType(typeof(PlayerShip));
     }
 
     public override void FinalizeCondition()

@@ -29,7 +29,7 @@ public class GunUsed : TutorialCondition
     public override void InitializeCondition()
     {
         _used = false;
-        _ship = (PlayerShip)FindObjectOfType(typeof(PlayerShip));
+        _ship = (PlayerShip)UnityEngine.Object.FindObjectOfType(typeof(PlayerShip));
         // Stored before subscribing so the first change is compared against the real start value.
         ammo = _ship.ShipFight.gun.Ammo;
         _ship.ShipFight.gun.AmmoChangeEvent += GunAmmoChanged;

@@ -36,7 +36,7 @@ public class MenuShop : ShopWrapper {
             items.Add(money);
         }
 
-        if (GameManager.Instance.GameDeployType == GameManager.GameType.China)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
             foreach (var money in GameManager.Instance.MicropaymentsManager.exchangeablePacks)
             {
@@ -60,7 +60,7 @@ public class MenuShop : ShopWrapper {
         items.Add(removeAds);
 
 
-        if (GameManager.Instance.GameDeployType == GameManager.GameType.China)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
             AllowedMoneys.Add("1");
             AllowedMoneys.Add("2");
@@ -131,7 +131,7 @@ public class MenuShop : ShopWrapper {
     /// <param name="requiredHardMoney">Required hard amount of money</param>
     public string GetOptimalMoneyId(int requiredSoftMoney, int requiredHardMoney)
     {
-        if (GameManager.Instance.GameDeployType == GameManager.GameType.China)
+        if (GameManager.Instance.GameDeployType == GameType.China)
             return GetOptimalChinaMoneyId(requiredHardMoney);
         else
             return GetOptimalWorldMoneyId(requiredSoftMoney);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using GameCyrovanTools;
 
 /// <summary>
 /// Garage screen for multiplayer ships: browsing skips ships without a multiplayer model, and

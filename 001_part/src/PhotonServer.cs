@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
-using Glow11Core;
 using ExitGames.Client.Photon;
 using Time = UnityEngine.Time;
 
@@ -295,7 +294,7 @@ public class PhotonServer : AServer, IPhotonPeerListener
 	{
 		this._refreshService = false;
 		if (this.serviceThread != null)
-			this.serviceThread.Abort();
+			this.serviceThread = null; // the loop ends with _refreshService: .NET has no Thread.Abort
 	}
 	
 	#endregion

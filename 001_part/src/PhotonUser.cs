@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using Glow11Core;
 using UnityEngine;
 
 public class PhotonUser : IMultiplayerUser

@@ -203,7 +203,7 @@ public class RaceSfxPlayer : MonoBehaviour {
 	}
 	
 	
-	public void playInterruptedSound(AudioClip clip, float vol, bool importent){
+	public void playInterruptedSound(AudioClip clip, float vol, bool importent = false){
 		playSound(clip, vol, importent);
 	}
 	

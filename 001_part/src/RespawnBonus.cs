@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using MapPreviewEditor;
 
 /// <summary>
 /// A respawn cube that shows the bonuses in its container and spawns pooled bonuses at set points
@@ -12,7 +11,7 @@ public class RespawnBonus:ABonus
 	private MeshRenderer[] objects;
 	
 	public Transform[] EffectSpawners; // spawners for spawner effect
-	public MapPreviewEditor.StreamingTrigger.BonusSpawner[] bonusesSpawner;
+	public StreamingTrigger.BonusSpawner[] bonusesSpawner;
 
 	void Start()
 	{

@@ -92,7 +92,7 @@ public class RespawnHolder
     {
 
         int newCount = 0;
-        if (GameManager.Instance.GameDeployType == GameDeployType.me)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
             // In this deploy type the count is fixed at the maximum and the method returns before
             // respawning, so respawn must come from elsewhere, such as quickRespawn.
@@ -112,7 +112,7 @@ public class RespawnHolder
 
         updateIntCounter = newCount;
 
-        if (GameManager.Instance.GameDeployType == GameDeployType.me)
+        if (GameManager.Instance.GameDeployType == GameType.China)
         {
             return;
         }
@@ -141,7 +141,7 @@ public class RespawnHolder
             yield break;
         }
         respawnCounting = true;
-        if ((GameManager.Instance.GameDeployType == GameDeployType.me))
+        if ((GameManager.Instance.GameDeployType == GameType.China))
         {
             if (GameManager.Instance.CurrentModel is ChinaSpeedMatchModel ||
                 !GameManager.Instance.multiplayer.IsActive)

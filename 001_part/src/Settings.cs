@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Dorraren.Scripts.Items;
 using UnityEngine;
 
 [Serializable]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Extension;
 
 /// <summary>
 /// Shows last race, weekly and all-time rankings. Rows are pooled per list and reused by position.

@@ -1,4 +1,3 @@
-using UI.Title.CustomController;
 using UnityEngine;
 
 [AddComponentMenu("Game/UI/Button Key Binding")]

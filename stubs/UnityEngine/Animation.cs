@@ -1,7 +1,48 @@
-// Stand-in for UnityEngine.Animation (Unity engine).
+// Stand-in for UnityEngine.Animation and AnimationClip (Unity engine): plays its clips by name; a
+// clip plays for its length, and isPlaying says so. Nothing moves.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Animation : Behaviour
     {
+        private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        private AnimationClip playing;
+        private float endsAt;
+
+        /// <summary>The default clip, which Play() plays.</summary>
+        public AnimationClip clip { get; set; }
+
+        public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
+
+        /// <summary>Plays the default clip; false when there is none.</summary>
+        public bool Play() { return PlayClip(clip); }
+
+        /// <summary>Plays the clip of that name; false when there is none.</summary>
+        public bool Play(string animation)
+        {
+            AnimationClip c;
+            if (!clips.TryGetValue(animation, out c) && clip != null && clip.name == animation) c = clip;
+            if (c == null) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+            return PlayClip(c);
+        }
+
+        private bool PlayClip(AnimationClip c)
+        {
+            if (c == null) return false;
+            playing = c;
+            endsAt = Time.time + c.length;
+            return true;
+        }
+
+        public void Stop() { playing = null; }
+
+        public bool isPlaying { get { return playing != null && Time.time < endsAt; } }
+    }
+
+    /// <summary>A blank animation asset: a name and a length in seconds.</summary>
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collider, BoxCollider and Collision (Unity engine): no physics is
-// simulated; the start reports contacts (Engine.Trigger, Engine.Collide).
+// Stand-in for UnityEngine.Collider, BoxCollider, Collision and ContactPoint (Unity engine): no
+// physics is simulated; the start reports contacts (Engine.Trigger, Engine.Collide).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -17,12 +17,24 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collision(Collider collider) { this.collider = collider; }
+        /// <summary>One contact at the other collider's position; its normal is not known (zero).</summary>
+        public Collision(Collider collider)
+        {
+            this.collider = collider;
+            contacts = new[] { new ContactPoint { point = collider.transform.position } };
+        }
 
         public Collider collider { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
     }
 }

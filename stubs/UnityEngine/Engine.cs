@@ -184,9 +184,9 @@ namespace UnityEngine
                 }
                 else if (typeof(Object).IsAssignableFrom(type))
                 {
-                    if (value as Object == null && !chain.Contains(type) && chain.Count < PlaceholderDepth)
+                    if (value as Object == null && !chain.Contains(type) && chain.Count < PlaceholderDepth && IsGameField(f))
                     {
-                        var placeholder = Placeholder(f.Name, type, owner, With(chain, type));
+                        var placeholder = Placeholder(f.Name, type, owner, With(chain, type), !(target is Component));
                         if (placeholder != null) f.SetValue(target, placeholder);
                     }
                 }
@@ -202,12 +202,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Placeholders stand in for the game's scene data, so only fields that the game's
+        /// own scripts declare get them; the stand-ins' fields left unset stay unset.</summary>
+        private static bool IsGameField(FieldInfo f)
+        {
+            var assembly = f.DeclaringType.Assembly;
+            return assembly != typeof(Engine).Assembly && assembly.GetName().Name != "Plugins";
+        }
+
         private static List<Type> With(List<Type> chain, Type t) { var l = new List<Type>(chain); l.Add(t); return l; }
 
         /// <summary>A blank placeholder for an unset reference: a new child object named after the
-        /// field with that component on it (a prefab, outside the scene, when the field names one),
-        /// or a blank asset of that type.</summary>
-        private static Object Placeholder(string fieldName, Type type, GameObject owner, List<Type> chain)
+        /// field with that component on it (a prefab, outside the scene, when the field names one or
+        /// belongs to a plain data class), or a blank asset of that type.</summary>
+        private static Object Placeholder(string fieldName, Type type, GameObject owner, List<Type> chain, bool inData)
         {
             if (type.IsAbstract && type != typeof(Object)) return null;
             if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
@@ -218,7 +226,7 @@ namespace UnityEngine
                 asset.name = fieldName;
                 return asset;
             }
-            bool asAsset = owner.isAsset || fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            bool asAsset = owner.isAsset || inData || fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
             GameObject child = null;
             bool was = creatingAsset;
             creatingAsset = asAsset;
@@ -226,7 +234,7 @@ namespace UnityEngine
             {
                 child = new GameObject(fieldName);
                 child.placeholderChain = chain;
-                if (!asAsset) child.transform.SetParent(owner.transform, false);
+                if (!asAsset || owner.isAsset) child.transform.SetParent(owner.transform, false);
                 if (type == typeof(GameObject)) return child;
                 if (type == typeof(Transform)) return child.transform;
                 return child.AddComponent(type);

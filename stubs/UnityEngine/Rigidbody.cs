@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rigidbody (Unity engine): keeps velocity and position; AddForce changes
-// the velocity. Nothing is simulated.
+// the velocity (AddTorque the angular velocity). Nothing is simulated.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -25,6 +25,25 @@ namespace UnityEngine
                 case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
+        }
+
+        /// <summary>Changes the angular velocity as AddForce changes the velocity (the inertia taken as the mass).</summary>
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: angularVelocity += torque * Time.fixedDeltaTime / mass; break;
+                case ForceMode.Acceleration: angularVelocity += torque * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: angularVelocity += torque / mass; break;
+                default: angularVelocity += torque; break;
+            }
+        }
+
+        /// <summary>The force, and the torque it makes about the body's position.</summary>
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
+        {
+            AddForce(force, mode);
+            AddTorque(Vector3.Cross(position - this.position, force), mode);
         }
 
         public void MovePosition(Vector3 p) { position = p; }

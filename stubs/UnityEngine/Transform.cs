@@ -150,6 +150,9 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
+        /// <summary>Unity 4's old form: about a world axis through the object's own position.</summary>
+        public void RotateAround(Vector3 axis, float angle) { RotateAround(position, axis, angle); }
+
         public void LookAt(Transform target) { LookAt(target.position); }
 
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }

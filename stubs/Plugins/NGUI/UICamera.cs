@@ -1,23 +1,60 @@
-// Stand-in for NGUI's UICamera (NGUI UI library): delivers the start's clicks and keys the way
-// NGUI does, through SendMessage.
+// Stand-in for NGUI's UICamera (NGUI UI library): the UI's input. It delivers the start's clicks
+// and keys the way NGUI does, through SendMessage, and keeps the selected object (OnSelect(false)
+// to the old one, OnSelect(true) to the new one). No raycasts: the start names the object.
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
-    public static GameObject selectedObject;
+    /// <summary>The camera of the UICamera that last handled input.</summary>
+    public static Camera currentCamera;
 
-    /// <summary>Not NGUI API: a click on the object: OnPress(true), OnPress(false), OnClick.</summary>
+    /// <summary>The screen position of the last touch; the start's clicks carry none.</summary>
+    public static Vector2 lastTouchPosition;
+
+    private static GameObject mSel;
+
+    public static GameObject selectedObject
+    {
+        get { return mSel; }
+        set
+        {
+            if (mSel == value) return;
+            if (mSel != null) mSel.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+            mSel = value;
+            if (mSel != null) mSel.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    /// <summary>True while the selected object is a text input.</summary>
+    public static bool inputHasFocus
+    {
+        get { return mSel != null && mSel.GetComponent<UIInput>() != null; }
+    }
+
+    void OnEnable()
+    {
+        currentCamera = camera;
+    }
+
+    void Update()
+    {
+        currentCamera = camera;
+    }
+
+    /// <summary>Not NGUI API (the start's click): a click on the object: OnPress(true), the object
+    /// becomes the selected one, OnPress(false), OnClick.</summary>
     public static void Click(GameObject go)
     {
-        selectedObject = go;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        selectedObject = go;
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>Not NGUI API: a key for the selected object's OnKey.</summary>
+    /// <summary>Not NGUI API (the start's key): the key for the selected object's OnKey.</summary>
     public static void Key(KeyCode key)
     {
-        if (selectedObject != null) selectedObject.SendMessage("OnKey", key, SendMessageOptions.DontRequireReceiver);
+        if (mSel != null) mSel.SendMessage("OnKey", key, SendMessageOptions.DontRequireReceiver);
     }
 }

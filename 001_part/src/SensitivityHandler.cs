@@ -1,0 +1,2 @@
+// The control schemes name ControlScheme's sensitivity delegate without its class.
+global using SensitivityHandler = ControlScheme.SensitivityHandler;

@@ -1,0 +1,52 @@
+// Stand-in for OllehStore (Olleh market billing bridge, KT Korea): nothing is ever paid, so a
+// purchase fails through OnPurchaseError. Only a test's own CompletePendingPurchase call makes
+// the purchase last asked for succeed.
+using System;
+using UnityEngine;
+
+public class OllehStore : MonoBehaviour
+{
+    private static OllehStore instance;
+    private string pendingItemID;
+
+    /// <summary>The bridge's object, made on first use and kept across scenes.</summary>
+    public static OllehStore Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                var go = new GameObject("OllehStore");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<OllehStore>();
+            }
+            return instance;
+        }
+    }
+
+    public string appID;
+
+    public event Action<string> OnPurchaseSuccess;
+    public event Action<string> OnPurchaseError;
+
+    public void init()
+    {
+        Debug.Log("OllehStore: init, app " + appID);
+    }
+
+    public void purchase(string itemID)
+    {
+        Debug.Log("OllehStore: purchase " + itemID + " not paid");
+        pendingItemID = itemID;
+        if (OnPurchaseError != null) OnPurchaseError(itemID);
+    }
+
+    /// <summary>Not part of the bridge, for tests only: the purchase last asked for succeeds.</summary>
+    public void CompletePendingPurchase()
+    {
+        if (pendingItemID == null) return;
+        var itemID = pendingItemID;
+        pendingItemID = null;
+        if (OnPurchaseSuccess != null) OnPurchaseSuccess(itemID);
+    }
+}
