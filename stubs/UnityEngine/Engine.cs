@@ -540,10 +540,15 @@ namespace UnityEngine
                 if ((!onlyStarted || b.started) && !b.isDestroyed && b.isActiveAndEnabled) Call(b, method, null);
         }
 
+        /// <summary>Called at the start of each frame: the stand-ins of outside services (the network)
+        /// hand over what arrived since the last frame.</summary>
+        public static event Action FrameStarting;
+
         /// <summary>One frame of Time.deltaTime.</summary>
         public static void Frame()
         {
             if (pendingLevel != null) LoadLevelNow(pendingLevel);
+            if (FrameStarting != null) FrameStarting();
             foreach (var b in Running())
                 if (!b.started && !b.isDestroyed && b.isActiveAndEnabled)
                 {
@@ -588,6 +593,7 @@ namespace UnityEngine
             noPlaceholders.Clear();
             building = 0;
             pendingLevel = null;
+            FrameStarting = null;
             QuitRequested = false;
             Application.loadedLevelName = "";
             Time.Reset();

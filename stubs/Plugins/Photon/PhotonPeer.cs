@@ -2,7 +2,8 @@
 // Connect finds the in-process game server (PhotonStandIn.GameServer) registered at the address,
 // OpCustom hands the operation to it at once, and Service() delivers what it queued for this peer
 // (connection states, operation responses, events) to the listener, in order. Service may be called
-// from any thread (PhotonServer calls it from its own service thread; a test may call it directly).
+// from any thread (PhotonServer calls it from its own service thread); the engine also calls it at
+// the start of each frame, so what the server sent arrives by the next frame.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -30,6 +31,7 @@ namespace ExitGames.Client.Photon
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType)
         {
             this.listener = listener;
+            UnityEngine.Engine.FrameStarting += Service;
         }
 
         /// <summary>The server's clock, 0 while not connected.</summary>
