@@ -37,11 +37,16 @@ namespace Host
 
         /// <summary>Starts the game from data/game.json: scene table, prefabs, the GameManager and
         /// the first scene, then one frame.</summary>
-        public static void Boot()
+        public static void Boot() { Boot(null); }
+
+        /// <summary>Starts the game; a test may change the values of data/ first (another build's
+        /// deploy type, say).</summary>
+        public static void Boot(Action<JObject> adjust)
         {
             Engine.Reset();
             prefabs.Clear();
             data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game.json")));
+            if (adjust != null) adjust(data);
             BuildPrefabs((JObject)data["Prefabs"]);
             foreach (var scene in ((JObject)data["Scenes"]).Properties())
             {
