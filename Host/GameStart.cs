@@ -23,9 +23,11 @@ namespace Host
         private static readonly Dictionary<string, GameObject> building = new Dictionary<string, GameObject>();
         private static readonly Assembly game = typeof(GameManager).Assembly;
 
-        public static void Main()
+        /// <summary>The first scene is data/'s, or the one named on the command line (the test scene
+        /// of a developer build, say).</summary>
+        public static void Main(string[] args)
         {
-            Boot();
+            Boot(args.Length > 0 ? d => d["FirstScene"] = args[0] : (Action<JObject>)null);
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {

@@ -46,6 +46,14 @@ public abstract class AAchievement
         {
             PlayGameServices.unlockAchievement(GetGooglePlayId(), true);
         }
+        // The splash popup tells of the unlock once: counting achievements report it again on
+        // every later rise.
+        AchivementSplashPopup popup = (AchivementSplashPopup)UnityEngine.Object.FindObjectOfType(typeof(AchivementSplashPopup));
+        if (popup != null && !PreferencesWrapper.loadBoolPropery(name + ".SplashShown", false))
+        {
+            PreferencesWrapper.savePropery(name + ".SplashShown", true);
+            popup.ShowAchivement(name);
+        }
     }
 
     public void GetStats()

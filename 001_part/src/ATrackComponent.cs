@@ -75,12 +75,14 @@ public abstract class ATrackComponent
 	}
 
 	/// <summary>
-	/// The rivals are put in random order and the player goes in at index place - 1; index i earns
+	/// The rivals are ranked by their places in the race on this track (rivals that were not in it
+	/// come after, in random order) and the player goes in at index place - 1; index i earns
 	/// SCORES[i]. The player's profile must be on the scoreboard.
 	/// </summary>
-	protected static void AddLeaguePoints(CupLeague league, int place)
+	protected void AddLeaguePoints(CupLeague league, int place)
 	{
-		var scores = league.Scoreboard.OrderBy(lp => Random.value).ToList();
+		Ship[] ships = RaceRules == null || RaceRules.Ships == null ? new Ship[0] : RaceRules.Ships;
+		var scores = league.Scoreboard.OrderBy(lp => RacePlace(ships, lp.getProfileName())).ThenBy(lp => Random.value).ToList();
 		var profile = scores.First(lp => lp.getProfileName().Equals(GameManager.Instance.dummy.player.name));
 		scores.Remove(profile);
 		scores.Insert(Mathf.Clamp(place - 1, 0, scores.Count), profile);
@@ -89,5 +91,14 @@ public abstract class ATrackComponent
 		{
 			scores[i].LeaguePoints += SCORES[i];
 		}
+	}
+
+	/// <summary>
+	/// The place of the rival's ship (named after its profile) in the race, or none.
+	/// </summary>
+	private static int RacePlace(Ship[] ships, string name)
+	{
+		Ship ship = ships.FirstOrDefault(s => s != null && !(s is PlayerShip) && s.name == name);
+		return ship != null ? ship.Stats.Place : int.MaxValue;
 	}
 }

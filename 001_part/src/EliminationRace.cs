@@ -21,6 +21,7 @@ public class EliminationRace : VersusRace
 	{
 		eliminated.Clear();
 		base.init(shipsRoot);
+		PositionChecker = new EliminationPositionChecker(eliminated);
 	}
 
 	/// <summary>
@@ -40,6 +41,29 @@ public class EliminationRace : VersusRace
 			ship.stop();
 			if (ship == player)
 				endRace();
+		}
+	}
+
+	/// <summary>
+	/// The ships still racing take the first places as in any race; behind them come the ships
+	/// that dropped out, the last one out first. So a player dropping out first of five is fifth,
+	/// though the race ends for them there.
+	/// </summary>
+	private class EliminationPositionChecker : RacePositionChecker
+	{
+		private readonly List<Ship> eliminated;
+
+		public EliminationPositionChecker(List<Ship> eliminated)
+		{
+			this.eliminated = eliminated;
+		}
+
+		public override void checkPlace(Ship[] ships)
+		{
+			base.checkPlace(ships.Where(s => !eliminated.Contains(s)).ToArray());
+			int place = ships.Count(s => s != null && !eliminated.Contains(s));
+			for (int i = eliminated.Count - 1; i >= 0; i--)
+				eliminated[i].Stats.Place = ++place;
 		}
 	}
 }

@@ -94,10 +94,16 @@ public class GhostModel : AModeModel
         StartRace();
     }
 
+    /// <summary>
+    /// The ghost race's end hands over to the summary without scoring, so the model scores the
+    /// race (prizes and stars) when it ends, once for each race.
+    /// </summary>
     protected void StartRace()
     {
         OnRaceStartingEvent(EventArgs.Empty);
         GA.API.Design.NewEvent("Ghost Race Started", CurentTrackIndex);
+        RaceRules.OnEndRaceEvent -= checkScore;
+        RaceRules.OnEndRaceEvent += checkScore;
         base.loadLevel();
     }
 
@@ -160,10 +166,11 @@ public class GhostModel : AModeModel
     }
 
     /// <summary>
-    /// Ghosts and fake ghosts drive no AI.
+    /// Recorded ghosts only replay; the fake ghosts that fill the grid are driven by the computer
+    /// and keep the shared single-player pace.
     /// </summary>
     public override SingleplayerMode.AiSpeedModifier GetAiSpeedModifier()
     {
-        return null;
+        return GameManager.Instance.singlePlayer.AiModifier;
     }
 }

@@ -31,7 +31,7 @@ public class GunslingerAchievement : AAchievement
                     SendUpdate();
                     if (_used >= REQUIRED_USE)
                     {
-                        UnlockAchivement("Gunlinger");
+                        UnlockAchivement("Gunslinger");
                     }
                     _prevUsed = _used;
                 }

@@ -385,14 +385,47 @@ public class HUD : MonoBehaviour
 		}
 		else
 		{
-			ShowMultiplayerRaceSummary(callback);
+			ShowRaceSumUp(callback);
 		}
+	}
+
+	/// <summary>
+	/// An online race ends here: its mode scores it (prizes, stars), a speed or kill match keeps
+	/// the places for its last-race ranking and marks the player's result to be sent, then the
+	/// frag table of a destruction race and the callback.
+	/// </summary>
+	public void ShowMultiplayerRaceSummary(Action callback)
+	{
+		AModeModel model = GameManager.Instance.CurrentModel;
+		model.checkScore();
+		ARace race = model.RaceRules;
+		if (model is ChinaSpeedMatchModel)
+		{
+			var speed = (ChinaSpeedMatchModel)model;
+			speed.results.Clear();
+			foreach (Ship ship in race.Ships)
+				speed.results.Add(new ChinaSpeedMatchModel.RaceResults(ship.name, ship.Stats.TotalTime, ship.Stats.Place, ship == race.Player));
+			speed.results.Sort((a, b) => a.place.CompareTo(b.place));
+			speed.playerResults = speed.results.Find(r => r.isPlayer);
+			speed.wasSend = false;
+		}
+		else if (model is ChinaKillMatchModel)
+		{
+			var kill = (ChinaKillMatchModel)model;
+			kill.results.Clear();
+			foreach (Ship ship in race.Ships)
+				kill.results.Add(new ChinaKillMatchModel.RaceResultsK(ship.name, ship.Stats.Frag, ship.Stats.Place, ship == race.Player));
+			kill.results.Sort((a, b) => a.place.CompareTo(b.place));
+			kill.playerResults = kill.results.Find(r => r.isPlayer);
+			kill.wasSend = false;
+		}
+		ShowRaceSumUp(callback);
 	}
 
 	/// <summary>
 	/// A destruction race shows its frag table; then the callback after the mode's wait.
 	/// </summary>
-	public void ShowMultiplayerRaceSummary(Action callback)
+	private void ShowRaceSumUp(Action callback)
 	{
 		if (GameManager.Instance.CurrentModel.RaceRules is IDestructionRace)
 		{

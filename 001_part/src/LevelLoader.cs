@@ -34,6 +34,8 @@ public class LevelLoader : MonoBehaviour
 
 		rules.init((ShipStartPosition)FindObjectOfType(typeof(ShipStartPosition)));
 		rules.Player.Hud = (HUD)FindObjectOfType(typeof(HUD));
+		// What the quick shop sells during the race goes to this race's player.
+		GameManager.Instance.quickShop.PlayerShip = rules.Player;
 		RaceRules.OnPlayerHudReady();
 	}
 

@@ -1484,7 +1484,11 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     private void CreateMenuSurvival()
     {
-        var      ms = new GameObject("_menuSurvival", new Type[] { typeof(MenuSurvival) });
+        // One survival a scene change: the intro comic's path saves the state before the load and
+        // the load saves it again, so the second reuses the first (a leftover would be restored,
+        // stale, after the next race).
+        var      existing = (MenuSurvival)FindObjectOfType(typeof(MenuSurvival));
+        var      ms = existing != null ? existing.gameObject : new GameObject("_menuSurvival", new Type[] { typeof(MenuSurvival) });
 
         MenuSurvival mss = ms.GetComponent<MenuSurvival>();
         mss.LeagueIndex = _leagueIndex;

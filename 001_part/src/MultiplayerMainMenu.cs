@@ -362,9 +362,9 @@ public class MultiplayerMainMenu : MonoBehaviour
 			ShopMenu.HideRemoveAdsBtn();
 		}
 
-		// The ExpCN build hides the social and store buttons, compacts the top row, and sends any
-		// pending race results to the rankings.
-		if (GameManager.Instance.GameDeployType == GameType.ExpCN)
+		// The ExpCN and China builds hide the social and store buttons, compact the top row, and
+		// send any pending race results to the rankings.
+		if (GameManager.Instance.GameDeployType == GameType.ExpCN || GameManager.Instance.GameDeployType == GameType.China)
 		{
 			FacebookBtn.gameObject.SetActive(false);
 			WeldedexGamesBtn.gameObject.SetActive(false);

@@ -74,9 +74,14 @@ public class MultiplayerShip : AMultiplayerObject
 		GameManager.Instance.CurrentModel.RaceRules.ShipsRoot.setElementToPosition(position, Ship);
 	}
 
+	/// <summary>
+	/// Sets the ship up for the race; the race rules count its laps (its finish, the places).
+	/// </summary>
 	private void InitShip()
 	{
-		Ship.init(GameManager.Instance.CurrentModel.RaceRules.DifficultLevel);
+		ARace race = GameManager.Instance.CurrentModel.RaceRules;
+		Ship.init(race.DifficultLevel);
+		Ship.Stats.LapChangeEvent += race.lapChanged;
 	}
 
 	private void SetShipName(string shipName)

@@ -86,6 +86,15 @@ public class Race : MonoBehaviour
 			rules.Player.Hud.PlaceLabel.text = rules.Player.Stats.Place.ToString();
 	}
 
+	/// <summary>
+	/// A race left from its pause menu (or slowed behind its summary) gives the next scene normal
+	/// time again.
+	/// </summary>
+	void OnDestroy()
+	{
+		Time.timeScale = 1f;
+	}
+
 	void Update()
 	{
 		if (!started || Time.time < nextPlaceCheck)

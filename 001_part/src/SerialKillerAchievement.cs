@@ -18,8 +18,8 @@ public class SerialKillerAchievement : AAchievement
                 _maxKilledEnemies = value;
                 PreferencesWrapper.savePropery("SerialKillerAchievement.MaxKilledEnemies", value);
                 SendUpdate();
-                // Requires strictly more than ENEMIES_TO_KILL, so at least 4 kills.
-                if (_maxKilledEnemies > ENEMIES_TO_KILL)
+                // Unlocks at ENEMIES_TO_KILL kills, where the percentage reaches 1.
+                if (_maxKilledEnemies >= ENEMIES_TO_KILL)
                 {
                     UnlockAchivement("SerialKiller");
                 }

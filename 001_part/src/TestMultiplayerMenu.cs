@@ -128,6 +128,8 @@ public class TestMultiplayerMenu : ITestSubmenu
                     submenu = null;
                     GameManager.Instance.setSinglePlayerMode();
                 });
+                if (menu != 3)
+                    break;
                 // The submenu is created on one frame and first drawn on the next. Multiplayer
                 // mode is set before it is created.
                 if (submenu == null)

@@ -50,10 +50,22 @@ public class TutorialManager
         }
         _runner = new GameObject("_TutorialManager").AddComponent<ExternalCoroutineHandler>();
         _runner.OnUpdate += CheckConditions;
+        GameManager.Instance.LevelLoadingEvent -= HandleLevelLoading;
+        GameManager.Instance.LevelLoadingEvent += HandleLevelLoading;
         _checking = false;
         _panel = null;
         _currentTask = -1;
         NextTask();
+    }
+
+    /// <summary>
+    /// Leaving the race (the skip button, the pause menu, the end) ends the task on screen, so a
+    /// panel's pause does not outlast the scene.
+    /// </summary>
+    private void HandleLevelLoading(object sender, EventArgs e)
+    {
+        GameManager.Instance.LevelLoadingEvent -= HandleLevelLoading;
+        EndTask();
     }
 
     public void NextTask()
@@ -109,7 +121,11 @@ public class TutorialManager
         _panel.ClosePanel -= HandleClosePanel;
         UnityEngine.Object.Destroy(_panel.gameObject);
         _panel = null;
-        GameManager.Instance.CurrentModel.RaceRules.pause();
+        // Lets the race run again, unless something else (quitting the tutorial) already did.
+        if (GameManager.Instance.CurrentModel.RaceRules.IsPaused)
+        {
+            GameManager.Instance.CurrentModel.RaceRules.pause();
+        }
     }
 
     private void StartConditions()

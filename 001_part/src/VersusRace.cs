@@ -104,8 +104,9 @@ public class VersusRace : ARace
 	}
 
 	/// <summary>
-	/// Everybody stops where they are; the places are final, the mode pays the prizes and the
-	/// summary leads back to the menu.
+	/// Everybody stops where they are; the places are final, the summary (whose total adds the
+	/// race's points to the balance before the prizes) leads back to the menu, and the mode pays
+	/// the prizes.
 	/// </summary>
 	public override void endRace()
 	{
@@ -123,8 +124,8 @@ public class VersusRace : ARace
 		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 		if (enemy != null && player.Stats.Place == 1)
 			beaten(enemy.name);
-		GameManager.Instance.CurrentModel.checkScore();
 		player.Hud.ShowSingleRaceSummary(GameManager.Instance.loadMenu);
+		GameManager.Instance.CurrentModel.checkScore();
 	}
 
 	/// <summary>

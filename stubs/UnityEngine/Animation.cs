@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animation and AnimationClip (Unity engine): plays its clips by name; a
-// clip plays for its length, and isPlaying says so. Nothing moves.
+// clip plays for its length, and isPlaying says so. Nothing moves. The default clip that the
+// Inspector gives (the clip assets are not part of the scripts) is given by its length.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,9 +10,22 @@ namespace UnityEngine
         private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         private AnimationClip playing;
         private float endsAt;
+        private AnimationClip defaultClip;
+
+        /// <summary>Not Unity API: the length in seconds of the default clip set in the Inspector
+        /// (0: none).</summary>
+        [SerializeField] private float clipLength;
 
         /// <summary>The default clip, which Play() plays.</summary>
-        public AnimationClip clip { get; set; }
+        public AnimationClip clip
+        {
+            get
+            {
+                if (defaultClip == null && clipLength > 0f) defaultClip = new AnimationClip { name = name, length = clipLength };
+                return defaultClip;
+            }
+            set { defaultClip = value; }
+        }
 
         public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
 

@@ -59,6 +59,14 @@ namespace UnityEngine
         public static void LoadLevelNow(string name)
         {
             pendingLevel = null;
+            // Unity changes the level after the frame that asked for it, and scripts made in that
+            // frame have had their Start by then (a menu's survival object keeps itself there).
+            foreach (var b in Application.loadedLevelName.Length > 0 ? Running() : Enumerable.Empty<MonoBehaviour>())
+                if (!b.started && !b.isDestroyed && b.isActiveAndEnabled)
+                {
+                    b.started = true;
+                    Call(b, "Start", null);
+                }
             foreach (var go in SceneObjects().Where(g => g.transform.parent == null && !g.dontDestroy).ToList())
                 DestroyNow(go);
             destroyQueue.RemoveAll(e => e.Key.isDestroyed);
@@ -560,8 +568,13 @@ namespace UnityEngine
             RunCoroutines(false);
             RunInvocations();
             Each("LateUpdate");
-            GUI.BeginFrame();
+            bool pressed = GUI.BeginFrame();
             Each("OnGUI");
+            if (pressed)
+            {
+                GUI.Repaint();
+                Each("OnGUI");
+            }
             GUI.EndFrame();
             RunCoroutines(true);
             foreach (var entry in destroyQueue.Where(e => e.Value <= Time.time + 1e-4f).ToList())

@@ -64,8 +64,23 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
-        public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName); }
+        /// <summary>A button the start holds, else the keys that Unity's default input maps to it
+        /// (Fire1: left Ctrl or the left mouse button, Fire2: left Alt or the right one, Fire3: left
+        /// Shift or the middle one, Jump: Space).</summary>
+        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName) || DefaultKeys(buttonName).Any(GetKey); }
+        public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName) || DefaultKeys(buttonName).Any(GetKeyDown); }
+
+        private static KeyCode[] DefaultKeys(string buttonName)
+        {
+            switch (buttonName)
+            {
+                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
+                case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
+                case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
+                case "Jump": return new[] { KeyCode.Space };
+                default: return new KeyCode[0];
+            }
+        }
         public static bool GetButtonUp(string buttonName) { return false; }
 
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }

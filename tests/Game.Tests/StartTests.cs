@@ -27,6 +27,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChosenLanguageIsConfirmedSavedAndShownInTheChoiceScene()
+        {
+            TestGame.Boot();
+            TestGame.Run("wait 4", "click LanguageButton_ch", "click LanguageConfirmedButton");
+            Assert.Contains("PopupText: \"Are you sure?\"", TestGame.Run("show"));
+            TestGame.Run("click PopupNo");
+            Assert.Equal("ChooseLanguage", Application.loadedLevelName);
+            Assert.False(PlayerPrefs.HasKey("WasLanguageSelected"));
+
+            TestGame.Run("click LanguageConfirmedButton", "click PopupYes", "wait 1");
+            Assert.Equal("ChoseMenu", Application.loadedLevelName);
+            Assert.Contains("SinglePlayerLabel: \"单人游戏\"", TestGame.Run("show"));
+            Assert.Equal(1, PlayerPrefs.GetInt("WasLanguageSelected"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Language"));
+        }
+
+        [Fact]
+        public void ChoiceSceneShowsTheLoadingSplashOnlyAfterTheStart()
+        {
+            TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1));
+            TestGame.Run("wait 4");
+            Assert.Contains("LoadingScreen(Clone)", TestGame.Run("show"));
+            TestGame.Run("wait 3");
+            Assert.DoesNotContain("LoadingScreen(Clone)", TestGame.Run("show"));
+            TestGame.Run("click SinglePlayerButton", "wait 1", "click InfoOk", "click PopupNo", "click BackToChoiceBtn", "wait 1");
+            Assert.Equal("ChoseMenu", Application.loadedLevelName);
+            Assert.DoesNotContain("LoadingScreen(Clone)", TestGame.Run("show"));
+        }
+
+        [Fact]
         public void StartGameGoesToTheChoiceSceneOnceALanguageWasChosen()
         {
             TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1));

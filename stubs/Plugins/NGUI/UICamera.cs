@@ -43,9 +43,12 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>Not NGUI API (the start's click): a click on the object: OnPress(true), the object
-    /// becomes the selected one, OnPress(false), OnClick.</summary>
+    /// becomes the selected one, OnPress(false), OnClick. NGUI's raycast finds only enabled
+    /// colliders, so an object whose collider is switched off hears nothing.</summary>
     public static void Click(GameObject go)
     {
+        Collider col = go.GetComponent<Collider>();
+        if (col != null && !col.enabled) return;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         selectedObject = go;
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

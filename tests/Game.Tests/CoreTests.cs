@@ -1,0 +1,109 @@
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The core rules the menus rest on: the deploy tags, the preferences through both
+    /// local data savers, the quality range, a language change reaching a label; and 002_Unity's
+    /// Player.</summary>
+    public class CoreTests
+    {
+        [Fact]
+        public void ValidateTagReadsTheTagsOfTheCurrentDeploySetup()
+        {
+            TestGame.Boot();
+            Assert.True(DeployManager.ValidateTag("PC"));
+            Assert.False(DeployManager.ValidateTag("PC_Japan&Russia"));
+            Assert.False(DeployManager.ValidateTag("WP8"));
+
+            // The chosen setup is kept in the preferences and wins over the default at the next start.
+            DeployManager.Settings.CurrentDeployIndex = DeployManager.Settings.SetCurrentDeployName("PC_Japan&Russia");
+            GameStart.Boot();
+            Assert.True(DeployManager.ValidateTag("PC_Japan&Russia"));
+            Assert.False(DeployManager.ValidateTag("PC"));
+            Assert.Equal(-1, DeployManager.Settings.SetCurrentDeployName("WP8"));
+        }
+
+        [Fact]
+        public void PreferencesGoRoundTripThroughBothDataSavers()
+        {
+            TestGame.Boot();
+            Assert.IsType<LocalDataSaver>(GameManager.Instance.singlePlayer.saver);
+            IDataSaver[] savers = { new LocalDataSaver(), new AppleDataSaver() };
+            for (int i = 0; i < savers.Length; i++)
+            {
+                savers[i].savePropery("flag" + i, true);
+                savers[i].savePropery("count" + i, 42 + i);
+            }
+            GameStart.Boot();
+            for (int i = 0; i < savers.Length; i++)
+            {
+                var saver = i == 0 ? (IDataSaver)new LocalDataSaver() : new AppleDataSaver();
+                Assert.True(saver.loadBoolPropery("flag" + i));
+                Assert.Equal(42 + i, saver.loadIntPropery("count" + i));
+                Assert.False(saver.loadBoolPropery("neverSaved"));
+                Assert.Equal(0, saver.loadIntPropery("neverSaved"));
+                // Both keep their values where the other saver and the wrapper read them.
+                Assert.Equal(42 + i, savers[1 - i].loadIntPropery("count" + i));
+                Assert.True(PreferencesWrapper.loadBoolPropery("flag" + i));
+            }
+        }
+
+        [Fact]
+        public void QualityStepsStopAtTheEndsOfTheRangeAndAreSaved()
+        {
+            TestGame.Boot(() => PlayerPrefs.SetInt("QualityLevel", (int)QualityManager.QualityLevel.Low));
+            var quality = GameManager.Instance.settings.QualityManager;
+            Assert.Equal(QualityManager.QualityLevel.Low, quality.CurrentQualityLevel);
+            int changes = 0;
+            quality.QualityLevelChanged += (s, e) => changes++;
+            quality.DecreaseQuality();
+            Assert.Equal(QualityManager.QualityLevel.Low, quality.CurrentQualityLevel);
+            quality.IncreaseQuality();
+            Assert.Equal(QualityManager.QualityLevel.Medium, quality.CurrentQualityLevel);
+            Assert.Equal((int)QualityManager.QualityLevel.Medium, PlayerPrefs.GetInt("QualityLevel"));
+
+            quality.CurrentQualityLevel = QualityManager.QualityLevel.VeryHigh;
+            quality.IncreaseQuality();
+            Assert.Equal(QualityManager.QualityLevel.VeryHigh, quality.CurrentQualityLevel);
+            quality.DecreaseQuality();
+            Assert.Equal(QualityManager.QualityLevel.High, quality.CurrentQualityLevel);
+            Assert.Equal(3, changes);
+        }
+
+        [Fact]
+        public void ALanguageChangeInTheSettingsReachesTheLabels()
+        {
+            TestGame.Boot(() =>
+            {
+                PlayerPrefs.SetInt("WasLanguageSelected", 1);
+                PlayerPrefs.SetInt("OneTimeBonusGiven", 1);
+                PlayerPrefs.SetString("LAST_PLAYED_SINGLEPLAYER_DATE", DateTime.Today.ToShortDateString());
+            });
+            TestGame.Run("wait 4", "click SinglePlayerButton", "wait 1");
+            Assert.Contains("SingleRaceLabel: \"Single race\"", TestGame.Run("show"));
+            TestGame.Run("click SettingsBtn", "wait 0.2", "click ChangeLanguageButton_ch", "wait 1");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            var screen = TestGame.Run("show");
+            Assert.Contains("SingleRaceLabel: \"单场比赛\"", screen);
+            Assert.Contains("BackToChoiceLabel: \"返回\"", screen);
+            Assert.Equal(1, PlayerPrefs.GetInt("Language"));
+            // A text that the language lacks is read from English; a key that no language has shows as it is.
+            Assert.Equal("Unlock the full game?", LanguageManager.Instance.getValue("unlockGame"));
+            Assert.Equal("noSuchKey", LanguageManager.Instance.getValue("noSuchKey"));
+        }
+
+        [Fact]
+        public void PlayerSetLabelSetsItsTextMesh()
+        {
+            TestGame.Boot();
+            var go = new GameObject("Player", typeof(Player), typeof(TextMesh));
+            var player = go.GetComponent<Player>();
+            player.textmesh = go.GetComponent<TextMesh>();
+            go.SendMessage("SetLabel", "Player 2");
+            Assert.Equal("Player 2", go.GetComponent<TextMesh>().text);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Job 24: speed match and kill match with their rankings in the China build; job 25:
+    /// Google Play and Game Center matches, whose sign-in services answer not signed in.</summary>
+    public class MatchTests
+    {
+        /// <summary>The China build: its deploy type, and the hub's speed match, kill match and
+        /// ranking buttons that its scene shows.</summary>
+        public static void BootChina(Action beforeHub = null)
+        {
+            OnlineHub.Boot(d =>
+            {
+                d["GameManager"]["GameManager"]["GameDeployType"] = "China";
+                foreach (var button in new[] { "SpeedMatchModeBtn", "KillMatchModeBtn", "ChinaRankingBtn" })
+                    d["Scenes"]["MultiplayerMainMenu"][button]["@active"] = true;
+            }, beforeHub);
+        }
+
+        [Fact]
+        public void ASpeedMatchTakesItsEntryCostWhenTheGameStarts()
+        {
+            BootChina();
+            GameManager.Instance.dummy.player.SmallPoints = 1000;
+            var shown = TestGame.Run("click SpeedMatchModeBtn", "wait 1", "click SpeedMatchMenu/StartGameBtn", "wait 1", "show");
+            Assert.Contains("Name: \"PC is waiting\"", shown);
+
+            var rival = new LobbyRival("Rival");
+            rival.Op(200, GameManager.Instance.multiplayer.speedMatch.DifficultLevel, 0, 0);
+            TestGame.Run("wait 1", "click MultiplayerReady", "wait 1");
+            Assert.Equal(1000, GameManager.Instance.dummy.player.SmallPoints);
+            rival.Op(202, true);
+            TestGame.Run("wait 2");
+
+            Assert.Equal("Track1", Application.loadedLevelName);
+            Assert.IsType<ChinaSpeedMatchModel>(GameManager.Instance.CurrentModel);
+            Assert.Equal(900, GameManager.Instance.dummy.player.SmallPoints);
+        }
+
+        [Fact]
+        public void AKillMatchThatThePlayerCannotPayForOpensNoLobbyAndTheUnpaidTopUpCreditsNothing()
+        {
+            BootChina();
+            var shown = TestGame.Run("click KillMatchModeBtn", "wait 1", "click KillMatchMenu/StartGameBtn", "wait 1", "show");
+
+            Assert.DoesNotContain("KillMatchLobby", shown);
+            Assert.Contains("KillMatchMenu", shown);
+            Assert.Equal(0, GameManager.Instance.dummy.player.SmallPoints);
+            var rival = new LobbyRival("Rival");
+            rival.Op(200, GameManager.Instance.multiplayer.killMatch.DifficultLevel, 0, 1);
+            Assert.Equal(new[] { "Rival" }, rival.LastPlayers);
+        }
+
+        [Fact]
+        public void AGooglePlayMatchWithNoSignedInPlayerFindsNoGameAndStaysInItsMenu()
+        {
+            OnlineHub.Boot();
+            var shown = TestGame.Run("click GooglePlayMatchModeBtn", "wait 1", "show");
+            Assert.Contains("GooglePlayMatchMenu", shown);
+            Assert.Contains("TrackNameLabel: \"Canyon\"", shown);
+            Assert.False(GameManager.Instance.multiplayer.GooglePlayModel.IsPlayerAuthenticated);
+
+            int errors = UnityEngine.Debug.ErrorCount;
+            shown = TestGame.Run("click GooglePlayMatchMenu/StartGameBtn", "wait 2", "show");
+            Assert.Equal(errors, UnityEngine.Debug.ErrorCount);
+            Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
+            Assert.Contains("GooglePlayMatchMenu", shown);
+            var rival = new LobbyRival("Rival");
+            rival.Op(200, OnlineHub.Difficulty, 0, 0);
+            Assert.Equal(new[] { "Rival" }, rival.LastPlayers);
+        }
+    }
+}
