@@ -68,7 +68,7 @@ namespace Host
         }
 
         /// <summary>The scene's objects, named as in data/: each with its class (the name, or
-        /// "@class") and the classes of "@with", under "@parent", inactive when "@active" is false;
+        /// "@class"; "Transform" is a plain object) and the classes of "@with", under "@parent", inactive when "@active" is false;
         /// then the Inspector values.</summary>
         private static void BuildScene(JObject scene)
         {
@@ -76,7 +76,7 @@ namespace Host
             foreach (var p in scene.Properties())
             {
                 var spec = (JObject)p.Value;
-                var go = new GameObject(p.Name, Classes(p.Name, spec).ToArray());
+                var go = new GameObject(p.Name, Classes(p.Name, spec).Where(t => t != typeof(Transform)).ToArray());
                 building[p.Name] = go;
                 var parent = (string)spec["@parent"];
                 if (parent != null) go.transform.parent = building[parent].transform;
@@ -88,7 +88,8 @@ namespace Host
             {
                 var spec = (JObject)p.Value;
                 var go = building[p.Name];
-                Fill(go.GetComponent(MainClass(p.Name, spec)), new JObject(spec.Properties().Where(v => !v.Name.StartsWith("@"))));
+                var values = new JObject(spec.Properties().Where(v => !v.Name.StartsWith("@")));
+                if (values.Count > 0) Fill(go.GetComponent(MainClass(p.Name, spec)), values);
                 foreach (var with in spec["@with"] is JObject w ? w.Properties() : Enumerable.Empty<JProperty>())
                     Fill(go.GetComponent(GameType(with.Name)), (JObject)with.Value);
             }

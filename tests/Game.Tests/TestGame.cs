@@ -13,10 +13,13 @@ namespace Game.Tests
     /// (another build, say).</summary>
     public static class TestGame
     {
+        private static string prefs;
+
         public static void Boot(Action beforeBoot = null, bool keepServer = false, Action<JObject> data = null)
         {
             if (!keepServer) PhotonStandIn.GameServer.Reset();
-            var prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            if (prefs != null && Directory.Exists(prefs)) Directory.Delete(prefs, true);
+            prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(prefs);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
             if (beforeBoot != null) beforeBoot();
