@@ -55,6 +55,8 @@ public class PlayerShip : Ship
 	public override void init(DifficultLevel dl)
 	{
 		base.init(dl);
+		// Each race is a new run for the kills the serial killer achievement counts.
+		GameManager.Instance.AchievementManager.SerialKiller.CurrentKilled = 0;
 		if (dl != null && dl.playerArmorMultiplier > 0)
 			ShipEnergy.ArmorMultiplier *= dl.playerArmorMultiplier;
 		if (hud != null)
@@ -115,7 +117,6 @@ public class PlayerShip : Ship
 	{
 		int added = Mathf.RoundToInt(points * smallPointsMultiplier);
 		smallPoints += added;
-		GameManager.Instance.AchievementManager.GoldenAvatar.Gold += added;
 		if (SmallPointsEvent != null)
 			SmallPointsEvent(smallPoints);
 	}
