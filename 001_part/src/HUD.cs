@@ -66,7 +66,6 @@ public class HUD : MonoBehaviour
 	public VersusRaceSummaryWindow VersusSummary;
 	public TimeTrialRaceSummaryWindow TimeTrialSummary;
 	public GameObject[] tutorialArrows;
-	public UICamera HudCamera;
 	#endregion
 
 	private PlayerShip player;

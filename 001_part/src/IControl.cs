@@ -15,6 +15,5 @@ public interface IControl
 	bool usingGun();
 	bool usingRockets();
 	void setHud(HUD hud);
-	SensitivityHandler OnSensitivityEvent { get; set; }
 	string Name { get; }
 }

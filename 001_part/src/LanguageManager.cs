@@ -11,7 +11,6 @@ public class LanguageManager : MonoBehaviour
     [Serializable]
     public class Language
     {
-        public string Name;
         public UIFont Font;
         public LocalizedText[] Texts;
     }

@@ -17,19 +17,7 @@ public class MultiplayerShip : AMultiplayerObject
 
 	public bool IsAi { get; private set; }
 
-	public int SkinIndex { get; private set; }
-
-	/// <summary>
-	/// Server time at which the ship finished, -1 while it races.
-	/// </summary>
-	public int FinishTime { get; private set; }
-
 	private float lastSync;
-
-	private void Awake()
-	{
-		FinishTime = -1;
-	}
 
 	private void Update()
 	{
@@ -48,7 +36,6 @@ public class MultiplayerShip : AMultiplayerObject
 	private void CreateShip(int shipIndex, int skinIndex, bool isAi)
 	{
 		IsAi = isAi;
-		SkinIndex = skinIndex;
 		GameObject shipGO = GameManager.Instance.ships[shipIndex].getMultiplayerShipInstance();
 		if (IsMyObject && !isAi)
 			Ship = shipGO.AddComponent<PlayerShip>();
@@ -102,7 +89,6 @@ public class MultiplayerShip : AMultiplayerObject
 	/// </summary>
 	private void CheckPosition(int serverTime)
 	{
-		FinishTime = serverTime;
 		if (IsMyObject && Ship is PlayerShip)
 			GameManager.Instance.CurrentModel.RaceRules.PlaceConfirmed();
 	}

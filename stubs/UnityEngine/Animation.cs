@@ -1,13 +1,11 @@
-// Stand-in for UnityEngine.Animation and AnimationClip (Unity engine): plays its clips by name; a
-// clip plays for its length, and isPlaying says so. Nothing moves. The default clip that the
+// Stand-in for UnityEngine.Animation and AnimationClip (Unity engine): plays its clip, also by its
+// name; a clip plays for its length, and isPlaying says so. Nothing moves. The default clip that the
 // Inspector gives (the clip assets are not part of the scripts) is given by its length.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Animation : Behaviour
     {
-        private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         private AnimationClip playing;
         private float endsAt;
         private AnimationClip defaultClip;
@@ -27,16 +25,13 @@ namespace UnityEngine
             set { defaultClip = value; }
         }
 
-        public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
-
         /// <summary>Plays the default clip; false when there is none.</summary>
         public bool Play() { return PlayClip(clip); }
 
         /// <summary>Plays the clip of that name; false when there is none.</summary>
         public bool Play(string animation)
         {
-            AnimationClip c;
-            if (!clips.TryGetValue(animation, out c) && clip != null && clip.name == animation) c = clip;
+            AnimationClip c = clip != null && clip.name == animation ? clip : null;
             if (c == null) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
             return PlayClip(c);
         }

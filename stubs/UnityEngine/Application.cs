@@ -10,19 +10,11 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
-
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-
         public static bool runInBackground { get; set; }
-
-        public static int targetFrameRate { get; set; } = -1;
 
         public static string loadedLevelName { get; internal set; } = "";
 
         public static int loadedLevel { get; internal set; }
-
-        public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
 
         public static string persistentDataPath
         {
@@ -35,13 +27,7 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
         public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-
-        public static void LoadLevel(int index) { Engine.RequestLevel(Engine.SceneName(index)); }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
@@ -57,7 +43,6 @@ namespace UnityEngine
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
-        BlackBerryPlayer = 22,
-        WP8Player = 26
+        BlackBerryPlayer = 22
     }
 }

@@ -40,15 +40,11 @@ namespace UnityEngine
 
     public enum AudioRolloffMode
     {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Linear = 1
     }
 
     public enum AudioVelocityUpdateMode
     {
-        Auto = 0,
-        Fixed = 1,
-        Dynamic = 2
+        Fixed = 1
     }
 }

@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public static bool HasScene(string name) { return name != null && scenes.ContainsKey(name); }
 
-        internal static string SceneName(int index) { return sceneOrder[index]; }
-
         internal static void RequestLevel(string name)
         {
             if (!HasScene(name))
@@ -90,15 +88,15 @@ namespace UnityEngine
             if (building == 0) FinishBuild();
         }
 
-        /// <summary>A prefab: an object outside the scene, with its components, that Instantiate copies.</summary>
-        public static GameObject CreateAsset(string name, params Type[] components)
+        /// <summary>A prefab: an object outside the scene that Instantiate copies.</summary>
+        public static GameObject CreateAsset(string name)
         {
             bool was = creatingAsset;
             creatingAsset = true;
             try
             {
                 GameObject go = null;
-                Build(() => go = new GameObject(name, components));
+                Build(() => go = new GameObject(name));
                 return go;
             }
             finally { creatingAsset = was; }
@@ -263,8 +261,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             foreach (RequireComponent req in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && c.gameObject.GetComponent(t) == null) c.gameObject.AddComponent(t);
+                if (req.m_Type0 != null && c.gameObject.GetComponent(req.m_Type0) == null) c.gameObject.AddComponent(req.m_Type0);
             if (building > 0) { built.Add(c); return; }
             var b = c as MonoBehaviour;
             if (b != null && !c.gameObject.isAsset) Refresh(b);
@@ -512,12 +509,11 @@ namespace UnityEngine
         }
 
         /// <summary>A physics contact between two objects that the start reports: each gets
-        /// OnTriggerEnter (or OnTriggerExit) with the other's collider.</summary>
-        public static void Trigger(GameObject a, GameObject b, bool exit = false)
+        /// OnTriggerEnter with the other's collider.</summary>
+        public static void Trigger(GameObject a, GameObject b)
         {
-            var name = exit ? "OnTriggerExit" : "OnTriggerEnter";
-            Send(a, name, ColliderOf(b));
-            Send(b, name, ColliderOf(a));
+            Send(a, "OnTriggerEnter", ColliderOf(b));
+            Send(b, "OnTriggerEnter", ColliderOf(a));
         }
 
         /// <summary>A collision between two objects: each gets OnCollisionEnter with the other.</summary>
@@ -542,10 +538,10 @@ namespace UnityEngine
                 .ToList();
         }
 
-        private static void Each(string method, bool onlyStarted = true)
+        private static void Each(string method)
         {
             foreach (var b in Running())
-                if ((!onlyStarted || b.started) && !b.isDestroyed && b.isActiveAndEnabled) Call(b, method, null);
+                if (b.started && !b.isDestroyed && b.isActiveAndEnabled) Call(b, method, null);
         }
 
         /// <summary>Called at the start of each frame: the stand-ins of outside services (the network)
@@ -680,8 +676,7 @@ namespace UnityEngine
                 foreach (var inv in b.invocations.ToList())
                 {
                     if (b.isDestroyed || inv.at > Time.time + 1e-4f) continue;
-                    if (inv.repeatRate > 0f) inv.at += inv.repeatRate;
-                    else b.invocations.Remove(inv);
+                    b.invocations.Remove(inv);
                     Call(b, inv.methodName, null);
                 }
         }

@@ -43,12 +43,6 @@ namespace UnityEngine
 
         internal static void Reset() { _pressed = _pressing = null; drawing.Clear(); Drawn = new List<string>(); fields = lastFields = 0; focus = -1; }
 
-        public static Color color { get; set; } = Color.white;
-
-        public static int depth { get; set; }
-
-        public static bool enabled { get; set; } = true;
-
         public static bool Button(Rect position, string text)
         {
             drawing.Add("[" + OneLine(text) + "]");

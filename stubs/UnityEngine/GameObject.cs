@@ -17,8 +17,6 @@ namespace UnityEngine
         internal System.Collections.Generic.List<Type> placeholderChain;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, new Type[0]) { }
 
         public GameObject(string name, params Type[] components)
@@ -39,8 +37,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return activeSelfFlag; } }
 
@@ -78,11 +74,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return Live.FirstOrDefault(type.IsInstanceOfType); }
 
-        public Component GetComponent(string type) { return Live.FirstOrDefault(c => c.GetType().Name == type); }
-
         public T[] GetComponents<T>() { return Live.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return Live.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
@@ -96,23 +88,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return Descendants(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return Descendants(includeInactive).SelectMany(g => g.Live).Where(type.IsInstanceOfType).ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = _transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         /// <summary>This object and its children, depth first; inactive ones only when asked.</summary>
@@ -142,15 +117,6 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -161,24 +127,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (var t = _transform; t != null; t = t.parent)
-                received |= Engine.Send(t.gameObject, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (var g in Descendants(false).ToList())
-                received |= Engine.Send(g, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input (Unity engine): keys, axes, buttons, touches and the mouse as
-// the start sets them for a frame. A key pressed with PressKey is down for that frame only.
+// Stand-in for UnityEngine.Input (Unity engine): keys and buttons as the start sets them for a
+// frame, and the axes that Unity's default input maps to keys; there are no touches. A key pressed
+// with PressKey is down for that frame only.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,21 +11,14 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly HashSet<string> buttons = new HashSet<string>();
-        private static Touch[] _touches = new Touch[0];
+        private static readonly Touch[] _touches = new Touch[0];
 
         /// <summary>Not Unity API: the start presses a key for the next frame.</summary>
         public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
 
-        /// <summary>Not Unity API: the start holds an axis at a value (0 lets it go).</summary>
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-
         /// <summary>Not Unity API: the start holds a virtual button (Fire1, Nitro ...).</summary>
         public static void SetButton(string buttonName, bool pressed) { if (pressed) buttons.Add(buttonName); else buttons.Remove(buttonName); }
-
-        /// <summary>Not Unity API: the touches of the next frames.</summary>
-        public static void SetTouches(params Touch[] value) { _touches = value; }
 
         /// <summary>Not Unity API: called by the engine at the end of each frame.</summary>
         internal static void EndFrame()
@@ -34,41 +28,24 @@ namespace UnityEngine
             down.Clear();
         }
 
-        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); buttons.Clear(); _touches = new Touch[0]; mousePosition = Vector3.zero; }
+        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); buttons.Clear(); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(ToKey(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(ToKey(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(ToKey(name)); }
 
-        private static KeyCode ToKey(string name)
-        {
-            KeyCode k;
-            var n = name.Replace(" ", "");
-            if (n == "up" || n == "down" || n == "left" || n == "right") n += "arrow";
-            if (n == "enter") n = "return";
-            return System.Enum.TryParse(n, true, out k) ? k : KeyCode.None;
-        }
-
-        /// <summary>An axis the start holds, else the keys that Unity's default input maps to it.</summary>
+        /// <summary>The keys that Unity's default input maps to the axis.</summary>
         public static float GetAxis(string axisName)
         {
-            float v;
-            if (axes.TryGetValue(axisName, out v) && v != 0f) return v;
             if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
             if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
             return 0f;
         }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
         /// <summary>A button the start holds, else the keys that Unity's default input maps to it
         /// (Fire1: left Ctrl or the left mouse button, Fire2: left Alt or the right one, Fire3: left
         /// Shift or the middle one, Jump: Space).</summary>
         public static bool GetButton(string buttonName) { return buttons.Contains(buttonName) || DefaultKeys(buttonName).Any(GetKey); }
-        public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName) || DefaultKeys(buttonName).Any(GetKeyDown); }
 
         private static KeyCode[] DefaultKeys(string buttonName)
         {
@@ -81,13 +58,9 @@ namespace UnityEngine
                 default: return new KeyCode[0];
             }
         }
-        public static bool GetButtonUp(string buttonName) { return false; }
 
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-
-        public static Vector3 mousePosition { get; set; }
 
         public static bool anyKey { get { return held.Count > 0 || buttons.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
@@ -95,7 +68,6 @@ namespace UnityEngine
         public static Touch[] touches { get { return _touches; } }
         public static int touchCount { get { return _touches.Length; } }
         public static Touch GetTouch(int index) { return _touches[index]; }
-        public static bool multiTouchEnabled { get; set; }
 
         public static Vector3 acceleration { get; set; }
 
@@ -104,20 +76,11 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Began = 0
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 

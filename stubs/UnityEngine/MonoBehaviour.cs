@@ -17,26 +17,15 @@ namespace UnityEngine
         {
             public string methodName;
             public float at;
-            public float repeatRate;
         }
 
         public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
 
         /// <summary>Runs the routine at once up to its first yield; it goes on in later frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var match = Regex.Match(routine.GetType().Name, "^<(.+)>d__");
             return StartCoroutine(routine, match.Success ? match.Groups[1].Value : routine.GetType().Name);
-        }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var routine = Engine.Call(this, methodName, value) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine, methodName);
         }
 
         private Coroutine StartCoroutine(IEnumerator routine, string methodName)
@@ -59,31 +48,15 @@ namespace UnityEngine
             foreach (var co in coroutines.Where(c => c.methodName == methodName).ToList()) Engine.Stop(co);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in coroutines.Where(c => c.stack.Contains(routine)).ToList()) Engine.Stop(co);
-        }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
-
         public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) Engine.Stop(co); }
 
         public void Invoke(string methodName, float time)
         {
-            invocations.Add(new Invocation { methodName = methodName, at = Time.time + time, repeatRate = -1f });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invocations.Add(new Invocation { methodName = methodName, at = Time.time + time, repeatRate = repeatRate });
+            invocations.Add(new Invocation { methodName = methodName, at = Time.time + time });
         }
 
         public void CancelInvoke() { invocations.Clear(); }
 
         public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.methodName == methodName); }
-
-        public bool IsInvoking() { return invocations.Count > 0; }
-
-        public bool IsInvoking(string methodName) { return invocations.Any(i => i.methodName == methodName); }
     }
 }

@@ -39,16 +39,11 @@ namespace UnityEngine
 
     public enum DeviceType
     {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
         Desktop = 3
     }
 
     public enum NPOTSupport
     {
-        None = 0,
-        Restricted = 1,
         Full = 2
     }
 }

@@ -9,11 +9,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         public static float deltaTime { get { return Step * timeScale; } }
-        public static float unscaledDeltaTime { get { return Step; } }
         public static float fixedDeltaTime { get; set; } = Step;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; internal set; }

@@ -3,13 +3,9 @@
 // answers unpaid through OnPurchaseFailed, and the store lists no prices. Only a test may make the
 // purchase last asked for succeed, through CompletePendingPurchase; nothing in the game calls it.
 using System;
-using System.Collections.Generic;
 
 public class GooglePlayBilling
 {
-    /// <summary>The prices that the store lists, by product id; nothing is listed here.</summary>
-    public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
-
     private static GooglePlayBilling pendingClient;
     private static string pendingProductId;
 
@@ -24,11 +20,10 @@ public class GooglePlayBilling
         if (OnPurchaseFailed != null) OnPurchaseFailed(productId);
     }
 
-    /// <summary>The store's price of the product, or an empty string when the store lists none.</summary>
+    /// <summary>The store's price of the product: an empty string, as the store lists none.</summary>
     public string GetPrice(string productId)
     {
-        string price;
-        return Prices.TryGetValue(productId, out price) ? price : string.Empty;
+        return string.Empty;
     }
 
     /// <summary>Not the plug-in's API, for tests only: the store reports the purchase last asked

@@ -69,7 +69,6 @@ namespace AnimationOrTween
     public enum DisableCondition
     {
         DisableAfterReverse = -1,
-        DoNotDisable = 0,
-        DisableAfterForward = 1
+        DoNotDisable = 0
     }
 }

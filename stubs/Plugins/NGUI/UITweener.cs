@@ -18,7 +18,6 @@ public abstract class UITweener : MonoBehaviour
 
     public OnFinished onFinished;
     public Style style = Style.Once;
-    public float duration = 1f;
     public int tweenGroup = 0;
     public GameObject eventReceiver;
     public string callWhenFinished;
@@ -51,7 +50,6 @@ public abstract class UITweener : MonoBehaviour
     {
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
-        comp.duration = duration;
         comp.style = Style.Once;
         comp.onFinished = null;
         comp.eventReceiver = null;

@@ -1,13 +1,11 @@
 // Stand-in for OllehStore (Olleh market billing bridge, KT Korea): nothing is ever paid, so a
-// purchase fails through OnPurchaseError. Only a test's own CompletePendingPurchase call makes
-// the purchase last asked for succeed.
+// purchase fails through OnPurchaseError, and OnPurchaseSuccess is never raised.
 using System;
 using UnityEngine;
 
 public class OllehStore : MonoBehaviour
 {
     private static OllehStore instance;
-    private string pendingItemID;
 
     /// <summary>The bridge's object, made on first use and kept across scenes.</summary>
     public static OllehStore Instance
@@ -37,16 +35,6 @@ public class OllehStore : MonoBehaviour
     public void purchase(string itemID)
     {
         Debug.Log("OllehStore: purchase " + itemID + " not paid");
-        pendingItemID = itemID;
         if (OnPurchaseError != null) OnPurchaseError(itemID);
-    }
-
-    /// <summary>Not part of the bridge, for tests only: the purchase last asked for succeeds.</summary>
-    public void CompletePendingPurchase()
-    {
-        if (pendingItemID == null) return;
-        var itemID = pendingItemID;
-        pendingItemID = null;
-        if (OnPurchaseSuccess != null) OnPurchaseSuccess(itemID);
     }
 }

@@ -15,8 +15,6 @@ public class OpenIABEventManager
     public static event Action<string> consumePurchaseFailedEvent;
 
     internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
-    internal static void RaisePurchaseSucceeded(Purchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
     internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
-    internal static void RaiseConsumePurchaseSucceeded(Purchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
     internal static void RaiseConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
 }

@@ -1,8 +1,6 @@
-// Stand-in for OpenIAB's OnePF.SkuDetails (OpenIAB in-app billing plug-in): a product's details.
+// Stand-in for OpenIAB's OnePF.SkuDetails (OpenIAB in-app billing plug-in): a product's details
+// (the game reads none).
 namespace OnePF
 {
-    public class SkuDetails
-    {
-        public string Sku { get; set; }
-    }
+    public class SkuDetails { }
 }

@@ -1,13 +1,6 @@
 // Stand-in for ExitGames.Client.Photon.OperationResponse (Photon client library): the server's answer
-// to one operation (0 = done).
-using System.Collections.Generic;
-
+// to one operation (the game reads nothing from it).
 namespace ExitGames.Client.Photon
 {
-    public class OperationResponse
-    {
-        public byte OperationCode;
-        public short ReturnCode;
-        public Dictionary<byte, object> Parameters;
-    }
+    public class OperationResponse { }
 }

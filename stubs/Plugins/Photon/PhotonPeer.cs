@@ -89,8 +89,8 @@ namespace ExitGames.Client.Photon
             var own = session;
             if (s == null || own == null)
                 return false;
-            short returnCode = s.Handle(own, customOpCode, new Dictionary<byte, object>(customOpParameters ?? new Dictionary<byte, object>()));
-            var response = new OperationResponse { OperationCode = customOpCode, ReturnCode = returnCode, Parameters = new Dictionary<byte, object>() };
+            s.Handle(own, customOpCode, new Dictionary<byte, object>(customOpParameters ?? new Dictionary<byte, object>()));
+            var response = new OperationResponse();
             Queue(() => listener.OnOperationResponse(response));
             return true;
         }

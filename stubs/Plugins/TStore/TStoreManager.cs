@@ -1,13 +1,11 @@
 // Stand-in for TStoreManager (T store billing bridge, SK Korea): nothing is ever paid, so a
-// purchase fails through OnPurchaseFailed. Only a test's own CompletePendingPurchase call makes
-// the purchase last asked for succeed.
+// purchase fails through OnPurchaseFailed, and OnPurchaseSuccess is never raised.
 using System;
 using UnityEngine;
 
 public class TStoreManager : MonoBehaviour
 {
     private static TStoreManager instance;
-    private string pendingItemID;
 
     /// <summary>The bridge's object, made on first use and kept across scenes.</summary>
     public static TStoreManager Instance
@@ -37,16 +35,6 @@ public class TStoreManager : MonoBehaviour
     public void purchase(string itemID)
     {
         Debug.Log("TStoreManager: purchase " + itemID + " not paid");
-        pendingItemID = itemID;
         if (OnPurchaseFailed != null) OnPurchaseFailed(itemID);
-    }
-
-    /// <summary>Not part of the bridge, for tests only: the purchase last asked for succeeds.</summary>
-    public void CompletePendingPurchase()
-    {
-        if (pendingItemID == null) return;
-        var itemID = pendingItemID;
-        pendingItemID = null;
-        if (OnPurchaseSuccess != null) OnPurchaseSuccess(itemID);
     }
 }
