@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         /// <summary>The China build: its deploy type, and the hub's speed match, kill match and
         /// ranking buttons that its scene shows.</summary>
-        public static void BootChina(Action beforeHub = null)
+        internal static void BootChina(Action beforeHub = null)
         {
             OnlineHub.Boot(d =>
             {
