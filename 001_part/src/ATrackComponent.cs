@@ -60,16 +60,33 @@ public abstract class ATrackComponent
 
 	public abstract string watermarkDescription();
 
-	public abstract void checkScore();
+	/// <summary>
+	/// Stored stars are never lowered.
+	/// </summary>
+	public virtual void checkScore()
+	{
+		int stars = StarsForPlace(RaceRules.Player.Stats.Place);
+		if (RaceStars < stars)
+		{
+			RaceStars = stars;
+		}
+	}
 
-	public abstract void updateLeague(CupLeague league);
+	/// <summary>
+	/// A race outside any cup gives no league points.
+	/// </summary>
+	public virtual void updateLeague(CupLeague league)
+	{
+	}
 
-	public abstract void walkover(CupLeague league);
+	public virtual void walkover(CupLeague league)
+	{
+	}
 
 	/// <summary>
 	/// Stars for a place: 3 for the winner, 2 for second, 1 for third, none below.
 	/// </summary>
-	protected static int StarsForPlace(int place)
+	private static int StarsForPlace(int place)
 	{
 		return place >= 1 && place <= 3 ? 4 - place : 0;
 	}

@@ -33,12 +33,4 @@ public class BenchmarkTrackComponent : ATrackComponent
 	public override void checkScore()
 	{
 	}
-
-	public override void updateLeague(CupLeague league)
-	{
-	}
-
-	public override void walkover(CupLeague league)
-	{
-	}
 }

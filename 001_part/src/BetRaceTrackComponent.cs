@@ -34,24 +34,4 @@ public class BetRaceTrackComponent : ATrackComponent
 	{
 		return "betRaceWatermarkDescription";
 	}
-
-	/// <summary>
-	/// Stored stars are never lowered.
-	/// </summary>
-	public override void checkScore()
-	{
-		int stars = StarsForPlace(RaceRules.Player.Stats.Place);
-		if (RaceStars < stars)
-		{
-			RaceStars = stars;
-		}
-	}
-
-	public override void updateLeague(CupLeague league)
-	{
-	}
-
-	public override void walkover(CupLeague league)
-	{
-	}
 }

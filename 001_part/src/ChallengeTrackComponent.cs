@@ -45,10 +45,6 @@ public class ChallengeTrackComponent : ATrackComponent
 		IsPlayerWinner = RaceRules.Player.Stats.Place == 1;
 	}
 
-	public override void updateLeague(CupLeague league)
-	{
-	}
-
 	public override void walkover(CupLeague league)
 	{
 		IsPlayerWinner = false;

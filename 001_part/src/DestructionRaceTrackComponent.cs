@@ -37,22 +37,13 @@ public class DestructionRaceTrackComponent : ATrackComponent
 		return "destructionRaceWatermarkDescription";
 	}
 
-	/// <summary>
-	/// Stored stars are never lowered.
-	/// </summary>
 	public override void checkScore()
 	{
-		int place = RaceRules.Player.Stats.Place;
-		if (place == 1)
+		if (RaceRules.Player.Stats.Place == 1)
 		{
 			GameManager.Instance.singlePlayer.PlayerWonTrack(trackIndex);
 		}
-
-		int stars = StarsForPlace(place);
-		if (RaceStars < stars)
-		{
-			RaceStars = stars;
-		}
+		base.checkScore();
 	}
 
 	public override void updateLeague(CupLeague league)

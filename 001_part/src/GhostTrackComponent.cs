@@ -33,24 +33,4 @@ public class GhostTrackComponent : ATrackComponent
 	{
 		return "ghostRaceWatermarkDescription";
 	}
-
-	/// <summary>
-	/// Stored stars are never lowered.
-	/// </summary>
-	public override void checkScore()
-	{
-		int stars = StarsForPlace(RaceRules.Player.Stats.Place);
-		if (RaceStars < stars)
-		{
-			RaceStars = stars;
-		}
-	}
-
-	public override void updateLeague(CupLeague league)
-	{
-	}
-
-	public override void walkover(CupLeague league)
-	{
-	}
 }

@@ -99,12 +99,7 @@ public class SingleRaceTrackComponent : ATrackComponent
 			GameManager.Instance.singlePlayer.PlayerWonTrack(trackIndex);
 			TotalWinnings++;
 		}
-
-		int stars = StarsForPlace(place);
-		if (RaceStars < stars)
-		{
-			RaceStars = stars;
-		}
+		base.checkScore();
 	}
 
 	public override void updateLeague(CupLeague league)
