@@ -22,7 +22,8 @@ public class PhotonGhostServer
 	}
 
 	/// <summary>
-	/// Uploads a run; it is kept with the difficulty category of the ship it was raced with.
+	/// Uploads a run; it is kept with the difficulty the ghost race was run at, where the next race
+	/// of that track and difficulty asks for it.
 	/// </summary>
 	public void SendData(int position, int track, int ship, float time, GhostInterpolation[] interpolations)
 	{
@@ -37,8 +38,7 @@ public class PhotonGhostServer
 		StringWriter writer = new StringWriter();
 		serializer.Serialize(writer, protocol);
 
-		int difficulty = (int)GameManager.Instance.dummy.player.playerShips[ship].getShipProfile().multiplayerDiffCategory;
-		Send(220, track, difficulty, position, time, writer.ToString());
+		Send(220, track, (int)GameManager.Instance.multiplayer.ghosts.MultiplayerDifficulty, position, time, writer.ToString());
 	}
 
 	/// <summary>

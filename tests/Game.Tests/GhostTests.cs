@@ -72,8 +72,11 @@ namespace Game.Tests
                     "wait 1", "trigger Player Checkpoint3", "wait 1", "trigger Player Checkpoint0");
         }
 
+        /// <summary>The run goes up at the difficulty it was raced at (the locked game's hardest), so
+        /// the next player of the track, Bob, races it as a ghost named PC from its start place, and
+        /// PC's next race gets Bob's.</summary>
         [Fact]
-        public void GhostRaceAgainstFakeGhostsPaysThePrizeAndUploadsTheRun()
+        public void GhostRaceAgainstFakeGhostsPaysThePrizeAndTheRunsAreExchanged()
         {
             BootIntoGhostMenu();
             var screen = TestGame.Run("show");
@@ -89,14 +92,17 @@ namespace Game.Tests
             TestGame.Run("wait 4");
             Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
 
-            // The run went up with the ship's category (the first ship is EASY) and comes back to
-            // another player.
-            var ghost = new OtherPlayer("zed").Ghosts(0, 0).Single();
-            Assert.Equal("PC", ghost.Username);
-            Assert.Equal(0, ghost.TrackIndex);
-            Assert.Equal(0, ghost.ShipIndex);
-            Assert.True(ghost.Interpolations.Length > 100);
-            Assert.Equal(new[] { 0, 1, 2, 3 }, ghost.Interpolations.Select(i => i.lap).Distinct().OrderBy(l => l));
+
+            TestGame.Run("click BackToChoiceBtn", "wait 1", "click CreateAccountButton", "type NewLogin Bob",
+                "type NewPassword pw", "click CreateBtn", "wait 1", "click GhostModeBtn", "wait 0.2");
+            StartAndDriveThreeLaps();
+            var ghost = Host.GameStart.Lookup("ShipStartPosition/StartPosition1/PC").GetComponent<GhostShip>();
+            Assert.True(ghost.interpolations.Length > 100);
+            Assert.Equal(new[] { 0, 1, 2, 3 }, ghost.interpolations.Select(i => i.lap).Distinct().OrderBy(l => l));
+
+            TestGame.Run("wait 4", "click BackToChoiceBtn", "wait 1", "click QuickLoginButton", "wait 1",
+                "click GhostModeBtn", "wait 0.2", "click GhostRaceMenu/StartGameBtn", "wait 2");
+            Assert.NotNull(Host.GameStart.Lookup("ShipStartPosition/StartPosition2/Bob").GetComponent<GhostShip>());
         }
 
         /// <summary>The locked game races at the hardest category, so a hard run of another player
@@ -136,7 +142,7 @@ namespace Game.Tests
             BootIntoGhostMenu(d => d["GameManager"]["GameManager"]["tracks"][0]["ghostMaximumTime"] = 5f);
             StartAndDriveThreeLaps();
             Assert.Contains("CountingLabel: \"END OF RACE\"", TestGame.Run("show"));
-            Assert.Empty(new OtherPlayer("zed").Ghosts(0, 0));
+            Assert.Empty(new OtherPlayer("zed").Ghosts(0, 2));
         }
     }
 }

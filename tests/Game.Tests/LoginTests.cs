@@ -6,13 +6,13 @@ namespace Game.Tests
     /// <summary>Job 19: log in, register, fast log-in and log out, from the choice scene.</summary>
     public class LoginTests
     {
-        private static void BootAtChoiceScene(System.Action prefs = null, bool keepServer = false)
+        private static void BootAtChoiceScene(System.Action prefs = null)
         {
             TestGame.Boot(() =>
             {
                 PlayerPrefs.SetInt("WasLanguageSelected", 1);
                 if (prefs != null) prefs();
-            }, keepServer);
+            });
             TestGame.Run("wait 4");
         }
 
@@ -74,10 +74,11 @@ namespace Game.Tests
         }
 
         /// <summary>Where fast log-in is not the default, the log-in scene logs in by itself with the
-        /// saved name and password while auto log-in is on; coming back from the hub blocks that once,
-        /// and the remembered password is filled in all the same.</summary>
+        /// saved name and password while auto log-in is on, after a restart too (the server keeps the
+        /// account); coming back from the hub blocks that once, and the remembered password is filled
+        /// in all the same.</summary>
         [Fact]
-        public void AutoLogInWithTheSavedPasswordUnlessComingBackFromTheHub()
+        public void AfterARestartAutoLogInWithTheSavedPasswordUnlessComingBackFromTheHub()
         {
             BootAtChoiceScene(() => PlayerPrefs.SetInt("FastLoginAsDefault", 0));
             TestGame.Run("click MultipplayerButton", "wait 1");
@@ -85,13 +86,9 @@ namespace Game.Tests
             Register("cid", "pw");
             Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
 
-            BootAtChoiceScene(() =>
-            {
-                PlayerPrefs.SetInt("FastLoginAsDefault", 0);
-                PlayerPrefs.SetString("savedLogin", "cid");
-                PlayerPrefs.SetString("savedPassword", "pw");
-            }, keepServer: true);
-            TestGame.Run("click MultipplayerButton", "wait 2");
+            TestGame.Run("quit");
+            TestGame.Restart();
+            TestGame.Run("wait 4", "click MultipplayerButton", "wait 2");
             Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
             Assert.Contains("UsernameLabel: \"cid\"", TestGame.Run("show"));
 

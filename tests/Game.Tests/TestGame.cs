@@ -9,21 +9,35 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Starts the game the way the start does, with its preferences in a new temporary folder
-    /// and a new game server (unless the test keeps the one it has); a test may change data/'s values
+    /// and the game server started from a new temporary folder; a test may change data/'s values
     /// (another build, say).</summary>
     public static class TestGame
     {
-        private static string prefs;
+        private static string prefs, server;
 
-        public static void Boot(Action beforeBoot = null, bool keepServer = false, Action<JObject> data = null)
+        public static void Boot(Action beforeBoot = null, Action<JObject> data = null)
         {
-            if (!keepServer) PhotonStandIn.GameServer.Reset();
-            if (prefs != null && Directory.Exists(prefs)) Directory.Delete(prefs, true);
-            prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(prefs);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
+            server = NewFolder(server, "GAME_SERVER_DATA_PATH");
+            PhotonStandIn.GameServer.Reset();
+            prefs = NewFolder(prefs, "UNITY_PERSISTENT_DATA_PATH");
             if (beforeBoot != null) beforeBoot();
             GameStart.Boot(data);
+        }
+
+        /// <summary>Quits and starts the game again, with the same preferences and server folder.</summary>
+        public static void Restart()
+        {
+            PhotonStandIn.GameServer.Reset();
+            GameStart.Boot(null);
+        }
+
+        private static string NewFolder(string old, string variable)
+        {
+            if (old != null && Directory.Exists(old)) Directory.Delete(old, true);
+            var path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            Environment.SetEnvironmentVariable(variable, path);
+            return path;
         }
 
         public static string Run(params string[] commands)

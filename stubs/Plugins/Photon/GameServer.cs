@@ -23,9 +23,14 @@
 //   ranking: ops 231 result {0 track, 1 mode, 2 time, 3 kills}, 232 table {0 track, 1 mode,
 //            2 weekly}; event 231 table {0 names, 1 times, 2 kills}.
 // Its clock is the game's (UnityEngine.Time.realtimeSinceStartup), so runs are repeatable.
+// Accounts, ghosts and results are kept in server.json in its own folder (the environment variable
+// GAME_SERVER_DATA_PATH, by default the user's local application data folder, GameServer): read
+// when it starts, written at each change.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace PhotonStandIn
 {
@@ -65,21 +70,61 @@ namespace PhotonStandIn
             }
         }
 
-        /// <summary>Starts a new, empty server at the address.</summary>
+        /// <summary>Starts a new server at the address with what its folder keeps.</summary>
         public static GameServer Start(string address)
         {
             var server = new GameServer();
+            server.Load();
             lock (running)
                 running[Normalize(address)] = server;
             return server;
         }
 
-        /// <summary>Stops every server and starts an empty one at localhost:5055 (tests start clean).</summary>
+        /// <summary>Stops every server and starts one at localhost:5055 (tests start clean: each points
+        /// the folder at a new one).</summary>
         public static void Reset()
         {
             lock (running)
                 running.Clear();
             Start("localhost:5055");
+        }
+
+        private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+
+        private static string FilePath
+        {
+            get
+            {
+                var folder = Environment.GetEnvironmentVariable("GAME_SERVER_DATA_PATH");
+                if (string.IsNullOrEmpty(folder))
+                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameServer");
+                return Path.Combine(folder, "server.json");
+            }
+        }
+
+        /// <summary>What the file keeps.</summary>
+        private class Kept
+        {
+            public List<Account> Accounts = new List<Account>();
+            public List<Ghost> Ghosts = new List<Ghost>();
+            public List<Result> Results = new List<Result>();
+        }
+
+        private void Load()
+        {
+            if (!File.Exists(FilePath))
+                return;
+            var kept = JsonSerializer.Deserialize<Kept>(File.ReadAllText(FilePath), Json);
+            foreach (var a in kept.Accounts)
+                accounts[a.Name] = a;
+            ghosts.AddRange(kept.Ghosts);
+            results.AddRange(kept.Results);
+        }
+
+        private void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(new Kept { Accounts = accounts.Values.ToList(), Ghosts = ghosts, Results = results }, Json));
         }
 
         private static string Normalize(string address)
@@ -207,6 +252,7 @@ namespace PhotonStandIn
                 case 250:
                     if (s.account == null) return false;
                     s.account.Properties[(string)p[0]] = (string)p[1];
+                    Save();
                     return true;
             }
             if (s.account == null)
@@ -239,11 +285,13 @@ namespace PhotonStandIn
                     return true;
                 case 220:
                     ghosts.Add(new Ghost { User = s.Name, Track = (int)p[0], Difficulty = (int)p[1], Position = (int)p[2], Time = (float)p[3], Data = (string)p[4] });
+                    Save();
                     return true;
                 case 221: return Ghosts(s, (int)p[0], (int)p[1]);
                 case 230: return BetNames(s);
                 case 231:
                     results.Add(new Result { User = s.Name, Track = (int)p[0], Mode = (int)p[1], Time = (float)p[2], Kills = (int)p[3], At = Now });
+                    Save();
                     return true;
                 case 232: return Ranking(s, (int)p[0], (int)p[1], (bool)p[2]);
             }
@@ -295,6 +343,7 @@ namespace PhotonStandIn
             LeaveLobby(s);
             s.account = account;
             account.LastLogin = Now;
+            Save();
             Send(s, 255, new Dictionary<string, string>(account.Properties));
         }
 
@@ -306,6 +355,7 @@ namespace PhotonStandIn
                 return false;
             }
             accounts[name] = new Account { Name = name, Password = password };
+            Save();
             Send(s, 252);
             return true;
         }
