@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Mail;
 using UnityEngine;
 
 public class FeedBackWindow : MonoBehaviour
@@ -9,6 +11,8 @@ public class FeedBackWindow : MonoBehaviour
     public string FromMail;
     public string ToMail;
     public string MailPassword;
+    public string MailHost;
+    public int MailPort;
 
     void Start()
     {
@@ -26,6 +30,11 @@ public class FeedBackWindow : MonoBehaviour
 
     private void SendFeedback(string text)
     {
+        using (var client = new SmtpClient(MailHost, MailPort))
+        {
+            client.Credentials = new NetworkCredential(FromMail, MailPassword);
+            client.Send(FromMail, ToMail, "Feedback", text);
+        }
     }
 
     /// <summary>

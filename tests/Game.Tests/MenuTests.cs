@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using Host;
+using netDumbster.smtp;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,20 +12,20 @@ namespace Game.Tests
     /// prizes, locks), settings, music, links and the simple (kiosk) build, run from the start.</summary>
     public class MenuTests
     {
-        private static void BootToChoice(Action prefs = null)
+        private static void BootToChoice(Action prefs = null, Action<JObject> data = null)
         {
             TestGame.Boot(() =>
             {
                 PlayerPrefs.SetInt("WasLanguageSelected", 1);
                 if (prefs != null) prefs();
-            });
+            }, data: data);
             TestGame.Run("wait 4");
         }
 
         /// <summary>To the hub past its first-visit popups (welcome bonus, tutorial suggestion).</summary>
-        private static void BootToHub(Action prefs = null)
+        private static void BootToHub(Action prefs = null, Action<JObject> data = null)
         {
-            BootToChoice(prefs);
+            BootToChoice(prefs, data);
             TestGame.Run("click SinglePlayerButton", "wait 1");
             if (GameStart.Lookup("InfoOk") != null) TestGame.Run("click InfoOk");
             if (GameStart.Lookup("PopupNo") != null) TestGame.Run("click PopupNo");
@@ -212,9 +214,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LinksOpenTheirPagesAndFeedbackIsSentAndCleared()
+        public void LinksOpenTheirPagesAndFeedbackIsMailedAndCleared()
         {
-            BootToHub();
+            using var mail = SimpleSmtpServer.Start();
+            BootToHub(data: d => d["Scenes"]["MainMenu"]["FeedBackWindow"]["MailPort"] = mail.Configuration.Port);
             var log = Logged("click FacebookBtn", "click WeldedexGamesBtn", "click MoreGamesBtn");
             Assert.Contains("OpenURL: " + GameManager.Instance.FacebookUrl, log);
             Assert.Contains("OpenURL: " + GameManager.Instance.WeldedexGamesUrl, log);
@@ -223,8 +226,17 @@ namespace Game.Tests
 
             TestGame.Run("click FeedbackButton", "type FeedbackInput Great game", "click FeedbackSendBtn");
             Assert.Null(GameStart.Lookup("FeedBackWindow"));
+            Assert.Equal("Great game", Assert.Single(mail.ReceivedEmail).MessageParts[0].BodyData);
             TestGame.Run("click FeedbackButton");
             Assert.Equal("", GameStart.Lookup("FeedbackInput").GetComponent<UIInput>().text);
+            TestGame.Run("type FeedbackInput More tracks", "click FeedbackSendBtn");
+            Assert.Equal(2, mail.ReceivedEmailCount);
+            Assert.Contains(mail.ReceivedEmail, m => m.MessageParts[0].BodyData == "More tracks");
+            foreach (var m in mail.ReceivedEmail)
+            {
+                Assert.Equal("player@example.com", m.FromAddress.Address);
+                Assert.Equal("feedback@example.com", Assert.Single(m.ToAddresses).Address);
+            }
         }
 
         /// <summary>The hub is left (as for a league race) and loaded again; the menu it keeps
