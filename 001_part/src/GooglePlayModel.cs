@@ -270,18 +270,24 @@ public class GooglePlayModel : AModeModel
     }
 	
 	/// <summary>
-	/// Only opens the invite screen with the bounds 1 and 3; the result comes back later through
-	/// the match callbacks.
+	/// Opens the invite screen with the bounds 1 and 3; the result comes back later through the
+	/// match callbacks, subscribed to the plug-in's room results.
 	/// </summary>
 	public IEnumerator FindGame(int track)
 	{
 	    Debug.Log("show invite players");
+	    GPGSUnityPlugin.RoomConnected += MatchFound;
+	    GPGSUnityPlugin.RoomConnectionFailed += MathmakingFailed;
+	    GPGSUnityPlugin.InvitationCancelled += MatchmakingCancelled;
 	    GPGSUnityPlugin.ShowInvitePlayers(1, 3);
         yield break;
     }
 
     void UnsubscribeEvents()
 	{
+	    GPGSUnityPlugin.RoomConnected -= MatchFound;
+	    GPGSUnityPlugin.RoomConnectionFailed -= MathmakingFailed;
+	    GPGSUnityPlugin.InvitationCancelled -= MatchmakingCancelled;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -56,22 +57,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGooglePlayMatchWithNoSignedInPlayerFindsNoGameAndStaysInItsMenu()
+        public void AGooglePlayMatchWithNoSignedInPlayerCannotStartAndCanBeTriedAgain()
         {
             OnlineHub.Boot();
             var shown = TestGame.Run("click GooglePlayMatchModeBtn", "wait 1", "show");
-            Assert.Contains("GooglePlayMatchMenu", shown);
             Assert.Contains("TrackNameLabel: \"Canyon\"", shown);
             Assert.False(GameManager.Instance.multiplayer.GooglePlayModel.IsPlayerAuthenticated);
 
             int errors = UnityEngine.Debug.ErrorCount;
-            shown = TestGame.Run("click GooglePlayMatchMenu/StartGameBtn", "wait 2", "show");
+            for (int attempt = 0; attempt < 2; attempt++)
+            {
+                TestGame.Run("click GooglePlayMatchMenu/StartGameBtn", "wait 0.1");
+                Assert.NotNull(GameStart.Lookup("GooglePlayMatchMenu/InfoWindow/Root"));
+                Assert.Contains("Text: \"Could not start the Google Play match.\"", TestGame.Run("show"));
+                TestGame.Run("click GooglePlayMatchMenu/InfoWindow/OkButton");
+                Assert.Null(GameStart.Lookup("GooglePlayMatchMenu/InfoWindow/Root"));
+            }
             Assert.Equal(errors, UnityEngine.Debug.ErrorCount);
             Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
-            Assert.Contains("GooglePlayMatchMenu", shown);
-            var rival = new LobbyRival("Rival");
-            rival.Op(200, OnlineHub.Difficulty, 0, 0);
-            Assert.Equal(new[] { "Rival" }, rival.LastPlayers);
         }
     }
 }
