@@ -204,12 +204,23 @@ namespace Host
                     Engine.Frame();
                     return "";
                 case "gui":
-                    GUI.Press(rest);
+                    // A trailing number that is no part of a drawn button's text picks the Nth button.
+                    var nth = System.Text.RegularExpressions.Regex.Match(rest, @"^(.+) (\d+)$");
+                    if (nth.Success && !GUI.Drawn.Contains("[" + rest + "]")) GUI.Press(nth.Groups[1].Value, int.Parse(nth.Groups[2].Value));
+                    else GUI.Press(rest, 1);
+                    Engine.Frame();
+                    return "";
+                case "scrollbar":
+                    var bar = rest.Split(' ');
+                    GUI.Scroll(int.Parse(bar[0]), float.Parse(bar[1], System.Globalization.CultureInfo.InvariantCulture));
                     Engine.Frame();
                     return "";
                 case "type":
                     var typed = rest.Split(new[] { ' ' }, 2);
                     return WithObject(typed[0], go => go.GetComponent<UIInput>().text = typed.Length > 1 ? typed[1] : "");
+                case "slide":
+                    var slid = rest.Split(' ');
+                    return WithObject(slid[0], go => go.GetComponent<UISlider>().sliderValue = float.Parse(slid[1], System.Globalization.CultureInfo.InvariantCulture));
                 case "trigger":
                 case "collide":
                     var pair = rest.Split(' ');

@@ -24,14 +24,14 @@ namespace Game.Tests
         public void SingleplayerPageSetsUpARaceAndLoadsItWithTheFrameRateAndSpeedShown()
         {
             BootTestScene();
-            var screen = TestGame.Run("gui SINGLEPLAYER", "gui SINGLE", "gui +", "show");
+            var screen = TestGame.Run("gui SINGLEPLAYER", "gui SINGLE", "gui +", "gui + 3", "show");
             Assert.Contains("gui DIFFICULT: medium", screen);
-            Assert.Contains("gui TRACK: Track1 (STARS: 0)", screen);
+            Assert.Contains("gui TRACK: Track2 (STARS: 0)", screen);
             var fps = float.Parse(Regex.Match(screen, @"gui FPS: ([0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
             Assert.Equal(30f, fps, 2);
 
             screen = TestGame.Run("gui PLAY", "wait 1", "show");
-            Assert.Equal("Track1", Application.loadedLevelName);
+            Assert.Equal("Track2", Application.loadedLevelName);
             Assert.Same(GameManager.Instance.singlePlayer.singleRaceModel, GameManager.Instance.CurrentModel);
             Assert.Equal("medium", GameManager.Instance.CurrentModel.RaceRules.DifficultLevel.name);
             // The race scene's speed indicator follows the player's ship.
@@ -117,6 +117,14 @@ namespace Game.Tests
             Assert.Contains("gui TRACK: Track3", screen);
             Assert.Contains("gui LOCKED", screen);
             Assert.DoesNotContain("gui [PLAY]", screen);
+        }
+
+        [Fact]
+        public void SettingsPageScrollbarSetsTheMusicVolume()
+        {
+            BootTestScene();
+            TestGame.Run("gui SINGLEPLAYER", "gui SETTINGS", "scrollbar 2 0.25");
+            Assert.Equal(0.25f, PlayerPrefs.GetFloat("musicVolume"));
         }
 
         [Fact]

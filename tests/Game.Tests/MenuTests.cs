@@ -177,9 +177,11 @@ namespace Game.Tests
             Assert.Equal(0.65f + 0.7f / 8, PlayerPrefs.GetFloat("KeyboardControl"), 0.001f);
             Assert.Contains("ControllLabel: \"Keyboard\"", TestGame.Run("show"));
 
-            // The volume sliders are inverted: the slider at 0.75 is a volume of 0.25.
-            GameStart.Lookup("MusicVolumeSlider").GetComponent<UISlider>().sliderValue = 0.75f;
+            // The volume sliders are inverted: the slider at 0.75 is a volume of 0.25, which the
+            // music player divides by the settings' denominator.
+            TestGame.Run("slide MusicVolumeSlider 0.75");
             Assert.Equal(0.25f, PlayerPrefs.GetFloat("musicVolume"), 0.001f);
+            Assert.Equal(0.25f / GameManager.Instance.settings.MusicVolumeDenominator, MusicPlayer.Instance.audio.volume, 0.001f);
 
             // The graphics setting is applied when the window closes and the player confirms.
             TestGame.Run("click GraphicsQualityBtn", "click GraphicsQualityBtn");
