@@ -91,7 +91,8 @@ namespace Host
                 var values = new JObject(spec.Properties().Where(v => !v.Name.StartsWith("@")));
                 if (values.Count > 0) Fill(go.GetComponent(MainClass(p.Name, spec)), values);
                 foreach (var with in spec["@with"] is JObject w ? w.Properties() : Enumerable.Empty<JProperty>())
-                    Fill(go.GetComponent(GameType(with.Name)), (JObject)with.Value);
+                    foreach (var c in go.GetComponents<Component>().Where(GameType(with.Name).IsInstanceOfType).Zip(Each(with)))
+                        Fill(c.First, c.Second);
             }
             building.Clear();
         }
@@ -102,8 +103,12 @@ namespace Host
         {
             yield return MainClass(name, spec);
             if (spec["@with"] is JObject with)
-                foreach (var p in with.Properties()) yield return GameType(p.Name);
+                foreach (var p in with.Properties())
+                    foreach (var values in Each(p)) yield return GameType(p.Name);
         }
+
+        /// <summary>The values of a class of "@with": a list gives the object that many components of the class.</summary>
+        private static IEnumerable<JObject> Each(JProperty with) { return with.Value is JArray list ? list.Cast<JObject>() : new[] { (JObject)with.Value }; }
 
         /// <summary>All prefabs are made before any is filled, so that they can refer to each other.</summary>
         private static void BuildPrefabs(JObject all)
@@ -160,7 +165,7 @@ namespace Host
         }
 
         /// <summary>A reference to an object is its name: an object of the scene being built, else
-        /// an active object of that name, else a prefab.</summary>
+        /// an active object of that name, else a prefab; for an asset that is no object (AudioClip, Texture), a blank one of that name.</summary>
         private sealed class ReferenceConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
@@ -169,6 +174,12 @@ namespace Host
             {
                 var name = (string)reader.Value;
                 if (name == null) return null;
+                if (!typeof(Component).IsAssignableFrom(objectType) && objectType != typeof(GameObject))
+                {
+                    var asset = (Object)Activator.CreateInstance(objectType);
+                    asset.name = name;
+                    return asset;
+                }
                 GameObject go;
                 if (!building.TryGetValue(name, out go)) go = GameObject.Find(name);
                 GameObject prefab;

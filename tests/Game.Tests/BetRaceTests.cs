@@ -51,5 +51,16 @@ namespace Game.Tests
             TestGame.Run("click BetSlotLow");
             Assert.Equal(300, bet.getRaceSoftPrize(1));
         }
+
+        [Fact]
+        public void ThePadsShoulderKeysMoveTheStake()
+        {
+            OnlineHub.Boot(pad: true);
+            TestGame.Run("click BetModeBtn", "wait 1", "key JoystickButton5", "wait 0.1");
+            var bet = GameManager.Instance.multiplayer.betMode;
+            Assert.Equal(2, bet.CurrentDiffIndex);
+            TestGame.Run("key JoystickButton4", "wait 0.1", "key JoystickButton4", "wait 0.1");
+            Assert.Equal(0, bet.CurrentDiffIndex);
+        }
     }
 }

@@ -23,6 +23,11 @@ namespace Game.Tests
             Assert.Equal(demo.trackComponent.laps, demo.RaceRules.LapPerRace);
             Assert.Same(GameManager.Instance.singlePlayer.diffLevels[demo.DifficultyLevelIndex], demo.RaceRules.DifficultLevel);
             Assert.Contains("allLapsLabel: \"" + demo.trackComponent.laps + "\"", TestGame.Run("show"));
+
+            RaceTests.DriveRace("Player", demo.trackComponent.laps);
+            TestGame.Run("click VersusRaceSummaryWindow/ContinueBtn", "wait 1");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Single(Object.FindObjectsOfType<MusicPlayer>());
         }
 
         [Fact]

@@ -162,6 +162,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDemoLeavesTrack1AndTrack2FreeInTheSingleRaceMenu()
+        {
+            BootToHub();
+            TestGame.Run("click SingleRaceBtn", "wait 1");
+            Assert.Null(GameStart.Lookup("TracksGrid/00/LockedButtonRoot"));
+            Assert.Null(GameStart.Lookup("TracksGrid/01/LockedButtonRoot"));
+            Assert.NotNull(GameStart.Lookup("TracksGrid/02/LockedButtonRoot"));
+            Assert.True(GameManager.Instance.DemoLockManager.IsGameLocked);
+        }
+
+        [Fact]
         public void SettingsAreSavedInThePreferences()
         {
             BootToHub();
@@ -203,6 +214,7 @@ namespace Game.Tests
             for (int i = 0; i <= next; i++) TestGame.Run("key DownArrow");
             Assert.False(GameManager.Instance.playlist.IsRandom);
             Assert.Equal(next, GameManager.Instance.playlist.Index);
+            Assert.Equal(new[] { "NeonDrive", "HoverRush", "CanyonRun" }[next], MusicPlayer.Instance.audio.clip.name);
             Assert.Null(GameStart.Lookup("ZZZ 99999. Random/HighlightSprite"));
             Assert.True(MusicPlayer.Instance.isPlaying());
 

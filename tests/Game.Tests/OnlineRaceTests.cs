@@ -45,11 +45,13 @@ namespace Game.Tests
     /// the first-visit and daily prizes already given, so that no popup waits.</summary>
     internal static class OnlineHub
     {
-        public static void Boot(Action<Newtonsoft.Json.Linq.JObject> data = null, Action beforeHub = null)
+        /// <summary>`pad`: with the pad scheme saved, as RaceTests.ToHub.</summary>
+        public static void Boot(Action<Newtonsoft.Json.Linq.JObject> data = null, Action beforeHub = null, bool pad = false)
         {
             TestGame.Boot(() =>
             {
                 PlayerPrefs.SetInt("WasLanguageSelected", 1);
+                if (pad) PlayerPrefs.SetInt("currentControl", 1);
                 PlayerPrefs.SetInt("FIRST_TIME_IN_MULTI_MENU", 1);
                 PlayerPrefs.SetString("LAST_PLAYED_MULTIPLAYER_DATE", DateTime.Today.ToShortDateString());
             }, data: data);

@@ -9,12 +9,14 @@ namespace Game.Tests
     /// checkpoints with `trigger`, the finish, the summary, the prizes and the way back.</summary>
     public class RaceTests
     {
-        /// <summary>The hub, reached from the start as the player does.</summary>
-        internal static void ToHub(int coins = 0)
+        /// <summary>The hub, reached from the start as the player does; `pad`: with the pad scheme saved
+        /// (the settings offer it only while a pad is connected).</summary>
+        internal static void ToHub(int coins = 0, bool pad = false)
         {
             TestGame.Boot(() =>
             {
                 PlayerPrefs.SetInt("WasLanguageSelected", 1);
+                if (pad) PlayerPrefs.SetInt("currentControl", 1);
                 if (coins > 0) PlayerPrefs.SetInt("smallPoints", coins);
             });
             TestGame.Run("wait 4", "click SinglePlayerButton", "wait 3");
@@ -194,6 +196,18 @@ namespace Game.Tests
             TestGame.Run("click QuickMenu/Popup/YesButton", "wait 1");
             Assert.Equal("MainMenu", Application.loadedLevelName);
             Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void ThePadBuysInTheOpenQuickShopWithOneKeyAndClosesItWithAnother()
+        {
+            ToHub(coins: 500, pad: true);
+            StartFromSingleRaceMenu();
+            TestGame.Run("click HUD/QuickShopButton", "click QuickShop/QuickShopAmmo", "key JoystickButton0", "wait 0.1");
+            Assert.Equal(300, GameManager.Instance.dummy.player.SmallPoints);
+            TestGame.Run("key JoystickButton1", "wait 0.1", "key JoystickButton0", "wait 0.1");
+            Assert.False(LevelLoader.Instance.QuickShop.Show);
+            Assert.Equal(300, GameManager.Instance.dummy.player.SmallPoints);
         }
     }
 }
