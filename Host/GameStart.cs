@@ -68,8 +68,8 @@ namespace Host
         }
 
         /// <summary>The scene's objects, named as in data/: each with its class (the name, or
-        /// "@class"; "Transform" is a plain object) and the classes of "@with", under "@parent", inactive when "@active" is false;
-        /// then the Inspector values.</summary>
+        /// "@class"; "Transform" is a plain object) and the classes of "@with", under "@parent", inactive when "@active" is false,
+        /// with its "@tag" and "@layer"; then the Inspector values.</summary>
         private static void BuildScene(JObject scene)
         {
             building.Clear();
@@ -82,6 +82,8 @@ namespace Host
                 if (parent != null) go.transform.parent = building[parent].transform;
                 var position = spec["@position"];
                 if (position != null) go.transform.position = new Vector3((float)position[0], (float)position[1], (float)position[2]);
+                go.tag = (string)spec["@tag"] ?? go.tag;
+                go.layer = (int?)spec["@layer"] ?? 0;
                 if ((bool?)spec["@active"] == false) go.SetActive(false);
             }
             foreach (var p in scene.Properties())
@@ -219,6 +221,22 @@ namespace Host
                     if (parts[0] == "trigger") Engine.Trigger(a, b); else Engine.Collide(a, b);
                     Engine.Frame();
                     return "";
+                case "hold":
+                case "release":
+                    var pressed = parts[0] == "hold";
+                    if (Lookup(rest) != null) return WithObject(rest, go => UICamera.Press(go, pressed));
+                    if (!Enum.TryParse(rest, true, out key)) return "no object or key " + rest;
+                    Input.HoldKey(key, pressed);
+                    Engine.Frame();
+                    return "";
+                case "drag":
+                    var move = rest.Split(' ');
+                    return WithObject(move[0], go => UICamera.Drag(go, new Vector2(Number(move[1]), Number(move[2]))));
+                case "tilt":
+                    var tilt = rest.Split(' ').Select(Number).ToArray();
+                    Input.acceleration = new Vector3(tilt[0], tilt[1], tilt[2]);
+                    Engine.Frame();
+                    return "";
                 case "show":
                     return Show();
                 case "quit":
@@ -228,6 +246,8 @@ namespace Host
                     return "unknown command " + parts[0];
             }
         }
+
+        private static float Number(string text) { return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture); }
 
         private static string WithObject(string path, Action<GameObject> action)
         {

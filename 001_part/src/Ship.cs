@@ -127,9 +127,10 @@ public class Ship : MonoBehaviour, IDestructable
 	{
 		if (shipMovement != null)
 		{
-			if (!isPlayer && stats.LastCheckpoint != null)
+			if (stats.LastCheckpoint != null)
 			{
-				// The computer heads for the next checkpoint of its route.
+				// The route to the next checkpoint: the computer heads for it, the player's steering
+				// fades as the ship turns away from it (Movement.turn).
 				shipMovement.Origin = stats.LastCheckpoint.transform.position;
 				shipMovement.Direction = stats.LastCheckpoint.NextCheckpoint.transform.position;
 			}

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application (Unity engine): the platform, scene loading over the scene
+// Stand-in for UnityEngine.Application (Unity engine): the platform (a Windows PC, or an Android
+// phone when the environment variable UNITY_PLATFORM is Android), scene loading over the scene
 // table that the start registers, URLs (logged, not opened), Quit (ends the start's loop) and the
 // folder that PlayerPrefs writes to (the environment variable UNITY_PERSISTENT_DATA_PATH moves it).
 using System;
@@ -8,7 +9,10 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+        public static RuntimePlatform platform
+        {
+            get { return Environment.GetEnvironmentVariable("UNITY_PLATFORM") == "Android" ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer; }
+        }
 
         public static bool runInBackground { get; set; }
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collider, BoxCollider, Collision and ContactPoint (Unity engine): no
-// physics is simulated; the start reports contacts (Engine.Trigger, Engine.Collide).
+// physics is simulated; the start reports contacts (Engine.Trigger, Engine.Collide). A BoxCollider's
+// box (center and size, Inspector values) is what Physics.Raycast finds.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -8,7 +9,11 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
     }
 
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
 
     public class Collision
     {

@@ -1,6 +1,7 @@
 // Not Unity API: the stand-in engine's own core, driven by the start (Host). It keeps the scene's
-// objects, runs the frame loop with the life cycle calls (Awake, OnEnable, Start, FixedUpdate,
-// Update, coroutines, Invoke, LateUpdate, OnGUI, end of frame, Destroy), loads scenes from the
+// objects, runs the frame loop with the life cycle calls (Awake, OnEnable, Start, FixedUpdate and
+// the rigidbodies' step unless time stands still, Update, coroutines, Invoke, LateUpdate, OnGUI,
+// end of frame, Destroy), loads scenes from the
 // scene table, builds scenes and prefabs (filling what Unity's serializer would: blank
 // placeholders for unset references, empty arrays, new [Serializable] objects) and copies objects
 // for Instantiate.
@@ -559,7 +560,11 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start", null);
                 }
-            Each("FixedUpdate");
+            if (Time.timeScale > 0f)
+            {
+                Each("FixedUpdate");
+                foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.Step();
+            }
             Each("Update");
             RunCoroutines(false);
             RunInvocations();

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Input (Unity engine): keys and buttons as the start sets them for a
-// frame, and the axes that Unity's default input maps to keys; there are no touches. A key pressed
-// with PressKey is down for that frame only.
+// Stand-in for UnityEngine.Input (Unity engine): keys as the start sets them, the axes and buttons
+// that the game's input settings map to keys, and the tilt (acceleration) the start sets; there are
+// no touches. A key pressed with PressKey is down for that frame only, one held with HoldKey until
+// it is let go.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,24 +12,28 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        private static readonly HashSet<string> buttons = new HashSet<string>();
+        private static readonly HashSet<KeyCode> kept = new HashSet<KeyCode>();
         private static readonly Touch[] _touches = new Touch[0];
 
         /// <summary>Not Unity API: the start presses a key for the next frame.</summary>
         public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
 
-        /// <summary>Not Unity API: the start holds a virtual button (Fire1, Nitro ...).</summary>
-        public static void SetButton(string buttonName, bool pressed) { if (pressed) buttons.Add(buttonName); else buttons.Remove(buttonName); }
+        /// <summary>Not Unity API: the start holds a key down, or lets it go.</summary>
+        public static void HoldKey(KeyCode key, bool pressed)
+        {
+            if (pressed) { PressKey(key); kept.Add(key); }
+            else if (kept.Remove(key)) { held.Remove(key); up.Add(key); }
+        }
 
         /// <summary>Not Unity API: called by the engine at the end of each frame.</summary>
         internal static void EndFrame()
         {
             up.Clear();
-            foreach (var k in held.Where(down.Contains).ToList()) { held.Remove(k); up.Add(k); }
+            foreach (var k in held.Where(k => down.Contains(k) && !kept.Contains(k)).ToList()) { held.Remove(k); up.Add(k); }
             down.Clear();
         }
 
-        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); buttons.Clear(); }
+        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); kept.Clear(); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -42,10 +47,10 @@ namespace UnityEngine
             return 0f;
         }
 
-        /// <summary>A button the start holds, else the keys that Unity's default input maps to it
-        /// (Fire1: left Ctrl or the left mouse button, Fire2: left Alt or the right one, Fire3: left
-        /// Shift or the middle one, Jump: Space).</summary>
-        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName) || DefaultKeys(buttonName).Any(GetKey); }
+        /// <summary>The keys that the input settings map to the button (Fire1: left Ctrl or the left
+        /// mouse button, Fire2: left Alt or the right one, Fire3: left Shift or the middle one, Jump:
+        /// Space, Nitro: N, Shield: Q).</summary>
+        public static bool GetButton(string buttonName) { return DefaultKeys(buttonName).Any(GetKey); }
 
         private static KeyCode[] DefaultKeys(string buttonName)
         {
@@ -55,6 +60,8 @@ namespace UnityEngine
                 case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
                 case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
                 case "Jump": return new[] { KeyCode.Space };
+                case "Nitro": return new[] { KeyCode.N };
+                case "Shield": return new[] { KeyCode.Q };
                 default: return new KeyCode[0];
             }
         }
@@ -62,7 +69,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 
-        public static bool anyKey { get { return held.Count > 0 || buttons.Count > 0; } }
+        public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static Touch[] touches { get { return _touches; } }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Rigidbody (Unity engine): keeps velocity and position; AddForce changes
-// the velocity (AddTorque the angular velocity). Nothing is simulated.
+// Stand-in for UnityEngine.Rigidbody (Unity engine): AddForce changes the velocity (AddTorque the
+// angular velocity); each fixed step the body moves and turns by them, slowed by its drag and
+// angular drag (Inspector values). No gravity, no collisions.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -8,6 +9,8 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
+        public float drag;
+        public float angularDrag = 0.05f;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
@@ -39,6 +42,16 @@ namespace UnityEngine
         {
             AddForce(force, mode);
             AddTorque(Vector3.Cross(position - this.position, force), mode);
+        }
+
+        /// <summary>Not Unity API: the engine's fixed step.</summary>
+        internal void Step()
+        {
+            float dt = Time.fixedDeltaTime;
+            velocity *= Mathf.Clamp01(1f - drag * dt);
+            angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+            position += velocity * dt;
+            transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
         }
     }
 

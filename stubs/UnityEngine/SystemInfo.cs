@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SystemInfo (Unity engine): fixed plain values of a desktop PC, so runs
-// are repeatable.
+// are repeatable; on the Android platform (Application) it has the accelerometer of a phone.
 namespace UnityEngine
 {
     public static class SystemInfo
@@ -23,7 +23,7 @@ namespace UnityEngine
         public static string processorType { get { return "x86"; } }
         public static int supportedRenderTargetCount { get { return 4; } }
         public static bool supports3DTextures { get { return true; } }
-        public static bool supportsAccelerometer { get { return false; } }
+        public static bool supportsAccelerometer { get { return Application.platform == RuntimePlatform.Android; } }
         public static bool supportsComputeShaders { get { return false; } }
         public static bool supportsGyroscope { get { return false; } }
         public static bool supportsImageEffects { get { return true; } }

@@ -57,10 +57,7 @@ namespace Game.Tests
             Assert.Equal(50, energy.HP);
 
             // A shield picked up and raised: the next mine does nothing, and the shield runs out.
-            TestGame.Run("trigger Player ShieldBonus");
-            Input.SetButton("Shield", true);
-            TestGame.Run("wait 0.1");
-            Input.SetButton("Shield", false);
+            TestGame.Run("trigger Player ShieldBonus", "key Q");
             Assert.Equal(1, energy.Shields);
             TestGame.Run("collide Player TrackMine2");
             Assert.Equal(50, energy.HP);

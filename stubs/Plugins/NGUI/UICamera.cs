@@ -1,6 +1,7 @@
-// Stand-in for NGUI's UICamera (NGUI UI library): the UI's input. It delivers the start's clicks
-// and keys the way NGUI does, through SendMessage, and keeps the selected object (OnSelect(false)
-// to the old one, OnSelect(true) to the new one). No raycasts: the start names the object.
+// Stand-in for NGUI's UICamera (NGUI UI library): the UI's input. It delivers the start's clicks,
+// presses, drags and keys the way NGUI does, through SendMessage, and keeps the selected object
+// (OnSelect(false) to the old one, OnSelect(true) to the new one). No raycasts: the start names the
+// object.
 using UnityEngine;
 
 [RequireComponent(typeof(Camera))]
@@ -47,12 +48,26 @@ public class UICamera : MonoBehaviour
     /// colliders, so an object whose collider is switched off hears nothing.</summary>
     public static void Click(GameObject go)
     {
-        Collider col = go.GetComponent<Collider>();
-        if (col != null && !col.enabled) return;
-        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        selectedObject = go;
-        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        if (!Press(go, true)) return;
+        Press(go, false);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>Not NGUI API (the start's hold and release): OnPress alone; a press selects the
+    /// object. False when its collider is switched off.</summary>
+    public static bool Press(GameObject go, bool pressed)
+    {
+        Collider col = go.GetComponent<Collider>();
+        if (col != null && !col.enabled) return false;
+        go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+        if (pressed) selectedObject = go;
+        return true;
+    }
+
+    /// <summary>Not NGUI API (the start's drag): a press, then OnDrag with the move in pixels.</summary>
+    public static void Drag(GameObject go, Vector2 delta)
+    {
+        if (Press(go, true)) go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>Not NGUI API (the start's key): the key for the selected object's OnKey.</summary>
