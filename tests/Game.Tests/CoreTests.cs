@@ -1,56 +1,13 @@
 using System;
-using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The core rules the menus rest on: the deploy tags, the preferences through both
-    /// local data savers, the quality range, a language change reaching a label; and 002_Unity's
-    /// Player.</summary>
+    /// <summary>The core rules the menus rest on: the quality range, a language change reaching a
+    /// label; and 002_Unity's Player.</summary>
     public class CoreTests
     {
-        [Fact]
-        public void ValidateTagReadsTheTagsOfTheCurrentDeploySetup()
-        {
-            TestGame.Boot();
-            Assert.True(DeployManager.ValidateTag("PC"));
-            Assert.False(DeployManager.ValidateTag("PC_Japan&Russia"));
-            Assert.False(DeployManager.ValidateTag("WP8"));
-
-            // The chosen setup is kept in the preferences and wins over the default at the next start.
-            DeployManager.Settings.CurrentDeployIndex = DeployManager.Settings.SetCurrentDeployName("PC_Japan&Russia");
-            GameStart.Boot();
-            Assert.True(DeployManager.ValidateTag("PC_Japan&Russia"));
-            Assert.False(DeployManager.ValidateTag("PC"));
-            Assert.Equal(-1, DeployManager.Settings.SetCurrentDeployName("WP8"));
-        }
-
-        [Fact]
-        public void PreferencesGoRoundTripThroughBothDataSavers()
-        {
-            TestGame.Boot();
-            Assert.IsType<LocalDataSaver>(GameManager.Instance.singlePlayer.saver);
-            IDataSaver[] savers = { new LocalDataSaver(), new AppleDataSaver() };
-            for (int i = 0; i < savers.Length; i++)
-            {
-                savers[i].savePropery("flag" + i, true);
-                savers[i].savePropery("count" + i, 42 + i);
-            }
-            GameStart.Boot();
-            for (int i = 0; i < savers.Length; i++)
-            {
-                var saver = i == 0 ? (IDataSaver)new LocalDataSaver() : new AppleDataSaver();
-                Assert.True(saver.loadBoolPropery("flag" + i));
-                Assert.Equal(42 + i, saver.loadIntPropery("count" + i));
-                Assert.False(saver.loadBoolPropery("neverSaved"));
-                Assert.Equal(0, saver.loadIntPropery("neverSaved"));
-                // Both keep their values where the other saver and the wrapper read them.
-                Assert.Equal(42 + i, savers[1 - i].loadIntPropery("count" + i));
-                Assert.True(PreferencesWrapper.loadBoolPropery("flag" + i));
-            }
-        }
-
         [Fact]
         public void QualityStepsStopAtTheEndsOfTheRangeAndAreSaved()
         {

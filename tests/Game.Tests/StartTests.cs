@@ -47,21 +47,14 @@ namespace Game.Tests
         public void ChoiceSceneShowsTheLoadingSplashOnlyAfterTheStart()
         {
             TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1));
-            TestGame.Run("wait 4");
-            Assert.Contains("LoadingScreen(Clone)", TestGame.Run("show"));
+            var shown = TestGame.Run("wait 4", "show");
+            Assert.StartsWith("scene ChoseMenu", shown);
+            Assert.Contains("LoadingScreen(Clone)", shown);
             TestGame.Run("wait 3");
             Assert.DoesNotContain("LoadingScreen(Clone)", TestGame.Run("show"));
             TestGame.Run("click SinglePlayerButton", "wait 1", "click InfoOk", "click PopupNo", "click BackToChoiceBtn", "wait 1");
             Assert.Equal("ChoseMenu", Application.loadedLevelName);
             Assert.DoesNotContain("LoadingScreen(Clone)", TestGame.Run("show"));
-        }
-
-        [Fact]
-        public void StartGameGoesToTheChoiceSceneOnceALanguageWasChosen()
-        {
-            TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1));
-            TestGame.Run("wait 4");
-            Assert.Equal(GameManager.Instance.MainMenuSceneName, Application.loadedLevelName);
         }
     }
 }
