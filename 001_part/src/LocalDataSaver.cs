@@ -16,10 +16,19 @@ public class LocalDataSaver : IDataSaver
     public void savePropery(string key, bool value)
     {
         PreferencesWrapper.savePropery(key, value);
+        Saved();
     }
 
     public void savePropery(string key, int value)
     {
         PreferencesWrapper.savePropery(key, value);
+        Saved();
+    }
+
+    /// <summary>
+    /// Called after each save.
+    /// </summary>
+    protected virtual void Saved()
+    {
     }
 }
