@@ -9,14 +9,8 @@ using UnityEngine;
 [Serializable]
 public class GhostModel : AModeModel
 {
-    public int HardFirstPrize;
-    public int SoftFirstPrize;
-    public int HardSecondPrize;
-    public int SoftSecondPrize;
-
-    public float EasyPrizeMultiplayer;
-    public float NormalPrizeMultiplayer;
-    public float HardPrizeMultiplayer;
+    public int HardFirstPrize, SoftFirstPrize, HardSecondPrize, SoftSecondPrize;
+    public float EasyPrizeMultiplayer, NormalPrizeMultiplayer, HardPrizeMultiplayer;
 
     /// <summary>
     /// Fires when the ghosts have come and the race is about to load.
@@ -33,32 +27,19 @@ public class GhostModel : AModeModel
 
     public ShipProfile.MULTIPAYER_DIFF_CATEGORY MultiplayerDifficulty { get; set; }
 
-    protected virtual void OnRaceStartingEvent(EventArgs e)
-    {
-        EventHandler handler = RaceStartingEvent;
-        if (handler != null) handler(this, e);
-    }
-
     public override void init()
     {
         trackComponents = new GhostTrackComponent[GameManager.Instance.tracks.Length];
         for (int i = 0; i < trackComponents.Length; i++)
         {
-            trackComponents[i] = new GhostTrackComponent();
-            trackComponents[i].trackIndex = i;
+            trackComponents[i] = new GhostTrackComponent { trackIndex = i };
             trackComponents[i].init("GhostMode");
         }
     }
 
-    public override ATrackComponent CurrentTrackComponent
-    {
-        get { return trackComponents[currentTrack]; }
-    }
+    public override ATrackComponent CurrentTrackComponent { get { return trackComponents[currentTrack]; } }
 
-    public override int getTrackComponentSize()
-    {
-        return trackComponents.Length;
-    }
+    public override int getTrackComponentSize() { return trackComponents.Length; }
 
     /// <summary>
     /// The categories in turn, back to the first after the last.
@@ -100,7 +81,7 @@ public class GhostModel : AModeModel
     /// </summary>
     protected void StartRace()
     {
-        OnRaceStartingEvent(EventArgs.Empty);
+        if (RaceStartingEvent != null) RaceStartingEvent(this, EventArgs.Empty);
         GA.API.Design.NewEvent("Ghost Race Started", CurentTrackIndex);
         RaceRules.OnEndRaceEvent -= checkScore;
         RaceRules.OnEndRaceEvent += checkScore;
@@ -118,51 +99,34 @@ public class GhostModel : AModeModel
     /// </summary>
     public override int getRaceSoftPrize(int place)
     {
-        int hardPrize = 0;
-        int softPrize = 0;
-        if (place == 1)
-            GetFirstPrize(out hardPrize, out softPrize);
-        else if (place == 2)
-            GetSecondPrize(out hardPrize, out softPrize);
-        return softPrize;
+        return Prize(place == 1 ? SoftFirstPrize : place == 2 ? SoftSecondPrize : 0);
     }
 
     public override int getRaceHardPrize(int place)
     {
-        int hardPrize = 0;
-        int softPrize = 0;
-        if (place == 1)
-            GetFirstPrize(out hardPrize, out softPrize);
-        else if (place == 2)
-            GetSecondPrize(out hardPrize, out softPrize);
-        return hardPrize;
+        return Prize(place == 1 ? HardFirstPrize : place == 2 ? HardSecondPrize : 0);
     }
 
     public void GetFirstPrize(out int hardPrize, out int softPrize)
     {
-        float multiplayer = GetDifficultyPrizeMultiplyer();
-        hardPrize = Mathf.RoundToInt(HardFirstPrize * multiplayer);
-        softPrize = Mathf.RoundToInt(SoftFirstPrize * multiplayer);
+        hardPrize = getRaceHardPrize(1);
+        softPrize = getRaceSoftPrize(1);
     }
 
     public void GetSecondPrize(out int hardPrize, out int softPrize)
     {
-        float multiplayer = GetDifficultyPrizeMultiplyer();
-        hardPrize = Mathf.RoundToInt(HardSecondPrize * multiplayer);
-        softPrize = Mathf.RoundToInt(SoftSecondPrize * multiplayer);
+        hardPrize = getRaceHardPrize(2);
+        softPrize = getRaceSoftPrize(2);
     }
 
-    float GetDifficultyPrizeMultiplyer()
+    /// <summary>
+    /// The prize times the chosen difficulty's multiplier (the normal one for any but EASY and HARD).
+    /// </summary>
+    int Prize(int prize)
     {
-        switch (MultiplayerDifficulty)
-        {
-            case ShipProfile.MULTIPAYER_DIFF_CATEGORY.EASY:
-                return EasyPrizeMultiplayer;
-            case ShipProfile.MULTIPAYER_DIFF_CATEGORY.HARD:
-                return HardPrizeMultiplayer;
-            default:
-                return NormalPrizeMultiplayer;
-        }
+        float multiplier = MultiplayerDifficulty == ShipProfile.MULTIPAYER_DIFF_CATEGORY.EASY ? EasyPrizeMultiplayer
+            : MultiplayerDifficulty == ShipProfile.MULTIPAYER_DIFF_CATEGORY.HARD ? HardPrizeMultiplayer : NormalPrizeMultiplayer;
+        return Mathf.RoundToInt(prize * multiplier);
     }
 
     /// <summary>
