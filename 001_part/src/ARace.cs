@@ -103,6 +103,22 @@ public abstract class ARace
     public abstract void endRace();
 	
 	public abstract string[] getQuickShopFilters();
+
+	/// <summary>
+	/// Every ship stops and no longer reports its laps, the final-lap notice is dropped, and the end
+	/// of the race is announced.
+	/// </summary>
+	protected void stopShips()
+	{
+		foreach (Ship s in ships)
+		{
+			s.Stats.LapChangeEvent -= lapChanged;
+			s.stop();
+		}
+		OnFinalLapEvent -= player.Hud.showFinalLap;
+		if (OnEndRaceEvent != null)
+			OnEndRaceEvent();
+	}
 	
 	public bool IsPaused
 	{

@@ -104,14 +104,7 @@ public class DestructionRace : ARace, IDestructionRace
 	{
 		player.Stats.IsRaceCompleted = true;
 		Race.ForceUpdateShipPositionsAndUpdateOnHUD();
-		foreach (Ship s in ships)
-		{
-			s.Stats.LapChangeEvent -= lapChanged;
-			s.stop();
-		}
-		OnFinalLapEvent -= player.Hud.showFinalLap;
-		if (OnEndRaceEvent != null)
-			OnEndRaceEvent();
+		stopShips();
 		player.Hud.EnemyInfoController.HideInfos();
 		player.Hud.DestructionRaceSumUp.Refresh();
 		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));

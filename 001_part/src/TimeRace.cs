@@ -85,14 +85,7 @@ public class TimeRace : ARace
 	{
 		player.Stats.IsRaceCompleted = true;
 		Race.ForceCheckPlace();
-		foreach (Ship s in ships)
-		{
-			s.Stats.LapChangeEvent -= lapChanged;
-			s.stop();
-		}
-		OnFinalLapEvent -= player.Hud.showFinalLap;
-		if (OnEndRaceEvent != null)
-			OnEndRaceEvent();
+		stopShips();
 		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 		GameManager.Instance.CurrentModel.checkScore();
 		player.Hud.ShowSingleRaceSummary(GameManager.Instance.loadMenu);

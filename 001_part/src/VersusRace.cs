@@ -112,14 +112,7 @@ public class VersusRace : ARace
 	{
 		player.Stats.IsRaceCompleted = true;
 		Race.ForceUpdateShipPositionsAndUpdateOnHUD();
-		foreach (Ship s in ships)
-		{
-			s.Stats.LapChangeEvent -= lapChanged;
-			s.stop();
-		}
-		OnFinalLapEvent -= player.Hud.showFinalLap;
-		if (OnEndRaceEvent != null)
-			OnEndRaceEvent();
+		stopShips();
 		player.Hud.EnemyInfoController.HideInfos();
 		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 		if (enemy != null && player.Stats.Place == 1)
