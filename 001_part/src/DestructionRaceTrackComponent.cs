@@ -9,32 +9,40 @@ public class DestructionRaceTrackComponent : ATrackComponent
 {
 	public int laps = 3;
 
-	public DestructionRaceTrackComponent()
+	/// <summary>
+	/// The kind of race, which the stars' key and the texts' keys start with.
+	/// </summary>
+	protected virtual string Kind
 	{
+		get { return "destructionRace"; }
+	}
+
+	protected virtual ARace NewRace()
+	{
+		return new DestructionRace { LapPerRace = laps };
 	}
 
 	public override void init(string additionalName)
 	{
-		AdditionalName = string.Format("{0}{1}destructionRaceStars", GameManager.Instance.tracks[trackIndex].name, additionalName);
+		AdditionalName = string.Format("{0}{1}{2}Stars", GameManager.Instance.tracks[trackIndex].name, additionalName, Kind);
 		raceStars = PreferencesWrapper.loadIntPropery(AdditionalName);
 
-		raceRules = new DestructionRace();
-		raceRules.LapPerRace = laps;
+		raceRules = NewRace();
 	}
 
 	public override string Name()
 	{
-		return "destructionRace";
+		return Kind;
 	}
 
 	public override string description()
 	{
-		return "destructionRaceDescription";
+		return Kind + "Description";
 	}
 
 	public override string watermarkDescription()
 	{
-		return "destructionRaceWatermarkDescription";
+		return Kind + "WatermarkDescription";
 	}
 
 	public override void checkScore()
