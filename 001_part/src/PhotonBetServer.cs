@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// Names of other players for the rivals of a bet race.
@@ -21,8 +20,7 @@ public class PhotonBetServer
 	/// </summary>
 	public void GetNames()
 	{
-		if (Parent.IsConnected && Parent.Peer != null)
-			Parent.Peer.OpCustom((byte)230, new Dictionary<byte, object>(), true, (byte)0, true);
+		Parent.Send(230);
 	}
 
 	private void HandleEventRecived(object sender, PhotonEventArgs e)

@@ -51,12 +51,7 @@ public class PhotonGhostServer
 
 	private void Send(byte code, params object[] values)
 	{
-		if (!Parent.IsConnected || Parent.Peer == null)
-			return;
-		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-		for (int i = 0; i < values.Length; i++)
-			parameters.Add((byte)i, values[i]);
-		Parent.Peer.OpCustom(code, parameters, true, (byte)0, true);
+		Parent.Send(code, values);
 	}
 
 	private void HandleEventRecived(object sender, PhotonEventArgs e)

@@ -169,12 +169,7 @@ public class PhotonMultiplayerGame
 
 	private void Send(byte code, params object[] values)
 	{
-		if (!Parent.IsConnected || Parent.Peer == null)
-			return;
-		var parameters = new Dictionary<byte, object>();
-		for (int i = 0; i < values.Length; i++)
-			parameters.Add((byte)i, values[i]);
-		Parent.Peer.OpCustom(code, parameters, true, (byte)0, true);
+		Parent.Send(code, values);
 	}
 
 	private void HandleDisconnected(object sender, EventArgs e)

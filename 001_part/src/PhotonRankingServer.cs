@@ -24,7 +24,7 @@ public class PhotonRankingServer
 
 	public void SendRaceResults(RankingPosition position)
 	{
-		Send(231, position.Track, position.Mode, position.Time, position.Kills);
+		Parent.Send(231, position.Track, position.Mode, position.Time, position.Kills);
 	}
 
 	/// <summary>
@@ -32,22 +32,12 @@ public class PhotonRankingServer
 	/// </summary>
 	public void GetRankingFromRace(int track, int mode, bool weekly)
 	{
-		Send(232, track, mode, weekly);
+		Parent.Send(232, track, mode, weekly);
 	}
 
 	public List<RankingPosition> GetPositionTable()
 	{
 		return table;
-	}
-
-	private void Send(byte code, params object[] values)
-	{
-		if (!Parent.IsConnected || Parent.Peer == null)
-			return;
-		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-		for (int i = 0; i < values.Length; i++)
-			parameters.Add((byte)i, values[i]);
-		Parent.Peer.OpCustom(code, parameters, true, (byte)0, true);
 	}
 
 	private void HandleEventRecived(object sender, PhotonEventArgs e)

@@ -325,4 +325,17 @@ public class PhotonServer : AServer, IPhotonPeerListener
 		this.queueWarningRecived = false;
 		canDispatchEvents = true;
 	}
+
+	/// <summary>
+	/// Sends an operation whose parameters are the values keyed 0, 1, 2...; nothing while not connected.
+	/// </summary>
+	public void Send(byte code, params object[] values)
+	{
+		if (!IsConnected || Peer == null)
+			return;
+		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+		for (int i = 0; i < values.Length; i++)
+			parameters.Add((byte)i, values[i]);
+		Peer.OpCustom(code, parameters, true, (byte)0, true);
+	}
 }
