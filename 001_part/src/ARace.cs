@@ -105,11 +105,83 @@ public abstract class ARace
 	public abstract string[] getQuickShopFilters();
 
 	/// <summary>
-	/// Every ship stops and no longer reports its laps, the final-lap notice is dropped, and the end
-	/// of the race is announced.
+	/// The rules take the grid, whose places the checker keeps, and the player's ship is made.
 	/// </summary>
-	protected void stopShips()
+	protected void beginInit(ShipStartPosition shipsRoot, RacePositionChecker checker)
 	{
+		OnInit();
+		ShipsRoot = shipsRoot;
+		shipsRoot.ClearPositionCheck();
+		PositionChecker = checker;
+		player = (PlayerShip)GameManager.Instance.dummy.player.initCurrentShip();
+	}
+
+	/// <summary>
+	/// The ships on the grid report their laps and take the race's difficulty, then prepare; the race
+	/// may start, and the HUD shows the ships and the laps once the player's is ready.
+	/// </summary>
+	protected void endInit(Action<Ship> prepare)
+	{
+		ships = shipsRoot.GetComponentsInChildren<Ship>();
+		foreach (Ship s in ships)
+		{
+			s.Stats.LapChangeEvent += lapChanged;
+			s.init(difficultLevel);
+			prepare(s);
+		}
+		Race.setRaceRuleReady(true);
+		Race.PlayerHudReady += HandlePlayerHudReady;
+	}
+
+	private void HandlePlayerHudReady(object sender, EventArgs e)
+	{
+		Race.PlayerHudReady -= HandlePlayerHudReady;
+		player.Hud.shipsAmountLabel.setText<int>(getShipCount());
+		player.Hud.allLapsLabel.setText<int>(lapPerRace);
+		OnFinalLapEvent += player.Hud.showFinalLap;
+		hudReady();
+	}
+
+	/// <summary>
+	/// What a kind of race adds to the HUD once it is ready.
+	/// </summary>
+	protected virtual void hudReady()
+	{
+	}
+
+	/// <summary>
+	/// The enemies' infos show, and every ship sets off with its weapons cooling down.
+	/// </summary>
+	protected void startArmed()
+	{
+		player.Hud.EnemyInfoController.ShowInfos();
+		foreach (Ship s in ships)
+		{
+			s.start();
+			s.ShipFight.cooldownOnWeapons();
+		}
+	}
+
+	/// <summary>
+	/// The player's last lap is announced, and crossing the line after it ends the race.
+	/// </summary>
+	protected void playerLapChanged(int lap)
+	{
+		if (lap == lapPerRace && lapPerRace != 1 && OnFinalLapEvent != null)
+			OnFinalLapEvent();
+		if (lap == lapPerRace + 1)
+			endRace();
+	}
+
+	/// <summary>
+	/// The player has finished and the places are made final (updatePlaces); every ship stops and no
+	/// longer reports its laps, the final-lap notice is dropped, and the end of the race is announced
+	/// and shown.
+	/// </summary>
+	protected void finishRace(Action updatePlaces)
+	{
+		player.Stats.IsRaceCompleted = true;
+		updatePlaces();
 		foreach (Ship s in ships)
 		{
 			s.Stats.LapChangeEvent -= lapChanged;
@@ -118,6 +190,7 @@ public abstract class ARace
 		OnFinalLapEvent -= player.Hud.showFinalLap;
 		if (OnEndRaceEvent != null)
 			OnEndRaceEvent();
+		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 	}
 	
 	public bool IsPaused

@@ -29,39 +29,25 @@ public class DestructionRace : ARace, IDestructionRace
 
 	public override void init(ShipStartPosition shipsRoot)
 	{
-		OnInit();
-		ShipsRoot = shipsRoot;
-		shipsRoot.ClearPositionCheck();
-		PositionChecker = FinalPositionchecker;
+		beginInit(shipsRoot, FinalPositionchecker);
 		DestructionsPerShip.Clear();
-
-		player = (PlayerShip)GameManager.Instance.dummy.player.initCurrentShip();
 		// The enemies take the grid but its last place, the player's.
 		int free;
 		while ((free = shipsRoot.firstFreePosition()) >= 0 && free < shipsRoot.Count - 1)
 			shipsRoot.setElementToFirstFreePosition(GetRandomEnemies(difficultLevel).initCurrentShip());
 		shipsRoot.setElementToFirstFreePosition(player);
 
-		ships = shipsRoot.GetComponentsInChildren<Ship>();
-		foreach (Ship s in ships)
+		endInit(s =>
 		{
 			DestructionsPerShip.Add(s, 0);
-			s.Stats.LapChangeEvent += lapChanged;
-			s.init(difficultLevel);
 			// Every racer starts armed, as in the online destruction race.
 			s.ShipFight.gun.Ammo += 100;
 			s.ShipFight.rockets.Ammo += 6;
-		}
-		Race.setRaceRuleReady(true);
-		Race.PlayerHudReady += HandlePlayerHudReady;
+		});
 	}
 
-	private void HandlePlayerHudReady(object sender, EventArgs e)
+	protected override void hudReady()
 	{
-		Race.PlayerHudReady -= HandlePlayerHudReady;
-		player.Hud.shipsAmountLabel.setText<int>(getShipCount());
-		player.Hud.allLapsLabel.setText<int>(lapPerRace);
-		OnFinalLapEvent += player.Hud.showFinalLap;
 		foreach (Ship s in ships)
 		{
 			player.Hud.DestructionRaceSumUp.Add(s);
@@ -72,12 +58,7 @@ public class DestructionRace : ARace, IDestructionRace
 
 	public override void start()
 	{
-		player.Hud.EnemyInfoController.ShowInfos();
-		foreach (Ship s in ships)
-		{
-			s.start();
-			s.ShipFight.cooldownOnWeapons();
-		}
+		startArmed();
 	}
 
 	public override void shipFraged(int frag, Ship ship)
@@ -92,22 +73,14 @@ public class DestructionRace : ARace, IDestructionRace
 		if (lap == lapPerRace + 1)
 			ship.Stats.IsRaceCompleted = true;
 		if (ship == player)
-		{
-			if (lap == lapPerRace && lapPerRace != 1 && OnFinalLapEvent != null)
-				OnFinalLapEvent();
-			if (lap == lapPerRace + 1)
-				endRace();
-		}
+			playerLapChanged(lap);
 	}
 
 	public override void endRace()
 	{
-		player.Stats.IsRaceCompleted = true;
-		Race.ForceUpdateShipPositionsAndUpdateOnHUD();
-		stopShips();
+		finishRace(Race.ForceUpdateShipPositionsAndUpdateOnHUD);
 		player.Hud.EnemyInfoController.HideInfos();
 		player.Hud.DestructionRaceSumUp.Refresh();
-		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 		GameManager.Instance.CurrentModel.checkScore();
 		player.Hud.ShowSingleRaceSummary(GameManager.Instance.loadMenu);
 	}

@@ -25,30 +25,10 @@ public class TimeRace : ARace
 
 	public override void init(ShipStartPosition shipsRoot)
 	{
-		OnInit();
-		ShipsRoot = shipsRoot;
-		shipsRoot.ClearPositionCheck();
-		PositionChecker = new RacePositionChecker();
+		beginInit(shipsRoot, new RacePositionChecker());
 		bestLapTime = 0f;
-
-		player = (PlayerShip)GameManager.Instance.dummy.player.initCurrentShip();
 		shipsRoot.setElementToFirstFreePosition(player);
-		ships = shipsRoot.GetComponentsInChildren<Ship>();
-		foreach (Ship s in ships)
-		{
-			s.Stats.LapChangeEvent += lapChanged;
-			s.init(difficultLevel);
-		}
-		Race.setRaceRuleReady(true);
-		Race.PlayerHudReady += HandlePlayerHudReady;
-	}
-
-	private void HandlePlayerHudReady(object sender, EventArgs e)
-	{
-		Race.PlayerHudReady -= HandlePlayerHudReady;
-		player.Hud.shipsAmountLabel.setText<int>(getShipCount());
-		player.Hud.allLapsLabel.setText<int>(lapPerRace);
-		OnFinalLapEvent += player.Hud.showFinalLap;
+		endInit(s => { });
 	}
 
 	public override void start()
@@ -75,18 +55,12 @@ public class TimeRace : ARace
 				player.Hud.ShowBestTime();
 			}
 		}
-		if (lap == lapPerRace && lapPerRace != 1 && OnFinalLapEvent != null)
-			OnFinalLapEvent();
-		if (lap == lapPerRace + 1)
-			endRace();
+		playerLapChanged(lap);
 	}
 
 	public override void endRace()
 	{
-		player.Stats.IsRaceCompleted = true;
-		Race.ForceCheckPlace();
-		stopShips();
-		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
+		finishRace(Race.ForceCheckPlace);
 		GameManager.Instance.CurrentModel.checkScore();
 		player.Hud.ShowSingleRaceSummary(GameManager.Instance.loadMenu);
 	}

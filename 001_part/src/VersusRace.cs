@@ -24,12 +24,7 @@ public class VersusRace : ARace
 	/// </summary>
 	public override void init(ShipStartPosition shipsRoot)
 	{
-		OnInit();
-		ShipsRoot = shipsRoot;
-		shipsRoot.ClearPositionCheck();
-		PositionChecker = new RacePositionChecker();
-
-		player = (PlayerShip)GameManager.Instance.dummy.player.initCurrentShip();
+		beginInit(shipsRoot, new RacePositionChecker());
 		int enemyIndex = 0;
 		if (enemy != null)
 		{
@@ -42,14 +37,7 @@ public class VersusRace : ARace
 		}
 		shipsRoot.setElementToFirstFreePosition(player);
 
-		ships = shipsRoot.GetComponentsInChildren<Ship>();
-		foreach (Ship s in ships)
-		{
-			s.Stats.LapChangeEvent += lapChanged;
-			s.init(difficultLevel);
-		}
-		Race.setRaceRuleReady(true);
-		Race.PlayerHudReady += HandlePlayerHudReady;
+		endInit(s => { });
 	}
 
 	/// <summary>
@@ -64,24 +52,15 @@ public class VersusRace : ARace
 		shipsRoot.setElementToFirstFreePosition(ship);
 	}
 
-	private void HandlePlayerHudReady(object sender, EventArgs e)
+	protected override void hudReady()
 	{
-		Race.PlayerHudReady -= HandlePlayerHudReady;
-		player.Hud.shipsAmountLabel.setText<int>(getShipCount());
-		player.Hud.allLapsLabel.setText<int>(lapPerRace);
-		OnFinalLapEvent += player.Hud.showFinalLap;
 		foreach (Ship s in ships)
 			player.Hud.EnemyInfoController.AddInfo(s);
 	}
 
 	public override void start()
 	{
-		player.Hud.EnemyInfoController.ShowInfos();
-		foreach (Ship s in ships)
-		{
-			s.start();
-			s.ShipFight.cooldownOnWeapons();
-		}
+		startArmed();
 	}
 
 	/// <summary>
@@ -95,12 +74,7 @@ public class VersusRace : ARace
 		else if (lap > 1)
 			ShowDifferenceInTimes(ship);
 		if (ship == player)
-		{
-			if (lap == lapPerRace && lapPerRace != 1 && OnFinalLapEvent != null)
-				OnFinalLapEvent();
-			if (lap == lapPerRace + 1)
-				endRace();
-		}
+			playerLapChanged(lap);
 	}
 
 	/// <summary>
@@ -110,11 +84,8 @@ public class VersusRace : ARace
 	/// </summary>
 	public override void endRace()
 	{
-		player.Stats.IsRaceCompleted = true;
-		Race.ForceUpdateShipPositionsAndUpdateOnHUD();
-		stopShips();
+		finishRace(Race.ForceUpdateShipPositionsAndUpdateOnHUD);
 		player.Hud.EnemyInfoController.HideInfos();
-		player.Hud.setCounting(LanguageManager.Instance.getValue("endRace"));
 		if (enemy != null && player.Stats.Place == 1)
 			beaten(enemy.name);
 		player.Hud.ShowSingleRaceSummary(GameManager.Instance.loadMenu);
