@@ -8,8 +8,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
 
         /// <summary>Unity 4's old name of fieldOfView.</summary>
         public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
@@ -20,16 +18,15 @@ namespace UnityEngine
             get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); }
         }
 
-        public static Camera main { get { return allCameras.FirstOrDefault(); } }
-
-        public static Camera mainCamera { get { return main; } }
+        /// <summary>Unity 4's old name of Camera.main.</summary>
+        public static Camera mainCamera { get { return allCameras.FirstOrDefault(); } }
 
         private static float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>Half the view's height at the given depth.</summary>
         private float HalfHeight(float depth)
         {
-            return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
+            return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
         }
 
         /// <summary>Pixels from the bottom left; z is the depth in front of the camera.</summary>

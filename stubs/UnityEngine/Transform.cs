@@ -107,15 +107,8 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         /// <summary>Unity 4's old form: about a world axis through the object's own position.</summary>
-        public void RotateAround(Vector3 axis, float angle) { RotateAround(position, axis, angle); }
+        public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

@@ -45,7 +45,6 @@ namespace Game.Tests
                 return data.Select(x => (GhostProtocol)Xml.Deserialize(new StringReader(x))).ToArray();
             }
 
-            public void DebugReturn(DebugLevel level, string message) { }
             public void OnOperationResponse(OperationResponse operationResponse) { }
             public void OnStatusChanged(StatusCode statusCode) { }
             public void OnEvent(EventData eventData) { Events.Add(eventData); }

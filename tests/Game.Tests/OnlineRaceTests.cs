@@ -35,7 +35,6 @@ namespace Game.Tests
             get { return (string[])Events.Last(e => e.Code == 200)[0]; }
         }
 
-        public void DebugReturn(DebugLevel level, string message) { }
         public void OnOperationResponse(OperationResponse operationResponse) { }
         public void OnStatusChanged(StatusCode statusCode) { }
         public void OnEvent(EventData eventData) { Events.Add(eventData); }

@@ -18,7 +18,7 @@ public class UIButtonColor : MonoBehaviour
         mStarted = true;
         if (tweenTarget == null) tweenTarget = gameObject;
         UIWidget widget = tweenTarget.GetComponent<UIWidget>();
-        mColor = widget != null ? widget.color : Color.white;
+        mColor = widget != null ? widget.color : new Color(1, 1, 1, 1);
     }
 
     public virtual void OnPress(bool isPressed)

@@ -1,8 +1,7 @@
 // Stand-in for NGUI's UITweener (NGUI UI library): the base of the tweens. A tween ends at once:
 // Play puts its end value in place (the "to" value forward, the "from" value in reverse), and its
-// next Update tells of the finish (onFinished, then eventReceiver's callWhenFinished), so that
-// handlers added right after Begin or Play hear of it too. A Loop or PingPong tween stays at the
-// value and runs until it is disabled.
+// next Update tells of the finish (onFinished), so that handlers added right after Begin or Play
+// hear of it too. A PingPong tween stays at the value and runs until it is disabled.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -10,7 +9,6 @@ public abstract class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
         PingPong
     }
 
@@ -19,8 +17,6 @@ public abstract class UITweener : MonoBehaviour
     public OnFinished onFinished;
     public Style style = Style.Once;
     public int tweenGroup = 0;
-    public GameObject eventReceiver;
-    public string callWhenFinished;
 
     private bool forward = true;
 
@@ -40,20 +36,16 @@ public abstract class UITweener : MonoBehaviour
         if (style != Style.Once) return;
         enabled = false;
         if (onFinished != null) onFinished(this);
-        if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-            eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>The tween of that type on the object (added if missing), reset to play once with
-    /// no receivers.</summary>
+    /// no handler.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
         comp.style = Style.Once;
         comp.onFinished = null;
-        comp.eventReceiver = null;
-        comp.callWhenFinished = null;
         return comp;
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
-    public Color color = Color.white;
+    public Color color = new Color(1, 1, 1, 1);
 
     public float alpha
     {

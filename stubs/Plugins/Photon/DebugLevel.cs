@@ -1,5 +1,5 @@
 // Stand-in for ExitGames.Client.Photon.DebugLevel (Photon client library): how much the peer reports
-// through the listener's DebugReturn.
+// (PhotonPeer.DebugOut); the stand-in reports nothing.
 namespace ExitGames.Client.Photon
 {
     public enum DebugLevel
