@@ -81,8 +81,8 @@ public class MultiplayerMode : AMode
 		betMode.init();
 		destructionM.init();
 		
-		// The kill and speed match models are set up only in China builds.
-		if (GameManager.Instance.GameDeployType == GameType.China)
+		// The kill and speed match models are set up only in the China and ExpCN builds.
+		if (GameManager.Instance.GameDeployType == GameType.China || GameManager.Instance.GameDeployType == GameType.ExpCN)
 		{
 			killMatch.init();
 			speedMatch.init();

@@ -91,5 +91,21 @@ namespace Game.Tests
             Assert.Equal(5, Player.BigPoints);
             Assert.Equal(1000, Player.SmallPoints);
         }
+
+        [Fact]
+        public void TheChinaBuildsHubShowsItsOwnMenuAndAnUpgradeItCannotPayForAsksTheStoreForAChinaPack()
+        {
+            TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1), data: d => d["GameManager"]["GameManager"]["GameDeployType"] = "China");
+            TestGame.Run("wait 4", "click SinglePlayerButton", "wait 1");
+            Assert.Null(Host.GameStart.Lookup("MainMenu"));
+            TestGame.Run("click GarageBtnChina", "click GarageArmorSlot", "click PopupYes");
+            Assert.Contains("PopupText: \"Do you want to exchange diamonds for coins?\"", TestGame.Run("show"));
+
+            TestGame.Run("click PopupYes");
+            Assert.Equal(0, Player.SmallPoints);
+            Assert.Equal(0, Player.BigPoints);
+            GooglePlayBilling.CompletePendingPurchase();
+            Assert.Equal(10, Player.BigPoints);
+        }
     }
 }

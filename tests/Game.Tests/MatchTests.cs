@@ -1,5 +1,3 @@
-using System;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,42 +7,37 @@ namespace Game.Tests
     /// Google Play and Game Center matches, whose sign-in services answer not signed in.</summary>
     public class MatchTests
     {
-        /// <summary>The China build: its deploy type, and the hub's speed match, kill match and
-        /// ranking buttons that its scene shows.</summary>
-        internal static void BootChina(Action beforeHub = null)
+        /// <summary>Another build (its deploy type in data/) from the start into the multiplayer hub,
+        /// the welcome prize's popup left open (no coins yet).</summary>
+        internal static void Boot(string build)
         {
-            OnlineHub.Boot(d =>
-            {
-                d["GameManager"]["GameManager"]["GameDeployType"] = "China";
-                foreach (var button in new[] { "SpeedMatchModeBtn", "KillMatchModeBtn", "ChinaRankingBtn" })
-                    d["Scenes"]["MultiplayerMainMenu"][button]["@active"] = true;
-            }, beforeHub);
+            TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1), data: d => d["GameManager"]["GameManager"]["GameDeployType"] = build);
+            TestGame.Run("wait 4", "click MultipplayerButton", "wait 2");
         }
 
         [Fact]
         public void ASpeedMatchTakesItsEntryCostWhenTheGameStarts()
         {
-            BootChina();
-            GameManager.Instance.dummy.player.SmallPoints = 1000;
-            var shown = TestGame.Run("click SpeedMatchModeBtn", "wait 1", "click SpeedMatchMenu/StartGameBtn", "wait 1", "show");
+            Boot("China");
+            var shown = TestGame.Run("click OkButton", "click SpeedMatchModeBtn", "wait 1", "click SpeedMatchMenu/StartGameBtn", "wait 1", "show");
             Assert.Contains("Name: \"PC is waiting\"", shown);
 
             var rival = new LobbyRival("Rival");
             rival.Op(200, GameManager.Instance.multiplayer.speedMatch.DifficultLevel, 0, 0);
             TestGame.Run("wait 1", "click MultiplayerReady", "wait 1");
-            Assert.Equal(1000, GameManager.Instance.dummy.player.SmallPoints);
+            Assert.Equal(5000, GameManager.Instance.dummy.player.SmallPoints);
             rival.Op(202, true);
             TestGame.Run("wait 2");
 
             Assert.Equal("Track1", Application.loadedLevelName);
             Assert.IsType<ChinaSpeedMatchModel>(GameManager.Instance.CurrentModel);
-            Assert.Equal(900, GameManager.Instance.dummy.player.SmallPoints);
+            Assert.Equal(4900, GameManager.Instance.dummy.player.SmallPoints);
         }
 
         [Fact]
-        public void AKillMatchThatThePlayerCannotPayForOpensNoLobbyAndTheUnpaidTopUpCreditsNothing()
+        public void AKillMatchThatThePlayerCannotPayForOpensNoLobbyAndAsksTheStoreForAChinaPack()
         {
-            BootChina();
+            Boot("China");
             var shown = TestGame.Run("click KillMatchModeBtn", "wait 1", "click KillMatchMenu/StartGameBtn", "wait 1", "show");
 
             Assert.DoesNotContain("KillMatchLobby", shown);
@@ -53,6 +46,9 @@ namespace Game.Tests
             var rival = new LobbyRival("Rival");
             rival.Op(200, GameManager.Instance.multiplayer.killMatch.DifficultLevel, 0, 1);
             Assert.Equal(new[] { "Rival" }, rival.LastPlayers);
+            // The store answered unpaid; paid, the cheapest China pack brings its diamonds.
+            GooglePlayBilling.CompletePendingPurchase();
+            Assert.Equal(10, GameManager.Instance.dummy.player.BigPoints);
         }
 
         [Fact]

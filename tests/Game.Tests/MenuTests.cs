@@ -116,6 +116,7 @@ namespace Game.Tests
         public void HubButtonsOpenTheirSubMenusAndBackButtonsCloseThem()
         {
             BootToHub();
+            Assert.Null(GameStart.Lookup("MainMenuChina"));
             foreach (var m in new[]
             {
                 new[] { "SingleRaceBtn", "SingleRaceMenu", "SingleRaceBackBtn" },

@@ -36,6 +36,7 @@ namespace Game.Tests
         public void WelcomePrizeOnTheFirstVisitOnlyThenAnUpgradeBoughtInTheGarage()
         {
             BootIntoHub();
+            Assert.Null(Host.GameStart.Lookup("MultiplayerMainMenuChina"));
             Assert.Contains("Text: \"Welcome! You have been rewarded 0 (h) and 5,000 (s).\"", TestGame.Run("show"));
             TestGame.Run("click MultiplayerMainMenu/InfoWindow/OkButton");
             Assert.Contains("CashAmmountLabel: \"5,000\"", TestGame.Run("show"));

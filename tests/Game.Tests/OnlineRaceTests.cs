@@ -145,11 +145,11 @@ namespace Game.Tests
         [Fact]
         public void ASpeedMatchResultIsSentOnReturnAndTheWeeklyTableReadsItBack()
         {
-            MatchTests.BootChina();
+            MatchTests.Boot("ExpCN");
+            Assert.Null(Host.GameStart.Lookup("MultiplayerMainMenu"));
             new LobbyRival("Rival").Op(231, 0, 0, 95.5f, 0);
-            GameManager.Instance.dummy.player.SmallPoints = 1000;
             PhotonStandIn.GameServer.At("localhost:5055").LobbySeconds = 3f;
-            TestGame.Run("click SpeedMatchModeBtn", "wait 1", "click SpeedMatchMenu/StartGameBtn", "wait 5", "wait 3", "click QuickShop/CloseButton", "wait 5");
+            TestGame.Run("click OkButton", "click SpeedMatchModeBtn", "wait 1", "click SpeedMatchMenu/StartGameBtn", "wait 5", "wait 3", "click QuickShop/CloseButton", "wait 5");
             TestGame.Run("trigger PC Checkpoint0");
             for (int lap = 0; lap < 3; lap++)
                 TestGame.Run("wait 1", "trigger PC Checkpoint1", "trigger PC Checkpoint2", "trigger PC Checkpoint3", "trigger PC Checkpoint0");
