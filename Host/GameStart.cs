@@ -205,7 +205,7 @@ namespace Host
             switch (parts[0])
             {
                 case "wait":
-                    Engine.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    Engine.Run(Number(rest));
                     return "";
                 case "click":
                     return WithObject(rest, go => UICamera.Click(go));
@@ -225,7 +225,7 @@ namespace Host
                     return "";
                 case "scrollbar":
                     var bar = rest.Split(' ');
-                    GUI.Scroll(int.Parse(bar[0]), float.Parse(bar[1], System.Globalization.CultureInfo.InvariantCulture));
+                    GUI.Scroll(int.Parse(bar[0]), Number(bar[1]));
                     Engine.Frame();
                     return "";
                 case "type":
@@ -233,7 +233,7 @@ namespace Host
                     return WithObject(typed[0], go => go.GetComponent<UIInput>().text = typed.Length > 1 ? typed[1] : "");
                 case "slide":
                     var slid = rest.Split(' ');
-                    return WithObject(slid[0], go => go.GetComponent<UISlider>().sliderValue = float.Parse(slid[1], System.Globalization.CultureInfo.InvariantCulture));
+                    return WithObject(slid[0], go => go.GetComponent<UISlider>().sliderValue = Number(slid[1]));
                 case "trigger":
                 case "collide":
                     var pair = rest.Split(' ');
