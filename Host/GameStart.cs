@@ -67,7 +67,7 @@ namespace Host
             Engine.Frame();
         }
 
-        /// <summary>The scene's objects, named as in data/: each with its class (the name, or
+        /// <summary>The scene's objects, named as in data/ (or by "@name"): each with its class (the name, or
         /// "@class"; "Transform" is a plain object) and the classes of "@with", under "@parent", inactive when "@active" is false,
         /// with its "@tag" and "@layer"; then the Inspector values.</summary>
         private static void BuildScene(JObject scene)
@@ -76,7 +76,7 @@ namespace Host
             foreach (var p in scene.Properties())
             {
                 var spec = (JObject)p.Value;
-                var go = new GameObject(p.Name, Classes(p.Name, spec).Where(t => t != typeof(Transform)).ToArray());
+                var go = new GameObject((string)spec["@name"] ?? p.Name, Classes(p.Name, spec).Where(t => t != typeof(Transform)).ToArray());
                 building[p.Name] = go;
                 var parent = (string)spec["@parent"];
                 if (parent != null) go.transform.parent = building[parent].transform;

@@ -8,8 +8,8 @@ namespace Game.Tests
     public class GarageTests
     {
         /// <summary>The hub after the start, with a language chosen, the welcome and daily prizes
-        /// already given and the coins and diamonds given.</summary>
-        internal static void BootToHub(int coins, int diamonds)
+        /// already given and the coins and diamonds given; another build where one is named.</summary>
+        internal static void BootToHub(int coins, int diamonds, string build = "WorldPaid")
         {
             TestGame.Boot(() =>
             {
@@ -18,7 +18,7 @@ namespace Game.Tests
                 PlayerPrefs.SetString("LAST_PLAYED_SINGLEPLAYER_DATE", DateTime.Today.ToShortDateString());
                 PlayerPrefs.SetInt("smallPoints", coins);
                 PlayerPrefs.SetInt("bigPoints", diamonds);
-            });
+            }, d => d["GameManager"]["GameManager"]["GameDeployType"] = build);
             TestGame.Run("wait 4", "click SinglePlayerButton", "wait 1");
             Assert.Equal("MainMenu", Application.loadedLevelName);
         }
@@ -106,6 +106,18 @@ namespace Game.Tests
             Assert.Equal(0, Player.BigPoints);
             GooglePlayBilling.CompletePendingPurchase();
             Assert.Equal(10, Player.BigPoints);
+        }
+
+        [Fact]
+        public void TheChinaBuildsGarageShowsTheNextShipAndBuysAndSelectsIt()
+        {
+            BootToHub(10000, 0, "China");
+            int errors = Debug.ErrorCount;
+            TestGame.Run("click GarageBtnChina", "click NextShipBtn", "click BuyBtn", "click PopupYes", "click InfoOk", "click SelectedBtn");
+            Assert.Contains("ShipNameLabel: \"Viper\"", TestGame.Run("show"));
+            Assert.Equal(4000, Player.SmallPoints);
+            Assert.Equal(Player.SelectedIndex, Player.CurrentIndex);
+            Assert.Equal(errors, Debug.ErrorCount);
         }
     }
 }
