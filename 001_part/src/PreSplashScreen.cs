@@ -9,7 +9,7 @@ public class PreSplashScreen : MonoBehaviour
 	private void Start()
 	{
 	    CloseButton.OnButtonUp += new HUDButton.OnButtonUpHandler(CloseSplash);
-        StartCoroutine(WaitAndClose());	
+        StartCoroutine("WaitAndClose");	
 	}
 	
 	/// <summary>

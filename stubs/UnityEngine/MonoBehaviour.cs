@@ -28,6 +28,14 @@ namespace UnityEngine
             return StartCoroutine(routine, match.Success ? match.Groups[1].Value : routine.GetType().Name);
         }
 
+        /// <summary>Starts the script's coroutine method of that name; only such a coroutine stops by name.</summary>
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var co = StartCoroutine((IEnumerator)Engine.Call(this, methodName, null), methodName);
+            if (co != null) co.byName = true;
+            return co;
+        }
+
         private Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
@@ -42,10 +50,10 @@ namespace UnityEngine
             return co;
         }
 
-        /// <summary>Stops the coroutines of this script that run the method of that name.</summary>
+        /// <summary>Stops the coroutines of this script that were started by that method name.</summary>
         public void StopCoroutine(string methodName)
         {
-            foreach (var co in coroutines.Where(c => c.methodName == methodName).ToList()) Engine.Stop(co);
+            foreach (var co in coroutines.Where(c => c.byName && c.methodName == methodName).ToList()) Engine.Stop(co);
         }
 
         public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) Engine.Stop(co); }

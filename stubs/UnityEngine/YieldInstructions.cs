@@ -18,7 +18,7 @@ namespace UnityEngine
             new System.Collections.Generic.Stack<System.Collections.IEnumerator>();
         internal MonoBehaviour owner;
         internal string methodName;
-        internal bool done;
+        internal bool done, byName;
         internal object waitingOn;
         internal float resumeAt;
         internal int lastStepFrame;
