@@ -74,15 +74,7 @@ public class DisableOnButtonAction : MonoBehaviour
 	{
 		if (onUp && null != toDisable) 
         {
-	        if (useNGUI)
-	        {
-                // NGUITools.SetActive is used instead of plain SetActive when useNGUI is true.
-                NGUITools.SetActive(toDisable, false);
-	        }
-	        else
-	        {
-	            toDisable.SetActive(false);
-	        }
+	        DisableGameObject();
 	    }
 	}
 	
@@ -90,14 +82,7 @@ public class DisableOnButtonAction : MonoBehaviour
 	{
 		if (onDown && null != toDisable) 
         {
-	        if (useNGUI)
-	        {
-                NGUITools.SetActive(toDisable, false);
-	        }
-	        else
-	        {
-	            toDisable.SetActive(false);
-	        }
+	        DisableGameObject();
 	    }
 	}
 	
@@ -105,14 +90,7 @@ public class DisableOnButtonAction : MonoBehaviour
 	{
 		if (onHover && null != toDisable) 
         {
-	        if (useNGUI)
-	        {
-                NGUITools.SetActive(toDisable, false);
-	        }
-	        else
-	        {
-	            toDisable.SetActive(false);
-	        }
+	        DisableGameObject();
 	    }
 	}
 	

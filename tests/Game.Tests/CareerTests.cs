@@ -192,6 +192,23 @@ namespace Game.Tests
             Assert.Equal(coins + bronze.softPrize, GameManager.Instance.dummy.player.SmallPoints);
         }
 
+        /// <summary>The league's back button closes the league after its button's delay (0.1 s),
+        /// not at once.</summary>
+        [Fact]
+        public void TheLeaguesBackButtonClosesTheLeagueAfterItsDelay()
+        {
+            TestGame.Boot(() => { PlayerPrefs.SetInt("WasLanguageSelected", 1); PlayerPrefs.SetInt("IntroPlayed", 1); });
+            TestGame.Run("wait 4", "click SinglePlayerButton", "wait 2", "click CareerBtn", "wait 1", "click PopupYes", "wait 1");
+            GooglePlayBilling.CompletePendingPurchase();
+            TestGame.Run("wait 1", "click InfoOk", "wait 3", "click CareerBtn", "wait 1", "click CareerLeaguesGrid/00", "wait 1");
+
+            TestGame.Run("click LeagueBackBtn");
+            Assert.NotNull(Host.GameStart.Lookup("LeagueMenu"));
+            TestGame.Run("wait 0.2");
+            Assert.Null(Host.GameStart.Lookup("LeagueMenu"));
+            Assert.NotNull(Host.GameStart.Lookup("CareerMenu"));
+        }
+
         [Fact]
         public void TheLeagueStarsCountTheRacesBelowThreeStars()
         {
