@@ -143,13 +143,15 @@ public class ChoseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Each connection attempt handles at most one failure: both handlers detach before the error
+    /// Each connection attempt handles at most one failure: its handlers detach before the error
     /// popup shows.
     /// </summary>
     private void HandleDisconnected(object sender, EventArgs e)
     {
         GameManager.Instance.server.Connected -= HandleConnected;
         GameManager.Instance.server.Disconnected -= HandleDisconnected;
+        GameManager.Instance.server.User.LoginSuccessful -= HandleLoginSuccessful;
+        GameManager.Instance.server.User.LoginUnsuccessful -= HandleLoginUnsuccessful;
 
         InfoPopup.Hide();
         InfoPopup.ShowLocalizedPopup(() =>
@@ -182,6 +184,8 @@ public class ChoseMenu : MonoBehaviour
                 InfoPopup.ShowLocalizedPopup(() =>
                 {
                     GameManager.Instance.server.Disconnected -= HandleDisconnected;
+                    GameManager.Instance.server.User.LoginSuccessful -= HandleLoginSuccessful;
+                    GameManager.Instance.server.User.LoginUnsuccessful -= HandleLoginUnsuccessful;
                     GameManager.Instance.server.Disconnect();
                 }, ServerConnectionText, OkText);
                 FastLogin();
@@ -209,12 +213,14 @@ public class ChoseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// A failed fast login falls back to the manual login scene. The login event handlers stay
-    /// attached here.
+    /// A failed fast login falls back to the manual login scene, with every handler from this
+    /// attempt removed first.
     /// </summary>
     void HandleLoginUnsuccessful(object sender, EventArgs e)
     {
         GameManager.Instance.server.Disconnected -= HandleDisconnected;
+        GameManager.Instance.server.User.LoginSuccessful -= HandleLoginSuccessful;
+        GameManager.Instance.server.User.LoginUnsuccessful -= HandleLoginUnsuccessful;
         GameManager.Instance.LoadScene(MultiplayerLoginMenuscene);
     }
 

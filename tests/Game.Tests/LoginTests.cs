@@ -73,6 +73,26 @@ namespace Game.Tests
             Assert.Contains("Could not create the account", TestGame.Run("show"));
         }
 
+        /// <summary>A fast log-in fails where the device's name is another account's; the log-in
+        /// scene then logs in by itself with the saved name, and the hub loads once.</summary>
+        [Fact]
+        public void AFailedFastLogInLeavesTheLogInToTheLogInScene()
+        {
+            BootAtChoiceScene(() => PlayerPrefs.SetInt("FastLoginAsDefault", 0));
+            TestGame.Run("click MultipplayerButton", "wait 1");
+            Register("PC", "pw");
+            TestGame.Run("quit");
+            PlayerPrefs.SetInt("FastLoginAsDefault", 1);
+            TestGame.Restart();
+            TestGame.Run("wait 4");
+            int loads = 0;
+            GameManager.Instance.LevelLoadingEvent += (s, e) => loads++;
+
+            TestGame.Run("click MultipplayerButton", "wait 2");
+            Assert.Equal("MultiplayerMainMenu", Application.loadedLevelName);
+            Assert.Equal(2, loads);
+        }
+
         /// <summary>Where fast log-in is not the default, the log-in scene logs in by itself with the
         /// saved name and password while auto log-in is on, after a restart too (the server keeps the
         /// account); coming back from the hub blocks that once, and the remembered password is filled
