@@ -4,6 +4,7 @@ public class ControllMenu : MonoBehaviour {
     public HUDButton ControllBtn;
     public UILabel ControllLabel;
     public UISlider SensitivitySlider;
+    private Settings.ControlChangeHandler _controlChanged;
 
     private void Start() {
         ControllLabel.SetLocalizedText(GameManager.Instance.settings.CurrentControlScheme.Name);
@@ -19,8 +20,12 @@ public class ControllMenu : MonoBehaviour {
             GameManager.Instance.settings.CurrentControlScheme.Sensitivity = val * (1.0f - 0.3f) + 0.3f;
         };
         // Keeps the label in step when the scheme changes from elsewhere.
-        GameManager.Instance.settings.OnControlChangeEvent += control => {
+        GameManager.Instance.settings.OnControlChangeEvent += _controlChanged = control => {
             ControllLabel.SetLocalizedText(GameManager.Instance.settings.CurrentControlScheme.Name);
         };
+    }
+
+    private void OnDestroy() {
+        GameManager.Instance.settings.OnControlChangeEvent -= _controlChanged;
     }
 }

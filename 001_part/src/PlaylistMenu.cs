@@ -76,10 +76,11 @@ public class PlaylistMenu : MonoBehaviour {
 
     private GameObject AddTrackToList(int i) {
         var go = NGUITools.AddChild(PlaylistGrid.gameObject, PlaylistTrackPrefab);
+        go.name = i.ToString("D5") + ". " + GameManager.Instance.playlist.Tracks[i].title;
         var track = go.GetComponent<PlaylistTrackHighlight>();
         Action selectTrack = () => {
-            // Reselecting the current track is ignored, so it does not restart.
-            if(GameManager.Instance.playlist.Index != i) {
+            // Reselecting the current track outside random mode is ignored, so it does not restart.
+            if(GameManager.Instance.playlist.IsRandom || GameManager.Instance.playlist.Index != i) {
                 if(_selectedTrack != null) {
                     _selectedTrack.SetHighlight(false);
                 }

@@ -208,6 +208,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ControlsMenuLeavesNoHandlerOnTheSettingsWhenTheHubCloses()
+        {
+            BootToHub();
+            TestGame.Run("click SettingsBtn", "wait 0.2");
+            Assert.NotNull(GameManager.Instance.settings.OnControlChangeEvent);
+            TestGame.Run("click SettingsBackBtn", "wait 0.2", "click BackToChoiceBtn", "wait 1");
+            Assert.Equal("ChoseMenu", Application.loadedLevelName);
+            Assert.Null(GameManager.Instance.settings.OnControlChangeEvent);
+        }
+
+        [Fact]
         public void MusicPlaylistPicksATrackOrRandom()
         {
             BootToHub();
@@ -226,6 +237,23 @@ namespace Game.Tests
             TestGame.Run("click ZZZ 99999. Random");
             Assert.True(GameManager.Instance.playlist.IsRandom);
             Assert.NotNull(GameStart.Lookup("ZZZ 99999. Random/HighlightSprite"));
+        }
+
+        [Fact]
+        public void PickingTheTrackThatRandomPlaysLeavesRandom()
+        {
+            BootToHub();
+            TestGame.Run("click MusicBtn", "wait 0.2");
+            var playlist = GameManager.Instance.playlist;
+            Assert.True(playlist.IsRandom);
+            int index = playlist.Index;
+            var entry = index.ToString("D5") + ". " + playlist.Tracks[index].title;
+
+            TestGame.Run("click " + entry);
+            Assert.False(playlist.IsRandom);
+            Assert.Equal(index, playlist.Index);
+            Assert.NotNull(GameStart.Lookup(entry + "/HighlightSprite"));
+            Assert.Null(GameStart.Lookup("ZZZ 99999. Random/HighlightSprite"));
         }
 
         [Fact]
