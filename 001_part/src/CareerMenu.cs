@@ -232,6 +232,7 @@ public class CareerMenu : RefreshAfterActivate
 				GameManager.Instance.singlePlayer.career.startCup(GameManager.Instance.dummy.cups[leagueIndex]);
 				ShowLeague(leagueIndex);
 				Refresh();
+				this.LeagueMenu.Refresh();
 			}
 		}
         else if (!GameManager.Instance.dummy.cups[leagueIndex].IsUnlocked)
@@ -239,9 +240,9 @@ public class CareerMenu : RefreshAfterActivate
             InfoWindow.ShowLocalizedPopup(() => { }, FinishPreviousLeague, "ok");
             return;
         }
-        // In PolishDemo an unlocked cup also reaches this block, so startCup and ShowLeague run a
-        // second time after the branch above.
-        if (GameManager.Instance.dummy.cups[leagueIndex].IsUnlocked)
+        // PolishDemo has started an unlocked cup in its branch above, so only other builds reach
+        // this block.
+        else if (GameManager.Instance.dummy.cups[leagueIndex].IsUnlocked)
         {
             GameManager.Instance.singlePlayer.career.startCup(GameManager.Instance.dummy.cups[leagueIndex]);
             ShowLeague(leagueIndex);

@@ -45,7 +45,7 @@ public class CupRanking : RefreshAfterActivate
         GameManager.Instance.singlePlayer.career.CurrentCup.league.sortScores();
         var scores = GameManager.Instance.singlePlayer.career.CurrentCup.league.Scoreboard;
 
-        PlayerStar.SetActive(true);
+        PlayerStar.SetActive(false);
         // Assumes the scoreboard and all label arrays hold at least five entries.
         for (int i = 0; i < 5; i++)
         {
@@ -59,6 +59,7 @@ public class CupRanking : RefreshAfterActivate
                 PlaceLabels[i].SetActive(false);
                 // Naming the star by place lets the grid sort it into that row.
                 PlayerStar.name = (i + 1).ToString("D2");
+                PlayerStar.SetActive(true);
 
                 PointsLabels[i].text = string.Format("[{0}]{1}[-]", PlayerColor, scores[i].LeaguePoints.ToString());
             }

@@ -51,17 +51,19 @@ public class InfoWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Focus is saved before it moves to OK so Hide can give it back.
+	/// Focus is saved before it moves to OK so Hide can give it back; a Show while open keeps the
+	/// focus saved first.
 	/// </summary>
 	public void Show(Action okAction)
 	{
-		SaveFocusedObject();
+		if (!Root.activeSelf)
+			SaveFocusedObject();
 		UICamera.selectedObject = OkButton.gameObject;
 
 		Root.SetActive(true);
         _okAction = okAction;
-		// Subscribed on every Show and removed in Hide; showing twice without hiding adds the
-		// handler twice.
+		// Subscribed once while shown and removed in Hide.
+		OkButton.OnButtonUp -= HandleOkButtonClicked;
 		OkButton.OnButtonUp += HandleOkButtonClicked;		
 	}
 

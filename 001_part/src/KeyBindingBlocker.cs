@@ -20,14 +20,13 @@ public class KeyBindingBlocker : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Block and Unblock run only when these methods are called, since the names are not Unity's
-	/// OnEnable and OnDisable messages.
+	/// Blocks while this component is enabled and active, and unblocks when it is disabled.
 	/// </summary>
-	void OnEnabled() {
+	void OnEnable() {
 		Block();
 	}
 
-	void OnDisabled() {
+	void OnDisable() {
 		Unblock();
 	}
 

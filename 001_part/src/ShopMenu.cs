@@ -53,7 +53,7 @@ public class ShopMenu : MonoBehaviour
                     // The insufficient-funds handler is attached only for the duration of one buy
                     // call. Any event the player raises synchronously inside buyItem reaches it;
                     // an event raised later does not.
-                    if (GameManager.Instance.GameDeployType == GameType.WorldPaid)
+                    if (GameManager.Instance.GameDeployType == GameType.WorldPaid || GameManager.Instance.GameDeployType == GameType.WorldFree)
                     {
                         GameManager.Instance.dummy.player.InsufficientFounds +=
                             HandleInsufficientFounds;
@@ -68,7 +68,7 @@ public class ShopMenu : MonoBehaviour
                     {
                         GameManager.Instance.shop.buyItem(slot.ItemId);
                     }
-                    if (GameManager.Instance.GameDeployType == GameType.WorldPaid)
+                    if (GameManager.Instance.GameDeployType == GameType.WorldPaid || GameManager.Instance.GameDeployType == GameType.WorldFree)
                     {
                         GameManager.Instance.dummy.player.InsufficientFounds -=
                             HandleInsufficientFounds;
