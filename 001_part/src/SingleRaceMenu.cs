@@ -214,8 +214,10 @@ public class SingleRaceMenu : RefreshAfterActivate
                 }
                 else
                 {
-                    // The free build sets only the single-race track index, and does it before any
-                    // lock check.
+                    // The free build sets the track index of all three race models, and does it
+                    // before any lock check.
+                    SetDestructionRace(slot);
+                    SetEliminationRace(slot);
                     SetSingleRace(slot);
 
                     if (GameManager.Instance.DemoLockManager.IsGameLocked
@@ -402,6 +404,8 @@ public class SingleRaceMenu : RefreshAfterActivate
         {
             SetStarLevel(i);
         }
+        // Highlight and scroll follow the new type's track, the one the start button loads.
+        RefreshSlots();
     }
 
     private void SetStarLevel(int trackIndex)

@@ -147,11 +147,11 @@ public class SingleRaceModel : AModeModel
     }
 
     /// <summary>
-    /// Reads the per-track value, while the setter saves _laps; the two can differ.
+    /// The chosen lap count, kept in _laps and saved by the setter.
     /// </summary>
     public int Laps
     {
-        get { return LapsPerTrack[currentTrack]; }
+        get { return _laps; }
         protected set
         {                        
             _laps = value;

@@ -103,9 +103,10 @@ public class TimeTrialTrackComponent : ATrackComponent
 			tempStar = 2;
 		} else if (time < bronzeTime) {
 			tempStar = 1;		
+		} else {
+			tempStar = 0;
 		}
-		// If no threshold was met, tempStar keeps its value from an earlier call (0 on a fresh
-		// instance), and updateLeague reads it too.
+		// updateLeague reads tempStar too.
 		if (RaceStars < tempStar) {
 			RaceStars = tempStar;
 		}

@@ -104,6 +104,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATimeTrialSlowerThanBronzeAfterAStarredOneGetsTheLowLeaguePoints()
+        {
+            TestGame.Boot();
+            TestGame.Run("click PreSplashScreen/CloseButton");
+            var cup = Career.Cups[0];
+            var track = (TimeTrialTrackComponent)cup.league.TrackComponents[1];
+            foreach (float wait in new[] { 0f, track.bronzeTime })
+            {
+                Career.startCup(cup);
+                cup.continueCup();
+                Career.loadLevel();
+                TestGame.Run("wait 5", "trigger Player Checkpoint0", "wait " + wait);
+                DriveLaps(track.laps);
+                TestGame.Run("wait 1", "click TimeTrialRaceSummaryWindow/ContinueBtn", "wait 1");
+            }
+
+            Assert.True(track.RaceRules.Player.Stats.TotalTime > track.bronzeTime);
+            Assert.Contains(Points(cup, PlayerName), ATrackComponent.SCORES.Skip(3).Take(2));
+        }
+
+        [Fact]
         public void QuittingARaceIsAWalkoverThatPutsThePlayerLastAndMovesTheLeagueOn()
         {
             var cup = StartFirstCupRace();

@@ -39,6 +39,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SingleplayerPageLapsButtonSetsTheLapsOfTheRace()
+        {
+            BootTestScene();
+            Assert.Contains("gui LAPS: 5", TestGame.Run("gui SINGLEPLAYER", "gui SINGLE", "gui + 2", "gui + 2", "show"));
+            TestGame.Run("gui PLAY", "wait 1");
+            Assert.Equal(5, GameManager.Instance.CurrentModel.RaceRules.LapPerRace);
+        }
+
+        [Fact]
         public void MultiplayerPageRegistersLogsOutLogsInAgainAndBackDisconnects()
         {
             BootTestScene();

@@ -100,6 +100,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OutsideThePaidBuildAPickedTrackIsTheTrackOfEachRaceType()
+        {
+            GarageTests.BootToHub(0, 0, "WorldFree");
+            TestGame.Run("click SingleRaceBtn", "wait 1", "click SingleRaceMenu/RaceTypeBtn", "click SingleRaceMenu/TracksGrid/01");
+            TestGame.Run("click SingleRaceMenu/StartGameBtn", "wait 5");
+            Assert.IsType<DestructionRace>(GameManager.Instance.CurrentModel.RaceRules);
+            Assert.Equal("Track2", Application.loadedLevelName);
+        }
+
+        [Fact]
         public void EliminationRaceDropsTheLastShipOfEachLap()
         {
             ToHub();
