@@ -69,7 +69,7 @@ public class Benchmark : MonoBehaviour
 
 		// _player is set only here, so the null checks logged above it always see null.
 		_player = GameManager.Instance.CurrentModel.RaceRules.Player;
-		StartCoroutine(GiveAmmo());
+		StartCoroutine("GiveAmmo");
 
 	}
 	
@@ -110,10 +110,10 @@ public class Benchmark : MonoBehaviour
 			// about 30 samples.
 			float current = currentFps/fpsLoopCounter;
 			
-			// In the very-high pass, setQualityevel quits the race, and benchmarkEnded stays false
-			// during that frame.
+			// In the very-high pass, setQualityevel quits the race; benchmarkEnded stops later frames.
 			if (_testingVeryHigh)
 			{
+				benchmarkEnded = true;
 				if (current >= MinimumFpsForVeryHigh)
 				{
 					Debug.Log("ACHIEVED "+ current + " FPS on VH settings");
@@ -188,8 +188,7 @@ public class Benchmark : MonoBehaviour
 	
 	private void setQualityevel(QualityManager.QualityLevel quality)
 	{
-		// A stop by string name only affects coroutines started by string. GiveAmmo was started
-		// from an IEnumerator.
+		// GiveAmmo was started by name, so this stop by name ends it.
 		StopCoroutine("GiveAmmo");
 		
 		MusicPlayer.Instance.PlayedInRace = false;

@@ -327,13 +327,12 @@ public class GarageMenu : RefreshAfterActivate
                         PrevShipBtn.enabled = false;
 			
                         PopupWindow.ShowLocalizedPopup(() => {
-                               	// The return value of buy() is ignored, so the event and refresh
-                               	// also happen when the purchase fails.
-                               	GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId].buy();
-                               	if (GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId] is SimpleUpgrade) {
+                               	// The event is sent only when buy() succeeds; the refresh runs either way.
+                               	bool bought = GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId].buy();
+                               	if (bought && GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId] is SimpleUpgrade) {
                                    	GA.API.Design.NewEvent(string.Format("Ship Upgrade {0} Bought", upgradeId));
                            		}
-                               	if (GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId] is GradualUpgrade) {
+                               	if (bought && GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId] is GradualUpgrade) {
                                    	GA.API.Design.NewEvent(string.Format("Ship Upgrade {0} Bought", upgradeId), ((GradualUpgrade)GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId]).UpgradeLevel);
                            		}
 								Refresh ();
@@ -357,14 +356,14 @@ public class GarageMenu : RefreshAfterActivate
                         PrevShipBtn.enabled = false;
 			
 			PopupWindow.ShowLocalizedPopup (() => {
-				// Only when the paid purchase succeeds do the other ships get the upgrade free;
-				// the analytics event is still sent either way.
+				// Only when the paid purchase succeeds do the other ships get the upgrade free and
+				// the analytics event is sent.
 				if (GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId].buy()) {
 					foreach (PlayerShipProfile ship in GameManager.Instance.dummy.player.playerShips.Where(sh=>sh!=GameManager.Instance.dummy.player.Selected)) {
 						ship.Upgrades[upgradeId].buyForFree();
 					}
-	                           }
                                    	GA.API.Design.NewEvent(string.Format("Ship Upgrade {0} Bought", upgradeId));
+	                           }
 									Refresh ();
 
                                 NextShipBtn.enabled = true;

@@ -82,10 +82,10 @@ public class GradualUpgrade : AShipUpgrade
 		// if first price of pair for current game type is null or it is default price
 		var priceForUpgradeLevel = pricePerGameType == null ? price : pricePerGameType.Price;
 
-        // Once fully bought, shows the last level's price, indexed by upgradeValue length.
+        // Once fully bought, shows the last level's price of the active list.
         if (IsBought)
         {
-            return priceForUpgradeLevel[upgradeValue.Length-1].softPrice;
+            return priceForUpgradeLevel[priceForUpgradeLevel.Length-1].softPrice;
         }
 		
         return priceForUpgradeLevel[UpgradeLevel].softPrice;
@@ -102,7 +102,7 @@ public class GradualUpgrade : AShipUpgrade
 
         if (IsBought)
         {
-			return priceForUpgradeLevel[upgradeValue.Length-1].hardPrice;
+			return priceForUpgradeLevel[priceForUpgradeLevel.Length-1].hardPrice;
         }
 
 		return priceForUpgradeLevel[UpgradeLevel].hardPrice;
@@ -163,8 +163,9 @@ public class GradualUpgrade : AShipUpgrade
     {
         IsEnable = true;
         UpgradeLevel++;
-        // Completion is checked against the default price list, not the per game type list.
-        if (UpgradeLevel == price.Length)
+        // Completion is checked against the active price list, as in buy.
+        var pricePerGameType = PricePerGameType.FirstOrDefault(pr => pr.PriceForGameType == GameManager.Instance.GameDeployType);
+        if (UpgradeLevel == (pricePerGameType == null ? price : pricePerGameType.Price).Length)
         {
             IsBought = true;
         }

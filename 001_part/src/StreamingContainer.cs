@@ -11,6 +11,8 @@ public class StreamingContainer : MonoBehaviour {
 
 	List<Renderer> objects = new List<Renderer>();
 	List<LensFlare> flares = new List<LensFlare>();
+	Dictionary<LensFlare, float> flareSpeeds = new Dictionary<LensFlare, float>();
+	Coroutine flareFade;
 	
 	public float flareSpeedChandge = 1f;
 	
@@ -40,10 +42,9 @@ public class StreamingContainer : MonoBehaviour {
     {
         StartCoroutine(SetObjectsActive(false));
         StartCoroutine(SetVisibleRenderers(false));
-        // A string stop does not stop coroutines started from an IEnumerator, so an earlier flare
-        // fade can keep running.
-        StopCoroutine("SetVisibleFlares");
-        StartCoroutine(SetVisibleFlares(false, duration));
+        // An earlier flare fade still running is stopped before the new one starts.
+        if (flareFade != null) StopCoroutine(flareFade);
+        flareFade = StartCoroutine(SetVisibleFlares(false, duration));
     }
 
     public void show(float duration)
@@ -52,8 +53,8 @@ public class StreamingContainer : MonoBehaviour {
         if (!gameObject.activeSelf) return;
         StartCoroutine(SetObjectsActive(true));
         StartCoroutine(SetVisibleRenderers(true));
-        StopCoroutine("SetVisibleFlares");
-        StartCoroutine(SetVisibleFlares(true, duration));
+        if (flareFade != null) StopCoroutine(flareFade);
+        flareFade = StartCoroutine(SetVisibleFlares(true, duration));
     }
 
     /// <summary>
@@ -69,12 +70,11 @@ public class StreamingContainer : MonoBehaviour {
     }
     private IEnumerator SetVisibleFlares(bool show, float duration)
     {
-        // Keeps each flare's configured fadeSpeed so the fade scales from it and hiding can put it
-        // back.
-        var flareSpeeds = new Dictionary<LensFlare, float>();
+        // Keeps each flare's configured fadeSpeed, taken on the first fade before any fade changed
+        // it, so the fade scales from it and hiding can put it back.
         foreach (LensFlare lens in flares)
         {
-            flareSpeeds.Add(lens, lens.fadeSpeed);
+            if (!flareSpeeds.ContainsKey(lens)) flareSpeeds.Add(lens, lens.fadeSpeed);
         }
 
         if (show)

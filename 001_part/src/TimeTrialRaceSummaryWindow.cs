@@ -39,16 +39,16 @@ public class TimeTrialRaceSummaryWindow : MonoBehaviour
             TotalHard.transform.parent.gameObject.SetActive(false);
         }
 
-        // Each call to Show adds another handler; quitAlready keeps the continue action from
-        // running more than once.
+        // Each call to Show adds another handler; quitAlready, cleared below for this summary,
+        // keeps the continue action (this summary's callback) from running more than once.
         ContinueBtn.OnButtonUp += () =>
         {
 			if (!quitAlready)
 			{
-	            if (callback != null)
+	            if (ccallback != null)
 	            {
 	                Debug.Log("Przycisk ma callback");
-	                callback();
+	                ccallback();
 					quitAlready = true;
 	            }
 	            else
@@ -99,6 +99,7 @@ public class TimeTrialRaceSummaryWindow : MonoBehaviour
         timeStart = Time.realtimeSinceStartup;
         countNr = 15;
         timeSec = 0;
+        quitAlready = false;
     }
 
     private void Update()

@@ -39,15 +39,15 @@ public class VersusRaceSummaryWindow : MonoBehaviour
             TotalHard.transform.parent.gameObject.SetActive(false);
         }
 
-        // Each call to Show adds another handler; quitAlready makes only the first continue take
-        // effect.
+        // Each call to Show adds another handler; quitAlready, cleared below for this summary,
+        // makes only the first continue take effect, with this summary's callback.
         ContinueBtn.OnButtonUp += () =>
         {
 			if (!quitAlready)
 			{
-	            if (callback != null)
+	            if (ccallback != null)
 				{
-	                callback();
+	                ccallback();
 					quitAlready = true;
 				}
 	            else
@@ -72,6 +72,7 @@ public class VersusRaceSummaryWindow : MonoBehaviour
         timeStart = Time.realtimeSinceStartup;
         countNr = 15;
         timeSec = 0;
+        quitAlready = false;
     }
 	
 	private int countNr = 15;
