@@ -69,8 +69,8 @@ public class AiSpeedModifier : MonoBehaviour
 
 	private IEnumerator CheckDistanceToPlayerCorutine()
 	{
-		// Re-checks position once per second; the max speed is written only when the relative
-		// position changes.
+		// Re-checks position once per second; the max speed is set again, so that the movement
+		// reads it through the modifier, only when the relative position changes.
 		while (true)
 		{
 			PositionRelativeToPlayer prevRelPos = _positionRelativeToPlayer;
@@ -79,15 +79,15 @@ public class AiSpeedModifier : MonoBehaviour
 			{
 				if (_positionRelativeToPlayer == PositionRelativeToPlayer.Behind)
 				{
-					ShipMovment.mode.ActualCurrentMaxSpeed = _originalCurrentMaxSpeed + _speedModifier;
+					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
 				}
 				else if (_positionRelativeToPlayer == PositionRelativeToPlayer.Ahead)
 				{
-					ShipMovment.mode.ActualCurrentMaxSpeed = _originalCurrentMaxSpeed - _speedModifier;
+					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
 				}
 				else
 				{
-					ShipMovment.mode.ActualCurrentMaxSpeed = _originalCurrentMaxSpeed;
+					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
 				}
 			}
 			yield return new WaitForSeconds(CHECK_POSITION_TIME);

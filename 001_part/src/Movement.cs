@@ -299,7 +299,7 @@ public class Movement : MonoBehaviour {
 						// reduced when the normal aligns with the ship's up. Floor-like contacts
 						// therefore barely trigger the camera hit effect.
 						float collisionPower = Mathf.Abs(Vector3.Dot(colidingVelocity, other.contacts[0].normal)) * (1 - Mathf.Abs(Vector3.Dot(this.transform.up, other.contacts[0].normal)));
-						if ( collisionPower > GameManager.Instance.CurrentModel.RaceRules.Player.Cam.vMinColisionSpeed )
+						if ( parent.isPlayer && collisionPower > GameManager.Instance.CurrentModel.RaceRules.Player.Cam.vMinColisionSpeed )
 					        GameManager.Instance.CurrentModel.RaceRules.Player.Cam.SetHitEffect();
 			        	
 		        	}
@@ -307,7 +307,8 @@ public class Movement : MonoBehaviour {
 	                if (other.gameObject.GetComponent<Movement>() != null)
 	                {
                         PlayColideWithShipSound();
-                        GameManager.Instance.CurrentModel.RaceRules.Player.Cam.SetHitEffect();
+                        if (parent.isPlayer)
+                            GameManager.Instance.CurrentModel.RaceRules.Player.Cam.SetHitEffect();
 	                    // When bumping a ship that is behind, this returns before the speed-up is
 	                    // cancelled and drag is applied, so only the ship in front is slowed.
 	                    if (Vector3.Dot(this.ForwardDirection, other.transform.position - this.transform.position) < 0)
@@ -316,7 +317,7 @@ public class Movement : MonoBehaviour {
 	                    }
 	                }
 
-					if (other.gameObject.GetComponent<Rocket>() != null)
+					if (other.gameObject.GetComponent<Rocket>() != null && parent.isPlayer)
 	                {
                         GameManager.Instance.CurrentModel.RaceRules.Player.Cam.SetHitEffect();
 	                }

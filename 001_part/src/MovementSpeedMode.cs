@@ -162,8 +162,8 @@ public class MovementSpeedMode
 	{
 		get
 		{
-			// The modifier runs only when the raw max speed changes, so it is not called on every
-			// read.
+			// The modifier runs only when the raw max speed changes or is set, so it is not called
+			// on every read.
 			if (_actualCurrentMaxSpeedCache != ActualCurrentMaxSpeed)
 			{
 				_actualCurrentMaxSpeedCache = ActualCurrentMaxSpeed;
@@ -185,6 +185,7 @@ public class MovementSpeedMode
 		set
 		{
 			ActualCurrentMaxSpeed = value;
+			_actualCurrentMaxSpeedCache = -1000;
 		}
 	}
 
@@ -399,7 +400,7 @@ public class MovementSpeedMode
         currentAcceleration = acceleration;
         
         engineEffectSize = 4;
-        engineEffectScale = 8;
+        engineEffectScale = 4;
 
         foreach (TrailRenderer effect in speedEffect)
             effect.time = 0;

@@ -143,10 +143,10 @@ public class RaceCamera : MonoBehaviour
 		if(vignTime >0)
 		{
 			vignTime-=Time.deltaTime;
-			// t goes from 1 to 0, so aberration starts at the default and eases toward
-			// vignettingMaxVal as the hit time runs out.
+			// t goes from 1 to 0, so aberration starts at vignettingMaxVal and eases back to the
+			// default as the hit time runs out.
 			float t = vignTime/vignettingTime;
-			vignetting.chromaticAberration = Mathf.Lerp(vignettingMaxVal ,vignettingDeffVal ,t);
+			vignetting.chromaticAberration = Mathf.Lerp(vignettingDeffVal ,vignettingMaxVal ,t);
 		}else
 		{
 			vignetting.chromaticAberration = vignettingDeffVal;
@@ -317,15 +317,15 @@ public class RaceCamera : MonoBehaviour
     public RaceCameraSettings NitroJumpCam
     {
         get { return nitroJumpCam; }
-        // Unlike the other profile setters, this one stores the new value and uses it at once if
-        // it is active.
+        // Unlike the nitro and speed-up setters, this one stores the new value and uses it at once
+        // if it is active.
         set { if (current == nitroJumpCam) Current = value; nitroJumpCam = value; }
     }
 
     public RaceCameraSettings NormalCam
 	{
 		get {if (!fpsMode) return normalCam; else return normalCamFps;}
-		set {if (current == normalCam) if (!fpsMode) Current = normalCam; else Current = normalCamFps;}
+		set {if (current == normalCam) Current = value; normalCam = value;}
 	}
 	
 	public RaceCameraSettings SpeedUpCam

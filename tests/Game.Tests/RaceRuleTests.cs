@@ -79,6 +79,27 @@ namespace Game.Tests
             Assert.Equal(rival.ShipEnergy.maxHealth, rival.ShipEnergy.HP);
         }
 
+        [Fact]
+        public void ARivalFarBehindThePlayerGetsItsSpeedBonusOnceAndRivalsBumpingLeaveThePlayersCameraAlone()
+        {
+            RaceTests.ToHub();
+            RaceTests.StartFromSingleRaceMenu();
+            var rivals = Race.Ships.Where(s => !s.isPlayer).ToList();
+            var mode = rivals[0].ShipMovement.mode;
+            float close = mode.CurrentMaxSpeed;
+            TestGame.Run("trigger " + rivals[0].name + " Checkpoint0", "trigger Player Checkpoint0", "trigger Player Checkpoint1", "wait 1.5");
+            Assert.Equal(close + GameManager.Instance.CurrentModel.GetAiSpeedModifier().AiDistanceSpeedModifier, mode.CurrentMaxSpeed);
+
+            // The hit effect of the player's camera (its Inspector values set here) follows the
+            // player's own hits only.
+            var cam = Race.Player.Cam;
+            cam.vignettingTime = cam.vignettingMaxVal = 1f;
+            TestGame.Run("collide " + rivals[1].name + " " + rivals[2].name, "wait 0.1");
+            Assert.Equal(cam.vignettingDeffVal, cam.vignetting.chromaticAberration);
+            TestGame.Run("collide Player " + rivals[1].name, "wait 0.1");
+            Assert.True(cam.vignetting.chromaticAberration > 0.5f);
+        }
+
         /// <summary>The player aims at the rival and fires rockets that hit it.</summary>
         private static void KillWithRockets(Ship rival, int rockets)
         {
