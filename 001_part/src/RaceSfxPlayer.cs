@@ -74,8 +74,8 @@ public class RaceSfxPlayer : MonoBehaviour {
 		// Benchmark races keep the playlist order so that runs can be compared.
 		if(GameManager.Instance.playlist.IsRandom && !(GameManager.Instance.CurrentModel is BenchmarkRaceModel)){
 			GameManager.Instance.playlist.random();
-			// This dereferences MusicPlayer.Instance without the null check used just above.
-			MusicPlayer.Instance.Refresh();
+			if(MusicPlayer.Instance != null)
+				MusicPlayer.Instance.Refresh();
 		}
 			
 		// Applies the current settings straight away, because the events only fire on later
@@ -147,7 +147,7 @@ public class RaceSfxPlayer : MonoBehaviour {
 		
 	}
 
-	private void PlayOnSlot(AudioSlot slot, AudioClip clip, float vol, bool importent){
+	private void PlayOnSlot(ref AudioSlot slot, AudioClip clip, float vol, bool importent){
 		if(slot.aSorce.isPlaying)
 			slot.aSorce.Stop();
 		
@@ -160,7 +160,7 @@ public class RaceSfxPlayer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Slots are tried in order: first an idle unimportant slot, then any unimportant slot that is
+	/// Slots are tried in order: first an idle slot, then any unimportant slot that is
 	/// playing (important sounds only), then an important sound that has played for more than 2 s.
 	/// If none fits, the sound is dropped.
 	/// </summary>
@@ -174,8 +174,8 @@ public class RaceSfxPlayer : MonoBehaviour {
 		if(GameManager.Instance.settings.IsSoundOn)
 		{
 			for( short i = 0; i < audioS.Length; i++){
-				if(!audioS[i].aSorce.isPlaying && !audioS[i].imprtant){
-					PlayOnSlot(audioS[i], clip, vol, importent);
+				if(!audioS[i].aSorce.isPlaying){
+					PlayOnSlot(ref audioS[i], clip, vol, importent);
 					played = true;
 					break;
 				}
@@ -184,7 +184,7 @@ public class RaceSfxPlayer : MonoBehaviour {
 			if(!played){
 				for( short i = 0; i < audioS.Length; i++){
 					if(importent && audioS[i].aSorce.isPlaying && !audioS[i].imprtant){
-						PlayOnSlot(audioS[i], clip, vol, importent);
+						PlayOnSlot(ref audioS[i], clip, vol, importent);
 						played = true;
 						break;
 					}
@@ -194,7 +194,7 @@ public class RaceSfxPlayer : MonoBehaviour {
 			if(!played){
 				for( short i = 0; i < audioS.Length; i++){
 					if(importent && audioS[i].aSorce.isPlaying && audioS[i].imprtant && audioS[i].aSorce.time > 2){
-						PlayOnSlot(audioS[i], clip, vol, importent);
+						PlayOnSlot(ref audioS[i], clip, vol, importent);
 						break;
 					}
 				}

@@ -199,6 +199,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APickupVoiceIsNotCutByTheNextOneWhileCoinSoundsPlay()
+        {
+            ToHub();
+            StartFromSingleRaceMenu();
+            // The voices of the pick-ups (Inspector values, set here): four sound slots.
+            var names = new[] { "GunBonus", "Coins1", "Coins2", "RocketsBonus", "MinesBonus" };
+            foreach (var name in names)
+                Host.GameStart.Lookup(name).GetComponent<ABonus>().audioS = new AudioClip { name = name };
+            TestGame.Run(names.Select(n => "trigger Player " + n).ToArray());
+            var playing = RaceSfxPlayer.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToList();
+            Assert.Contains("GunBonus", playing);
+            Assert.Contains("MinesBonus", playing);
+        }
+
+        [Fact]
         public void ThePadBuysInTheOpenQuickShopWithOneKeyAndClosesItWithAnother()
         {
             ToHub(coins: 500, pad: true);
