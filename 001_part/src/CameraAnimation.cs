@@ -48,11 +48,12 @@ public class CameraAnimation : MonoBehaviour
 		
 		animation.Play();
 		
-		StartCoroutine(isAnimationPlaying());
+		StartCoroutine("isAnimationPlaying");
 	}
 	
 	public void stop()
 	{
+		StopCoroutine("isAnimationPlaying");
 		animation.Stop();
 		
 		camera.enabled = false;
@@ -79,7 +80,8 @@ public class CameraAnimation : MonoBehaviour
 			}
 			yield return null;
 		}
-		// Reached when the animation finishes by itself. stop() also raises the end event.
+		// Reached only when the animation finishes by itself; stop() ends this coroutine, so the
+		// end event is raised once.
 		stop();
 	}
 }

@@ -155,5 +155,19 @@ namespace Game.Tests
             Assert.False(second.GetComponent<Animation>().isPlaying);
             Assert.False(first.GetComponent<Animation>().isPlaying);
         }
+
+        [Fact]
+        public void AnAnimationStoppedByItsBreakHandlerEndsOnce()
+        {
+            Boot();
+            var only = NewCameraAnimation("only", 2f);
+            int ends = 0;
+            only.OnEndPlayAnimationEvent += ca => ends++;
+            only.OnBreakAnimationEvent += ca => ca.stop();
+
+            only.play();
+            TestGame.Run("wait 0.5", "key Space", "wait 1");
+            Assert.Equal(1, ends);
+        }
     }
 }
