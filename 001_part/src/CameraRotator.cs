@@ -46,9 +46,9 @@ public class CameraRotator : MonoBehaviour
 		
 		if(enabled && NGUITools.GetActive(gameObject))
 		{
-			// Only pitch is clamped. Euler angles come back in 0..360, so a range such as (-10,
-			// 30) cuts a tilt of 350 to 30.
-			TransformToRotate.localRotation = Quaternion.Euler(Mathf.Clamp(TransformToRotate.rotation.eulerAngles.x + delta.y * VerticalSensitivity * (InvertVertical?-1:1),
+			// Only pitch is clamped. Euler angles come back in 0..360, so the pitch is taken to
+			// -180..180 first: with a range such as (-10, 30) a tilt of 350 is -10.
+			TransformToRotate.localRotation = Quaternion.Euler(Mathf.Clamp((TransformToRotate.rotation.eulerAngles.x + 180f) % 360f - 180f + delta.y * VerticalSensitivity * (InvertVertical?-1:1),
 																	 	   VerticalAngleRange.x,
 														  				   VerticalAngleRange.y),
 															   TransformToRotate.rotation.eulerAngles.y + delta.x * HorizontalSensitivity,

@@ -27,7 +27,7 @@ public class PadControllerControl : IControl
         // sensitivity; e.g. stick 0.6 plus HUD 0.6 clamps to 1, times 0.75 gives 0.75 per term.
         float res = Mathf.Max(
             Mathf.Clamp(Input.GetAxis("Horizontal") + hud.turning(), -1f, 1f)*sensitivity +
-            Mathf.Clamp(Input.GetAxis("D-Pad Horizontal") + hud.turning(), -1f, 1f)*sensitivity);
+            Mathf.Clamp(Input.GetAxis("D-Pad Horizontal"), -1f, 1f)*sensitivity);
         return
             res;
     }

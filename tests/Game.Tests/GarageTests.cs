@@ -48,6 +48,17 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
         }
         [Fact]
+        public void DraggingTheShipSlightlyBelowLevelKeepsItThere()
+        {
+            BootToHub(0, 0);
+            TestGame.Run("click GarageBtn");
+            var rotator = Object.FindObjectOfType<CameraRotator>();
+            rotator.VerticalAngleRange = new Vector2(-10f, 30f);
+            TestGame.Run("drag CameraRotator 0 3", "drag CameraRotator 0 3", "release CameraRotator");
+            Assert.Equal(354f, rotator.TransformToRotate.rotation.eulerAngles.x, 1);
+        }
+
+        [Fact]
         public void LevelsAreChargedOneByOneUntilAllAreBoughtAndPointsGoToEveryShip()
         {
             BootToHub(5000, 5);
