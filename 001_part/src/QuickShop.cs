@@ -177,7 +177,13 @@ public class QuickShop : MonoBehaviour
             DeactivateBuyButtonIfNecessary();
         };
 
-        // Labels are filled once here because the amount events only fire on later changes.
+        // Labels and the cached counts are filled once here because the amount events only fire on
+        // later changes.
+        Shields = GameManager.Instance.CurrentModel.RaceRules.Player.ShipEnergy.Shields;
+        Nitros = GameManager.Instance.CurrentModel.RaceRules.Player.ShipMovement.mode.Nitros;
+        Rockets = GameManager.Instance.CurrentModel.RaceRules.Player.ShipFight.rockets.Ammo;
+        Gun = GameManager.Instance.CurrentModel.RaceRules.Player.ShipFight.gun.Ammo;
+        Mines = GameManager.Instance.CurrentModel.RaceRules.Player.ShipFight.mines.Ammo;
         ShieldsAmmountLabel.text = GameManager.Instance.GameDeployType == GameType.Premium ? string.Format("({0})", GameManager.Instance.CurrentModel.RaceRules.Player.ShipEnergy.Shields.ToString()) : string.Format("({0})/{1}", GameManager.Instance.CurrentModel.RaceRules.Player.ShipEnergy.Shields.ToString(), MaxShields.ToString());
         NitrosAmmountLabel.text = GameManager.Instance.GameDeployType == GameType.Premium ? string.Format("({0})", GameManager.Instance.CurrentModel.RaceRules.Player.ShipMovement.mode.Nitros.ToString()) : string.Format("({0})/{1}", GameManager.Instance.CurrentModel.RaceRules.Player.ShipMovement.mode.Nitros.ToString(), MaxNitros.ToString());
         RocketsAmmountLabel.text = GameManager.Instance.GameDeployType == GameType.Premium ? string.Format("({0})", GameManager.Instance.CurrentModel.RaceRules.Player.ShipFight.rockets.Ammo.ToString()) : string.Format("({0})/{1}", GameManager.Instance.CurrentModel.RaceRules.Player.ShipFight.rockets.Ammo.ToString(), MaxRockets.ToString());
@@ -440,7 +446,9 @@ public class QuickShop : MonoBehaviour
     {
         isTimeLimitOn = true;
         TimeLeftLabel.gameObject.SetActive(true);
-        StartCoroutine(TimeLimitCounter());
+        // Started by name so that a countdown still running from an earlier show can be stopped.
+        StopCoroutine("TimeLimitCounter");
+        StartCoroutine("TimeLimitCounter");
     }
 
     void StopTimeLimit()
