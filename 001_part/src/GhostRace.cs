@@ -282,6 +282,7 @@ public class GhostRace : ARace
 	{
 		player.Hud.shipsAmountLabel.setText<int> (getShipCount ());
 		player.Hud.allLapsLabel.setText<int> (lapPerRace);
+		OnFinalLapEvent -= player.Hud.showFinalLap;
 		OnFinalLapEvent += player.Hud.showFinalLap;
 		gMaker.IsRecording = true;
 		gMaker.recording();
