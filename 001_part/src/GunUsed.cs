@@ -35,6 +35,11 @@ public class GunUsed : TutorialCondition
         _ship.ShipFight.gun.AmmoChangeEvent += GunAmmoChanged;
     }
 
+    public override void FinalizeCondition()
+    {
+        _ship.ShipFight.gun.AmmoChangeEvent -= GunAmmoChanged;
+    }
+
     public override bool IsConditionFulfill()
     {
         return _used;

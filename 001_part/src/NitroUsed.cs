@@ -44,6 +44,7 @@ public class NitroUsed: TutorialCondition
 
     public override void FinalizeCondition()
     {
+        _ship.ShipMovement.mode.NitroAmountEvent -= NitroAmmountChanged;
         GameManager.Instance.CurrentModel.RaceRules.Player.Hud.tutorialArrows[2].SetActive(false);
     }
 

@@ -37,6 +37,11 @@ public class RocketUsed: TutorialCondition
         _ship.ShipFight.rockets.AmmoChangeEvent += RocketAmmoChanged;
     }
 
+    public override void FinalizeCondition()
+    {
+        _ship.ShipFight.rockets.AmmoChangeEvent -= RocketAmmoChanged;
+    }
+
     public override bool IsConditionFulfill()
     {
         return _used;

@@ -59,6 +59,7 @@ public class ShieldUsed: TutorialCondition
     {
         // Arrow slot 4 is hidden even if no pickup ever showed it.
         GameManager.Instance.CurrentModel.RaceRules.Player.Hud.tutorialArrows[4].SetActive(false);
+        _ship.ShipEnergy.ShieldAmountEvent -= ShieldAmmountChanged;
         foreach(var bonus in _bonuses)
         {
             bonus.FreeArrowAbove();
