@@ -56,17 +56,20 @@ public class RespawnHolder
         }
         else
         {
-            // This handler is added on every new countdown, so the respawn event builds up one
-            // lambda per countdown started.
-            RespawnEvent += () =>
+            // This handler is added on every new countdown and removes itself at the respawn that
+            // ends it.
+            RespawnHandler stopCounting = null;
+            stopCounting = () =>
             {
+                RespawnEvent -= stopCounting;
                 respawnCounting = false;
                 if (null != updateHandler)
                 {
                     updateHandler.OnUpdate -= updateRespawning;
-                    UnityEngine.Object.Destroy(updateHandler);
+                    UnityEngine.Object.Destroy(updateHandler.gameObject);
                 }
             };
+            RespawnEvent += stopCounting;
             updateHandler.OnUpdate += updateRespawning;
         }
 
@@ -85,7 +88,7 @@ public class RespawnHolder
         }
         respawnCounting = false;
         updateHandler.OnUpdate -= updateTutorialRespawning;
-        UnityEngine.Object.Destroy(updateHandler);
+        UnityEngine.Object.Destroy(updateHandler.gameObject);
     }
 
     private void updateRespawning()
@@ -122,7 +125,7 @@ public class RespawnHolder
         }
 
         updateHandler.OnUpdate -= updateRespawning;
-        UnityEngine.Object.Destroy(updateHandler);
+        UnityEngine.Object.Destroy(updateHandler.gameObject);
         if (IsDestroyed)
         {
             // Undoes a slowed time scale before respawning, so the ship does not come back in slow
