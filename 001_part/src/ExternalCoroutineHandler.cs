@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,9 @@ public class ExternalCoroutineHandler : MonoBehaviour
     public delegate IEnumerator SimpleCoroutine();
 
     public event System.Action OnUpdate;
+
+    // Each coroutine started here, under the name of its method, so that CoroutineStop finds it.
+    private List<KeyValuePair<string, Coroutine>> started = new List<KeyValuePair<string, Coroutine>>();
 
 	void Start () 
     {
@@ -27,12 +31,14 @@ public class ExternalCoroutineHandler : MonoBehaviour
     /// </summary>
     public void CoroutineStart(SimpleCoroutine coroutineFunction)
     {
-        StartCoroutine(coroutineFunction());
+        started.Add(new KeyValuePair<string, Coroutine>(coroutineFunction.Method.Name, StartCoroutine(coroutineFunction())));
     }
     
     public void CoroutineStop(string nameFunction)
     {
-        StopCoroutine(nameFunction);
+        foreach (var coroutine in started.FindAll(c => c.Key == nameFunction))
+            StopCoroutine(coroutine.Value);
+        started.RemoveAll(c => c.Key == nameFunction);
     }
 
     public void CoroutineStopAll()

@@ -56,6 +56,9 @@ namespace UnityEngine
             foreach (var co in coroutines.Where(c => c.byName && c.methodName == methodName).ToList()) Engine.Stop(co);
         }
 
+        /// <summary>Stops that coroutine.</summary>
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
+
         public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) Engine.Stop(co); }
 
         public void Invoke(string methodName, float time)
