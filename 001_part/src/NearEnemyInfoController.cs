@@ -51,17 +51,18 @@ public class NearEnemyInfoController : MonoBehaviour {
 		var playerPosition = player.transform.position;
 		var playerPlace = player.Stats.PhysicalPlace;
 		
-		// Drops markers whose ship was destroyed, before the loop reads ShipOwner.
+		// Drops markers whose ship was destroyed, and their objects, before the loop reads ShipOwner.
+		Infos.FindAll(info => !info.ShipOwner).ForEach(info => Destroy(info.gameObject));
 		Infos.RemoveAll(info => !info.ShipOwner);
 
 		foreach (var info in Infos)
 		{
 			info.CalculateDistance(playerPosition);
 			
-			// A marker is hidden when its ship disconnected, or when it is shown but that ship has
-			// drawn level or ahead in place or fallen out of range.
+			// A marker is hidden when its ship disconnected, or when it is shown, and not shrinking
+			// already, but that ship has drawn level or ahead in place or fallen out of range.
 			if(info.ShipOwner.Stats.WasPlayerDisconnected ||
-			   (info.showed && 
+			   (info.showed && info.GetComponent<TweenScale>().to != Vector3.zero && 
 			  ( ( info.ShipOwner.Stats.PhysicalPlace > playerPlace && !IsEnemyNear(info) ) || info.ShipOwner.Stats.PhysicalPlace <= playerPlace)
 			))
 			{
@@ -69,8 +70,8 @@ public class NearEnemyInfoController : MonoBehaviour {
 			}
 			
 			// A marker is shown only for a ship behind the player in place and closer than
-			// NearDistance.
-			if(!info.showed && info.ShipOwner.Stats.PhysicalPlace > playerPlace && IsEnemyNear(info)) {
+			// NearDistance, and only while hidden, so that its growing tween runs to its end.
+			if(!info.gameObject.activeSelf && info.ShipOwner.Stats.PhysicalPlace > playerPlace && IsEnemyNear(info)) {
 				info.Show();
 			}
 		}
