@@ -56,8 +56,8 @@ namespace UnityEngine
             foreach (var co in coroutines.Where(c => c.byName && c.methodName == methodName).ToList()) Engine.Stop(co);
         }
 
-        /// <summary>Stops the coroutine that StartCoroutine returned.</summary>
-        public void StopCoroutine(Coroutine routine) { Engine.Stop(routine); }
+        /// <summary>Stops that coroutine.</summary>
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
 
         public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) Engine.Stop(co); }
 
