@@ -32,6 +32,8 @@ public class PhotonServer : AServer, IPhotonPeerListener
 	
 	private bool queueWarningRecived = false; 
 
+	private bool connectFailed = false;
+
 	#endregion
 
 	#region czas serwera
@@ -70,6 +72,7 @@ public class PhotonServer : AServer, IPhotonPeerListener
 			return;
 		
 		this.IsConnecting = true;
+		this.queueWarningRecived = false;
 
 		this.Peer = new PhotonPeer(this, ConnectionProtocol.Udp);
 		this.Peer.ChannelCount = 3;
@@ -148,6 +151,7 @@ public class PhotonServer : AServer, IPhotonPeerListener
 			case StatusCode.DisconnectByServerUserLimit:
 			case StatusCode.DisconnectByServerLogic:
 				
+				this.connectFailed = this.IsConnecting;
 				this.IsConnected = false;				
 				this.IsConnecting = false;
 				break;
@@ -168,6 +172,7 @@ public class PhotonServer : AServer, IPhotonPeerListener
 				{
 					this.IsConnected = false;				
 					this.IsConnecting = false;
+					this.Peer.Disconnect();
 				}
 				break;
 			
@@ -183,6 +188,7 @@ public class PhotonServer : AServer, IPhotonPeerListener
 			case StatusCode.EncryptionFailedToEstablish:
 				
 				this.IsEncrypted = false;
+				this.Peer.Disconnect();
 				break;
 		}
 		
@@ -227,8 +233,9 @@ public class PhotonServer : AServer, IPhotonPeerListener
         bool lastState = this.IsConnected;
         while (true)
         {
-            if (lastState != this.IsConnected)
+            if (lastState != this.IsConnected || this.connectFailed)
             {
+                this.connectFailed = false;
                 if (this.IsConnected)
                     this.OnConnected(new System.EventArgs());
                 else

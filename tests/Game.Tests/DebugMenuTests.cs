@@ -77,10 +77,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MultiplayerPageWithoutAServerWaitsAndBackLeavesIt()
+        public void MultiplayerPageWithoutAServerSaysDisconnectedAndBackLeavesIt()
         {
             BootTestScene(d => d["GameManager"]["PhotonServer"]["ServerAdress"] = "localhost:1");
-            Assert.Contains("gui Waiting for connection...", TestGame.Run("gui MULTIPLAYER", "wait 1", "show"));
+            Assert.Contains("gui You have been disconnected from server!", TestGame.Run("gui MULTIPLAYER", "wait 1", "show"));
             Assert.Contains("gui [SINGLEPLAYER]", TestGame.Run("gui BACK", "show"));
             Assert.False(GameManager.Instance.server.IsConnected);
         }

@@ -45,6 +45,22 @@ namespace Game.Tests
             Assert.False(GameManager.Instance.server.IsConnected);
         }
 
+        /// <summary>With no server at the address, the attempt fails, the choice scene says so, and
+        /// the next attempt is a new one that fails the same way.</summary>
+        [Fact]
+        public void WithNoServerAtTheAddressEachAttemptEndsInTheNoConnectionPopup()
+        {
+            TestGame.Boot(() => PlayerPrefs.SetInt("WasLanguageSelected", 1), data: d => d["GameManager"]["PhotonServer"]["ServerAdress"] = "localhost:5056");
+            TestGame.Run("wait 4");
+            for (int attempt = 0; attempt < 2; attempt++)
+            {
+                Assert.Contains("InfoText: \"UNABLE TO CONNECT TO SERVER\"", TestGame.Run("click MultipplayerButton", "wait 1", "show"));
+                TestGame.Run("click InfoOk");
+            }
+            Assert.Equal("ChoseMenu", Application.loadedLevelName);
+            Assert.False(((PhotonServer)GameManager.Instance.server).IsConnecting);
+        }
+
         [Fact]
         public void WrongPasswordIsRefusedAndTheRegisteredOneAccepted()
         {
