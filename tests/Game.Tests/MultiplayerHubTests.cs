@@ -70,15 +70,20 @@ namespace Game.Tests
             Assert.Equal(Today, PlayerPrefs.GetString("LAST_PLAYED_MULTIPLAYER_DATE"));
         }
 
+        /// <summary>The popup waits for its OK while the hub's check keeps finding the connection
+        /// lost; one OK goes back once.</summary>
         [Fact]
         public void LostConnectionShowsThePopupAndItsOkGoesBackToTheChoiceScene()
         {
             BootIntoHub(Returning(0));
             GameManager.Instance.server.Disconnect();
-            TestGame.Run("wait 1.5");
+            TestGame.Run("wait 3.5");
             Assert.Contains("Text: \"Disconnected from the server.\"", TestGame.Run("show"));
+            int loads = 0;
+            GameManager.Instance.LevelLoadingEvent += (s, e) => loads++;
             TestGame.Run("click MultiplayerMainMenu/InfoWindow/OkButton", "wait 1");
             Assert.Equal("ChoseMenu", Application.loadedLevelName);
+            Assert.Equal(1, loads);
             Assert.False(GameManager.Instance.server.IsConnected);
         }
 
