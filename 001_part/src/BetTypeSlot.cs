@@ -103,8 +103,10 @@ public class BetTypeSlot : MonoBehaviour
         {
             // All bindings are turned off first so only this slot's left and right remain active.
             DisableAllKeyBindings();
-            right.enabled = active;
-            left.enabled = active;
+            if (right != null)
+                right.enabled = active;
+            if (left != null)
+                left.enabled = active;
         }
     }
 }

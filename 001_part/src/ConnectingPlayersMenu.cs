@@ -129,9 +129,9 @@ public class ConnectingPlayersMenu : MonoBehaviour
         ConnectedPlayersLabel.text = string.Format("0/5", _connectedPlayers);
         isReady = false;
         MultiplayerReady.label.text = LanguageManager.Instance.getValue(readyButtonKey);
-        // Hides Ready unless there is a list of at most one name; the list is then reset for the
-        // new session.
-        if(_names == null || _names.Length > 1)
+        // Hides Ready: ClearPlayers has emptied the list, so the new session has fewer than two
+        // names until the server sends its list.
+        if(_names == null || _names.Length < 2)
            MultiplayerReady.gameObject.SetActive(false);
 		
 		TimeLeftLabel.text = string.Empty;
@@ -244,6 +244,7 @@ public class ConnectingPlayersMenu : MonoBehaviour
         else
         {
             isReady = false;
+            MultiplayerReady.label.text = LanguageManager.Instance.getValue(readyButtonKey);
             MultiplayerReady.gameObject.SetActive(false);
             GameManager.Instance.server.MultiplayerGame.ChangeReadyState(false);
         }
@@ -275,15 +276,15 @@ public class ConnectingPlayersMenu : MonoBehaviour
                     string botName = null;
                     if (gameType == multGameType.chinaRace)
                     {
-                        // Bots are added only in chinaRace and killRace; indexing with
-                        // _connectedPlayers − 1 needs at least one listed player and enough queued
-                        // bots.
-                        if (GameManager.Instance.multiplayer.speedMatch.botsInNextMatch.Count > 0)
+                        // Bots are added only in chinaRace and killRace, indexed with
+                        // _connectedPlayers − 1 once a player is listed and while enough bots are
+                        // queued.
+                        if (_connectedPlayers > 0 && GameManager.Instance.multiplayer.speedMatch.botsInNextMatch.Count >= _connectedPlayers)
                             botName = GameManager.Instance.singlePlayer.enemies[GameManager.Instance.multiplayer.speedMatch.botsInNextMatch[_connectedPlayers - 1]].name;
                     }
                     else if (gameType == multGameType.killRace)
                     {
-                        if (GameManager.Instance.multiplayer.killMatch.botsInNextMatch.Count > 0)
+                        if (_connectedPlayers > 0 && GameManager.Instance.multiplayer.killMatch.botsInNextMatch.Count >= _connectedPlayers)
                             botName = GameManager.Instance.singlePlayer.enemies[GameManager.Instance.multiplayer.killMatch.botsInNextMatch[_connectedPlayers - 1]].name;
                     }
 

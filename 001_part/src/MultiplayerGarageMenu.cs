@@ -257,12 +257,12 @@ public class MultiplayerGarageMenu : RefreshAfterActivate
 		
 		ShipDifficultyLevelLabel.SetLocalizedText(selected.getShipProfile().multiplayerDiffCategory.ToString());
 			
-		// Unlike the guarded blocks above, these lines index "speed" and "armor" directly and
-		// throw if the ship lacks them. A bought speed upgrade adds 0.1 to both speed and
-		// acceleration; armor adds 0.1 per level, so level 3 adds 0.3 to energy.
-		AccelerationsSlider.sliderValue = selected.AccelerationParameter + (upgrades["speed"].IsBought? 0.1f : 0.0f );
-		EnergySlider.sliderValue = selected.EnergyParameter + (upgrades["armor"] as GradualUpgrade).UpgradeLevel * 0.1f;
-		SpeedSlider.sliderValue = selected.SpeedParameter + (upgrades["speed"].IsBought? 0.1f : 0.0f );
+		// Like the blocks above, a ship that lacks "speed" or "armor" gets nothing from it. A bought
+		// speed upgrade adds 0.1 to both speed and acceleration; armor adds 0.1 per level, so level
+		// 3 adds 0.3 to energy.
+		AccelerationsSlider.sliderValue = selected.AccelerationParameter + (upgrades.ContainsKey("speed") && upgrades["speed"].IsBought? 0.1f : 0.0f );
+		EnergySlider.sliderValue = selected.EnergyParameter + (upgrades.ContainsKey("armor") ? (upgrades["armor"] as GradualUpgrade).UpgradeLevel * 0.1f : 0.0f);
+		SpeedSlider.sliderValue = selected.SpeedParameter + (upgrades.ContainsKey("speed") && upgrades["speed"].IsBought? 0.1f : 0.0f );
 		ManouversSlider.sliderValue = selected.SteeringParameter;			
 		}
 	
@@ -275,9 +275,10 @@ public class MultiplayerGarageMenu : RefreshAfterActivate
 			
 			PopupWindow.ShowLocalizedPopup(()=>
 			{
-					// The return value of buy() is not checked, so the analytics event and refresh
-					// fire even if the purchase did not go through.
-					GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId].buy();
+					// A purchase that did not go through records no analytics event and leaves the
+					// screen as it is.
+					if (!GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId].buy())
+						return;
 					if (GameManager.Instance.dummy.player.Selected.Upgrades[upgradeId] is SimpleUpgrade)
 					{
 						GA.API.Design.NewEvent(string.Format("Ship Multiplayer Upgrade {0} Bought", upgradeId));
@@ -312,8 +313,8 @@ public class MultiplayerGarageMenu : RefreshAfterActivate
 					{
 						ship.Upgrades[upgradeId].buyForFree();
 					}
+					GA.API.Design.NewEvent(string.Format("Ship Multiplayer Upgrade {0} Bought", upgradeId)); 
 				}
-				GA.API.Design.NewEvent(string.Format("Ship Multiplayer Upgrade {0} Bought", upgradeId)); 
 				Refresh(); 
 			}, 
 			() => {}, 

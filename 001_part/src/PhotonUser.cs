@@ -57,7 +57,7 @@ public class PhotonUser : IMultiplayerUser
 	
 	public void FastLogin()
 	{
-		Debug.Log(string.Format("PhotonUser.FastLogin."  +
+		Debug.Log(string.Format("PhotonUser.FastLogin.{0}",
 			(GameManager.Instance.multiplayer.UseGameCenter ? " Using GameCenter" : " Using device name = " + DeviceName)));
 		Debug.Log(StackTraceUtility.ExtractStackTrace());
 		
