@@ -113,13 +113,13 @@ public class GameCenterMatchMenu : RefreshAfterActivate
 	}
 	
 	/// <summary>
-	/// CannotReasumeServerConection is hooked in ConnectToGameCenterGame but not removed here, so
-	/// every attempt adds one more handler.
+	/// Drops every handler that ConnectToGameCenterGame hooks, so each attempt leaves none behind.
 	/// </summary>
 	void UnsubscribeEvents()
 	{
 		GameManager.Instance.multiplayer.GameCenter.FindGameFinished-=HandleGameCreated;
 		GameManager.Instance.multiplayer.GameCenter.FindGameCancelled-=HandleQuitFromLobby;
+		GameManager.Instance.multiplayer.GameCenter.CannotReasumeServerConection-=HandleCannotReasumeServerConection;
 	}
 	
 	public void Refresh ()
@@ -204,8 +204,8 @@ public class GameCenterMatchMenu : RefreshAfterActivate
 
 			#region configure keyboard navigation
 
-			// Each new slot and the one before it are linked left to each other, and every slot
-			// points up to the settings button.
+			// Each new slot links left to the one before it and that one links right back, and every
+			// slot points up to the settings button.
 			UIButtonKeys keyBtn = go.AddComponent <UIButtonKeys>();
 			keyBtn.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
 			if (trackIndex == 0) {
@@ -217,7 +217,7 @@ public class GameCenterMatchMenu : RefreshAfterActivate
 				UIButtonKeys prevKeyBtn=_MultiplayerTrackSlots[trackIndex-1].GetComponent<UIButtonKeys>();
 				if(null!=prevKeyBtn)
 				{
-					prevKeyBtn.selectOnLeft=keyBtn;
+					prevKeyBtn.selectOnRight=keyBtn;
 				} else if(GameManager.Instance.GameDeployType==GameType.WorldPaid){
 					Debug.Log(string.Format("Brakuje UIButtonKeys na {0} [indeks: {1}]","MultiplayerTrackSlots",trackIndex-1));
 				}
@@ -257,11 +257,12 @@ public class GameCenterMatchMenu : RefreshAfterActivate
 	}
 	
 	/// <summary>
-	/// Each call subscribes again without unsubscribing first, so pressing the button twice before
-	/// a result arrives runs the handlers twice.
+	/// Each call unsubscribes first, so pressing the button twice before a result arrives runs the
+	/// handlers once.
 	/// </summary>
 	public void ConnectToGameCenterGame ()
 	{
+		UnsubscribeEvents();
 		GameManager.Instance.multiplayer.GameCenter.FindGameFinished+=HandleGameCreated;
 		GameManager.Instance.multiplayer.GameCenter.FindGameCancelled+=HandleQuitFromLobby;
 		GameManager.Instance.multiplayer.GameCenter.CannotReasumeServerConection+=HandleCannotReasumeServerConection;

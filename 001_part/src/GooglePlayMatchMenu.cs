@@ -113,6 +113,7 @@ public class GooglePlayMatchMenu : RefreshAfterActivate
 	{
 		GameManager.Instance.multiplayer.GooglePlayModel.FindGameFinished -= HandleGameCreated;
         GameManager.Instance.multiplayer.GooglePlayModel.FindGameCancelled -= HandleQuitFromLobby;
+        GameManager.Instance.multiplayer.GooglePlayModel.CannotReasumeServerConection -= HandleCannotReasumeServerConection;
 	}
 
 	public void Refresh()

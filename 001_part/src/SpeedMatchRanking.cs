@@ -131,6 +131,7 @@ public class SpeedMatchRanking : MonoBehaviour
 
         List<ChinaSpeedMatchModel.RaceResults> results = GameManager.Instance.multiplayer.speedMatch.results;
        
+        ClearList(0);
         for(int i = 0;i<results.Count;i++)
         {
             string place = results[i].isPlayer ? string.Format("[{0}]{1}[-]", "23DF13", results[i].place.ToString()) 
@@ -140,8 +141,7 @@ public class SpeedMatchRanking : MonoBehaviour
             string frag = results[i].isPlayer ? string.Format("[{0}]{1}[-]", "23DF13", FormatTime(results[i].totalTime)) 
                 : FormatTime(results[i].totalTime);
 
-            // Rows beyond the new count are not cleared, and lastList is never cleared before
-            // refilling, so a longer earlier result can leave stale rows.
+            // lastList is cleared before refilling, so rows beyond a shorter new result stay blank.
             AddPosition(0,i, place, name, frag);
         }
     }

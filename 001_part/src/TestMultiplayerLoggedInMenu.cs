@@ -158,11 +158,11 @@ public class TestMultiplayerLoggedInMenu : ITestSubmenu
                 GameManager.Instance.multiplayer.multiplayer.loadLevel();
         }
         int money_a; int money_b;
-        // The prizes here are read from ghosts, not multiplayer, so they follow the ghost race
-        // track and difficulty.
-        GameManager.Instance.multiplayer.ghosts.GetFirstPrize(out money_a, out money_b);
+        // The prizes here are read from multiplayer, so they follow the multiplayer track and
+        // difficulty.
+        GameManager.Instance.multiplayer.multiplayer.GetFirstPrize(out money_a, out money_b);
         GUI.Label(new Rect(210, 120, 250, 30), string.Format("FIRST PRIZE - {0}.{1} $.", money_a, money_b));
-        GameManager.Instance.multiplayer.ghosts.GetSecondPrize(out money_a, out money_b);
+        GameManager.Instance.multiplayer.multiplayer.GetSecondPrize(out money_a, out money_b);
         GUI.Label(new Rect(210, 150, 250, 30), string.Format("SECOND PRIZE - {0}.{1} $.", money_a, money_b));
     }
 

@@ -27,6 +27,7 @@ public class TestMultiplayerMenu : ITestSubmenu
         // that state are attached.
         if (GameManager.Instance.server.IsConnected)
         {
+            GameManager.Instance.server.Disconnected += HandleDisconnected;
             if (GameManager.Instance.server.User.IsLoggedIn)
             {
                 menu = 3;
@@ -64,8 +65,7 @@ public class TestMultiplayerMenu : ITestSubmenu
     void HandleDisconnected(object sender, System.EventArgs e)
     {
         // Which handlers to drop depends on the state the disconnect arrives in.
-        // HandleDisconnected itself stays attached until Back is pressed in the disconnected
-        // screen.
+        // HandleDisconnected itself stays attached until Back is pressed.
         switch (menu)
         {
             case 0:
@@ -120,8 +120,10 @@ public class TestMultiplayerMenu : ITestSubmenu
                 // switches to multiplayer mode again.
                 ShowBackButton(() =>
                 {
+                    GameManager.Instance.server.Disconnected -= HandleDisconnected;
                     submenu = null;
                     GameManager.Instance.setSinglePlayerMode();
+                    menu = 2;
                 });
                 ShowLogoutButton(() =>
                 {
@@ -189,6 +191,7 @@ public class TestMultiplayerMenu : ITestSubmenu
     {
         ShowBackButton(() => 
         {
+            GameManager.Instance.server.Disconnected -= HandleDisconnected;
             GameManager.Instance.server.User.LoginSuccessful -= HandleLoginSuccessful;
             GameManager.Instance.server.User.LoginUnsuccessful -= HandleLoginUnsuccessful;
         });
@@ -236,6 +239,7 @@ public class TestMultiplayerMenu : ITestSubmenu
     {
         ShowBackButton(() =>
         {
+            GameManager.Instance.server.Disconnected -= HandleDisconnected;
             GameManager.Instance.server.User.RegisterSuccessful -= HandleRegisterSuccessful;
             GameManager.Instance.server.User.RegisterUnsuccessful -= HandleRegisterUnsuccessful;
         });
@@ -249,6 +253,8 @@ public class TestMultiplayerMenu : ITestSubmenu
         }
         if (GUI.Button(new Rect(155, 100, 150, 30), "Back to Login"))
         {
+            GameManager.Instance.server.User.RegisterSuccessful -= HandleRegisterSuccessful;
+            GameManager.Instance.server.User.RegisterUnsuccessful -= HandleRegisterUnsuccessful;
             GameManager.Instance.server.User.LoginSuccessful += HandleLoginSuccessful;
             GameManager.Instance.server.User.LoginUnsuccessful += HandleLoginUnsuccessful;
             menu = 1;

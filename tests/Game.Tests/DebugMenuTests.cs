@@ -55,10 +55,25 @@ namespace Game.Tests
             // The log-in handlers that Logout attached again bring the logged-in menu back.
             Assert.Contains("gui [GHOST RACE]", TestGame.Run("gui Login", "wait 0.5", "show"));
 
-            var screen = TestGame.Run("gui BACK", "wait 0.5", "show");
+            // Back leaves multiplayer mode in its own frame, before the disconnect is reported.
+            TestGame.Run("gui BACK");
+            Assert.False(GameManager.Instance.multiplayer.IsActive);
+            var screen = TestGame.Run("wait 0.5", "show");
             Assert.Contains("gui [SINGLEPLAYER]", screen);
             Assert.False(GameManager.Instance.server.IsConnected);
             Assert.False(GameManager.Instance.multiplayer.IsActive);
+        }
+
+        [Fact]
+        public void MultiplayerPageRegistersAndLogsInOnceAfterGoingBackToLogin()
+        {
+            BootTestScene();
+            TestGame.Run("gui MULTIPLAYER", "wait 0.5", "gui Register", "gui Back to Login", "gui Register",
+                "key Tab", "key B", "key O", "key B", "key Tab", "key P", "gui Register");
+            int logins = 0;
+            GameManager.Instance.server.User.LoginSuccessful += (sender, e) => logins++;
+            Assert.Contains("gui [GHOST RACE]", TestGame.Run("wait 0.5", "show"));
+            Assert.Equal(1, logins);
         }
 
         [Fact]

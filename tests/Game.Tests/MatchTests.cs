@@ -53,6 +53,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLastSpeedMatchTableShowsOnlyTheLastRacesRows()
+        {
+            Boot("ExpCN");
+            var results = GameManager.Instance.multiplayer.speedMatch.results;
+            results.Add(new ChinaSpeedMatchModel.RaceResults("Ann", 80f, 1, false));
+            results.Add(new ChinaSpeedMatchModel.RaceResults("Bob", 90f, 2, true));
+            results.Add(new ChinaSpeedMatchModel.RaceResults("Cid", 95f, 3, false));
+            Assert.Contains("name: \"Cid\"", TestGame.Run("click OkButton", "click RankingBtn", "click SpeedRankingLastBtn", "show"));
+
+            // A later race that ended with two ships.
+            results.RemoveAt(2);
+            var shown = TestGame.Run("click SpeedRankingLastBtn", "show");
+            Assert.Contains("name: \"Ann\"", shown);
+            Assert.DoesNotContain("Cid", shown);
+        }
+
+        [Fact]
         public void AGooglePlayMatchWithNoSignedInPlayerCannotStartAndCanBeTriedAgain()
         {
             OnlineHub.Boot();
