@@ -79,8 +79,7 @@ public class CutsceneSequence : MonoBehaviour
 		}
 	}
 	
-	// A CameraAnimation reports its end from stop() and again when its coroutine sees it stopped,
-	// so only the end of the animation playing counts.
+	// Only the end of the animation playing counts.
 	private void animationEnded(CameraAnimation ca)
 	{
 		if (ca == Current)

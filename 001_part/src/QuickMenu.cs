@@ -23,9 +23,15 @@ public class QuickMenu : RefreshAfterActivate
     public PopupWindow Popup;
 
     public string QuitRaceMessage;
+    private Settings.ControlChangeHandler _controlChanged;
 
 	void Awake()
 	{
+	}
+
+	void OnDestroy()
+	{
+	    GameManager.Instance.settings.OnControlChangeEvent -= _controlChanged;
 	}
 
 	void Start()
@@ -59,7 +65,7 @@ public class QuickMenu : RefreshAfterActivate
                                           SensitivitySlider.sliderValue = (GameManager.Instance.settings.CurrentControlScheme.Sensitivity - 0.3f) / 0.7f;
 	                                  };
         // Scheme changes made elsewhere update only the label, not the sensitivity slider.
-        GameManager.Instance.settings.OnControlChangeEvent += control => ControllLabel.SetLocalizedText(GameManager.Instance.settings.CurrentControlScheme.Name);
+        GameManager.Instance.settings.OnControlChangeEvent += _controlChanged = control => ControllLabel.SetLocalizedText(GameManager.Instance.settings.CurrentControlScheme.Name);
 	    SensitivitySlider.onValueChange += val => GameManager.Instance.settings.CurrentControlScheme.Sensitivity = val*0.7f + 0.3f;
 
 	    ExitToMenu.OnButtonUp += () =>

@@ -206,6 +206,7 @@ namespace Game.Tests
             TestGame.Run("click QuickMenu/Popup/YesButton", "wait 1");
             Assert.Equal("MainMenu", Application.loadedLevelName);
             Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameManager.Instance.settings.OnControlChangeEvent);
         }
 
         [Fact]
