@@ -47,6 +47,7 @@ namespace Game.Tests
             Assert.Contains("ShipNameLabel: \"Hornet\"", TestGame.Run("show"));
             Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
         }
+
         [Fact]
         public void DraggingTheShipSlightlyBelowLevelKeepsItThere()
         {
