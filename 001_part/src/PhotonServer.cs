@@ -72,7 +72,6 @@ public class PhotonServer : AServer, IPhotonPeerListener
 			return;
 		
 		this.IsConnecting = true;
-		this.queueWarningRecived = false;
 
 		this.Peer = new PhotonPeer(this, ConnectionProtocol.Udp);
 		this.Peer.ChannelCount = 3;
@@ -172,7 +171,6 @@ public class PhotonServer : AServer, IPhotonPeerListener
 				{
 					this.IsConnected = false;				
 					this.IsConnecting = false;
-					this.Peer.Disconnect();
 				}
 				break;
 			

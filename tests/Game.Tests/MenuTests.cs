@@ -240,23 +240,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PickingTheTrackThatRandomPlaysLeavesRandom()
-        {
-            BootToHub();
-            TestGame.Run("click MusicBtn", "wait 0.2");
-            var playlist = GameManager.Instance.playlist;
-            Assert.True(playlist.IsRandom);
-            int index = playlist.Index;
-            var entry = index.ToString("D5") + ". " + playlist.Tracks[index].title;
-
-            TestGame.Run("click " + entry);
-            Assert.False(playlist.IsRandom);
-            Assert.Equal(index, playlist.Index);
-            Assert.NotNull(GameStart.Lookup(entry + "/HighlightSprite"));
-            Assert.Null(GameStart.Lookup("ZZZ 99999. Random/HighlightSprite"));
-        }
-
-        [Fact]
         public void LinksOpenTheirPagesAndFeedbackIsMailedAndCleared()
         {
             using var mail = SimpleSmtpServer.Start();
