@@ -266,7 +266,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 
     /// <summary>
     /// Setting this to true also checks the connection right away, and shows the disconnect popup
-    /// when the server is not connected or the user is not logged in; once, as its OK leaves the hub.
+    /// when the server is not connected or the user is not logged in.
     /// </summary>
     public bool ReactOnDisconect
     {
@@ -288,8 +288,6 @@ public class MultiplayerMainMenu : MonoBehaviour
     }
     
     bool reactOnDisconect = true;
-
-    bool disconnectShown;
 
 	/// <summary>
 	/// The scene holds both the regular menu and the China menu. Each one turns itself off when it
@@ -971,9 +969,8 @@ public class MultiplayerMainMenu : MonoBehaviour
 
 	void HandleDisconnected(object sender, EventArgs e)
 	{
-        if(reactOnDisconect && !disconnectShown)
+        if(reactOnDisconect)
         {
-            disconnectShown = true;
 		    InfoWindow.ShowLocalizedPopup(() => 
                                           { 
 			                                 BackToSelect();
