@@ -77,18 +77,7 @@ public class AiSpeedModifier : MonoBehaviour
 			CheckDistanceToPlayer();
 			if (prevRelPos != _positionRelativeToPlayer)
 			{
-				if (_positionRelativeToPlayer == PositionRelativeToPlayer.Behind)
-				{
-					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
-				}
-				else if (_positionRelativeToPlayer == PositionRelativeToPlayer.Ahead)
-				{
-					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
-				}
-				else
-				{
-					ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
-				}
+				ShipMovment.mode.CurrentMaxSpeed = _originalCurrentMaxSpeed;
 			}
 			yield return new WaitForSeconds(CHECK_POSITION_TIME);
 		}
