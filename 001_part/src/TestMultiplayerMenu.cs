@@ -120,7 +120,6 @@ public class TestMultiplayerMenu : ITestSubmenu
                 // switches to multiplayer mode again.
                 ShowBackButton(() =>
                 {
-                    GameManager.Instance.server.Disconnected -= HandleDisconnected;
                     submenu = null;
                     GameManager.Instance.setSinglePlayerMode();
                     menu = 2;
@@ -155,8 +154,10 @@ public class TestMultiplayerMenu : ITestSubmenu
         {
             if (additionalBackOperation != null)
                 additionalBackOperation();
-            // Every Back path disconnects and then calls backAction. backAction must have been set
-            // through SetBackAction before the first click, or the call throws.
+            // Every Back path drops HandleDisconnected, disconnects and then calls backAction.
+            // backAction must have been set through SetBackAction before the first click, or the
+            // call throws.
+            GameManager.Instance.server.Disconnected -= HandleDisconnected;
             GameManager.Instance.server.Disconnect();
             backAction();
         }
@@ -191,7 +192,6 @@ public class TestMultiplayerMenu : ITestSubmenu
     {
         ShowBackButton(() => 
         {
-            GameManager.Instance.server.Disconnected -= HandleDisconnected;
             GameManager.Instance.server.User.LoginSuccessful -= HandleLoginSuccessful;
             GameManager.Instance.server.User.LoginUnsuccessful -= HandleLoginUnsuccessful;
         });
@@ -239,7 +239,6 @@ public class TestMultiplayerMenu : ITestSubmenu
     {
         ShowBackButton(() =>
         {
-            GameManager.Instance.server.Disconnected -= HandleDisconnected;
             GameManager.Instance.server.User.RegisterSuccessful -= HandleRegisterSuccessful;
             GameManager.Instance.server.User.RegisterUnsuccessful -= HandleRegisterUnsuccessful;
         });
