@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The core rules the menus rest on: the quality range, a language change reaching a
-    /// label; and 002_Unity's Player.</summary>
+    /// label; and the TextMesh label Player.</summary>
     public class CoreTests
     {
         [Fact]
