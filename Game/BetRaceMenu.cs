@@ -102,8 +102,8 @@ public class BetRaceMenu : RefreshAfterActivate
 			var slot = go.GetComponent<MultiplayerTrackSlot>();
 			slot.SetTrackSprite (track.TrackSpriteName);
 			slot.SetTrackName (track.TrackDisplayedName);
-			slot.HardCostLabel.text = GameManager.Instance.tracks[i].multiplayerHardPrice.ToString((int)GameManager.Instance.GameDeployType == 0? string.Empty : "N0");
-			slot.SoftCostLabel.text = GameManager.Instance.tracks[i].multiplayerSoftPrice.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+			slot.HardCostLabel.text = GameManager.Instance.tracks[i].multiplayerHardPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile? string.Empty : "N0");
+			slot.SoftCostLabel.text = GameManager.Instance.tracks[i].multiplayerSoftPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
 			slot.TrackIndex = i;
 			
 		    // Captures this slot's index so clicking a slot sets it as the current track and marks

@@ -76,8 +76,8 @@ public class CareerMenu : RefreshAfterActivate
 			LeagueSlots.Add(leagueSlot);
 			// Deploy type 0 formats with the default format; other types use "N0" thousands
 			// grouping, e.g. 12500 becomes "12,500".
-			LeagueSlots[i].SoftMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].softPrice.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
-			LeagueSlots[i].HardMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].hardPrice.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+			LeagueSlots[i].SoftMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].softPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
+			LeagueSlots[i].HardMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].hardPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
 			foreach (var nameLabel in LeagueSlots[i].LeagueNameLabels)
 			{
 				nameLabel.SetLocalizedText(GameManager.Instance.dummy.cups[i].cupName);
@@ -221,8 +221,8 @@ public class CareerMenu : RefreshAfterActivate
 					{
 					},
 					this.BuyLeagueMessage,
-					GameManager.Instance.dummy.cups[leagueIndex].hardPrice.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0"),
-					GameManager.Instance.dummy.cups[leagueIndex].softPrice.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0"),
+					GameManager.Instance.dummy.cups[leagueIndex].hardPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0"),
+					GameManager.Instance.dummy.cups[leagueIndex].softPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0"),
 					"h",
 					GameManager.Instance.GameDeployType == GameType.PolishDemo && GameManager.Instance.multiplayer.IsActive ? "h" : "s"
 				);
