@@ -182,9 +182,9 @@ public class BetRaceMenu : RefreshAfterActivate
 			13); // with a custom spring degree (page turn speed)
 	}
 	
-	void HandleSelectionChanged(GameObject arg1, bool arg2)
+	void HandleSelectionChanged(GameObject sender, bool isSelected)
 	{
-		ScrollToSelected(arg1);
+		ScrollToSelected(sender);
 	}
 
     private void KeyBindingBlock()

@@ -188,9 +188,9 @@ public class CareerMenu : RefreshAfterActivate
 
     #region Events
 
-    private void HandleSelectionChanged(GameObject arg1, bool arg2)
+    private void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        this.ScrollToSelected(arg1);
+        this.ScrollToSelected(sender);
     }
 
     #endregion
