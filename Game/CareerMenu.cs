@@ -50,10 +50,10 @@ public class CareerMenu : RefreshAfterActivate
 		for (int i = 0; i < cups.Length; i++) {
 			// Copied per iteration so each lambda below captures its own index rather than the
 			// shared loop variable.
-			int kk = i;
+			int cupIndex = i;
 			var leagueSlotGo = NGUITools.AddChild(LeaguesGrid.gameObject, LeagueSlotPrefab);
 			// Two-digit names keep the grid's name-based ordering correct past nine slots.
-			leagueSlotGo.name = kk.ToString("D2");
+			leagueSlotGo.name = cupIndex.ToString("D2");
 			leagueSlotGo.transform.localScale = Vector3.one * 0.6f;
             var leagueSlot = leagueSlotGo.GetComponent<LeagueSlot>();
 
@@ -61,7 +61,7 @@ public class CareerMenu : RefreshAfterActivate
             // start-race button.
             if (GameManager.Instance.GameDeployType == GameType.WorldPaid) 
             {
-                if(GameManager.Instance.dummy.cups[kk].IsActive)
+                if(GameManager.Instance.dummy.cups[cupIndex].IsActive)
                 {
                     var activeSlot = leagueSlotGo.GetComponent<EnableOnButtonAction>();
                     activeSlot.toEnable = this.LeagueHierarhyRoot;
@@ -87,14 +87,14 @@ public class CareerMenu : RefreshAfterActivate
             {
                 // Switching away from a running cup that is not finished and won asks for
                 // confirmation first; otherwise the switch happens straight away.
-                if (GameManager.Instance.singlePlayer.career.CurrentCup != null && !GameManager.Instance.dummy.cups[kk].IsActive)
+                if (GameManager.Instance.singlePlayer.career.CurrentCup != null && !GameManager.Instance.dummy.cups[cupIndex].IsActive)
                 {
                     if (!GameManager.Instance.singlePlayer.career.CurrentCup.league.isLeagueEnded() || !GameManager.Instance.singlePlayer.career.CurrentCup.versus.IsPlayerWinner)
                     {
                         Popup.ShowLocalizedPopup(
                             () => 
                             {
-                                StartLeague(kk);
+                                StartLeague(cupIndex);
                             },
                             () => 
                             {
@@ -103,24 +103,24 @@ public class CareerMenu : RefreshAfterActivate
                     }
                     else
                     {
-                        StartLeague(kk);
+                        StartLeague(cupIndex);
                     }
                 }
                 else
                 {
-                    if (!GameManager.Instance.dummy.cups[kk].IsActive)
+                    if (!GameManager.Instance.dummy.cups[cupIndex].IsActive)
                     {
-                        StartLeague(kk);
+                        StartLeague(cupIndex);
                     }
-                    else if (GameManager.Instance.dummy.cups[kk].versus.IsPlayerWinner || (GameManager.Instance.dummy.cups[kk].league.isLeagueEnded() && !GameManager.Instance.dummy.cups[kk].league.isPlayerReadyForVersus()))
+                    else if (GameManager.Instance.dummy.cups[cupIndex].versus.IsPlayerWinner || (GameManager.Instance.dummy.cups[cupIndex].league.isLeagueEnded() && !GameManager.Instance.dummy.cups[cupIndex].league.isPlayerReadyForVersus()))
                     {
                         Debug.Log("PlayerWinner");
-                        StartLeague(kk);
+                        StartLeague(cupIndex);
                     }
                     else
                     {
                         Debug.Log("Else");
-                        ShowLeague(kk);
+                        ShowLeague(cupIndex);
                     }
                 }
             };
@@ -310,12 +310,12 @@ public class CareerMenu : RefreshAfterActivate
 	/// Opens the league view: enables its start binding, swaps collider ownership from the career
 	/// slots to the league hierarchy, and plays the tweens.
 	/// </summary>
-	private void ShowLeague(int j)
+	private void ShowLeague(int leagueIndex)
 	{
         var buttonKeyBinding = LeagueMenu.StartBtn.gameObject.GetComponent<UIButtonKeyBinding>();
         buttonKeyBinding.enabled = true;
 
-		MainMenu.LeagueIndex = j;
+		MainMenu.LeagueIndex = leagueIndex;
 		NGUITools.SetActive(RaceTypeWindowRoot, true);
 		NGUITools.SetActive(LeagueHierarhyRoot, true);
 		MainMenu.ShowRankingForLeague();
@@ -351,10 +351,10 @@ public class CareerMenu : RefreshAfterActivate
 	{
 		float max = CalculateCareerMaxPoints();
 		float current = CalculateCurrentPoints();
-		float v = current / max;
-        GameManager.Instance.AchievementManager.CareerFinished.Progress = v;
-		ProgressBar.sliderValue = v;
-        ProgressLabel.text = String.Format("{0}", v.ToString("P1", System.Globalization.CultureInfo.InvariantCulture));
+		float progress = current / max;
+        GameManager.Instance.AchievementManager.CareerFinished.Progress = progress;
+		ProgressBar.sliderValue = progress;
+        ProgressLabel.text = String.Format("{0}", progress.ToString("P1", System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
