@@ -142,21 +142,20 @@ public abstract class AModeModel
     /// <returns>an ai bot</returns>
     protected int GetRandomEnemies()
     {
-        int num = 0;
-        num = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
+        int enemyIndex = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
         // Retries at most 30 times, so once every enemy is taken a duplicate index is still
         // returned and recorded.
         for (int j = 0; j < 30; j++)
         {
-            if (!choosenIdx.Contains(num))
+            if (!choosenIdx.Contains(enemyIndex))
             {
                 break;
             }
-            num = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
+            enemyIndex = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
         }
         // Recorded even when it is a duplicate; callers clear choosenIdx before drawing a new set.
-        choosenIdx.Add(num);
-        return num;
+        choosenIdx.Add(enemyIndex);
+        return enemyIndex;
     }
 
     public abstract int getTrackComponentSize();
