@@ -336,21 +336,20 @@ public abstract class ARace
     
     protected RacerProfile GetRandomEnemies(DifficultLevel diff)
     {
-        int winner = 0;
         // The integer Range excludes its maximum. An empty Enemies array makes the index below
         // throw.
-        winner = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
+        int enemyIndex = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
         // There are at most 31 draws. After that the last draw is used even if it repeats.
         for (int i = 0; i < 30; i++) 
         {
-            if (!choosenIdx.Contains(winner)) 
+            if (!choosenIdx.Contains(enemyIndex)) 
             {
                 break;
             }
-            winner = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
+            enemyIndex = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
         }
-        choosenIdx.Add(winner);
-        return GameManager.Instance.singlePlayer.Enemies[winner];
+        choosenIdx.Add(enemyIndex);
+        return GameManager.Instance.singlePlayer.Enemies[enemyIndex];
     }
     
     
