@@ -74,7 +74,7 @@ public class CareerMenu : RefreshAfterActivate
             }
 
 			LeagueSlots.Add(leagueSlot);
-			// Deploy type 0 formats with the default format; other types use "N0" thousands
+			// The Mobile deploy type formats with the default format; other types use "N0" thousands
 			// grouping, e.g. 12500 becomes "12,500".
 			LeagueSlots[i].SoftMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].softPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
 			LeagueSlots[i].HardMoneyCostLabel.text = GameManager.Instance.dummy.cups[i].hardPrice.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
