@@ -430,9 +430,9 @@ public class SingleRaceMenu : RefreshAfterActivate
         _trackSlots[trackIndex].SetStarLevel(PreferencesWrapper.loadIntPropery(raceStarsKey));
     }
 
-    private void HandleSelectionChanged(GameObject arg1, bool arg2)
+    private void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        var slot = arg1.GetComponent<TrackSlot>();
+        var slot = sender.GetComponent<TrackSlot>();
         ScrollToSelected(slot);
     }
     
