@@ -383,8 +383,8 @@ public class SingleRaceMenu : RefreshAfterActivate
 
     private void ScrollToSelected(TrackSlot slot)
     {
-        var sipWorldPos = slot.transform.position;
-        var trackTableLocalPos = TracksGrid.transform.parent.InverseTransformPoint(sipWorldPos);
+        var slotWorldPos = slot.transform.position;
+        var trackTableLocalPos = TracksGrid.transform.parent.InverseTransformPoint(slotWorldPos);
         SpringPanel.Begin(
             TracksGrid.transform.parent.gameObject,
             new Vector3(-trackTableLocalPos.x, TracksGrid.transform.parent.localPosition.y, TracksGrid.transform.parent.localPosition.z), 13f);
