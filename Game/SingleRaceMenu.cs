@@ -163,12 +163,12 @@ public class SingleRaceMenu : RefreshAfterActivate
         for (int i = 0; i < GameManager.Instance.tracks.Length; i++)
         {
             var track = GameManager.Instance.tracks[i];
-            var space = NGUITools.AddChild(TracksGrid.gameObject, TrackSlotPrefab);
+            var slotObject = NGUITools.AddChild(TracksGrid.gameObject, TrackSlotPrefab);
             // Two-digit names such as "07" keep the name order equal to the index order for up to
             // 100 tracks.
-            space.name = i.ToString("D2");
-            space.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-            var slot = space.GetComponent<TrackSlot>();
+            slotObject.name = i.ToString("D2");
+            slotObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+            var slot = slotObject.GetComponent<TrackSlot>();
             slot.TrackIndex = i;
             slot.SetTrackSprite(track.TrackSpriteName);
             slot.SetTrackName(track.TrackDisplayedName);
@@ -269,14 +269,14 @@ public class SingleRaceMenu : RefreshAfterActivate
 
             _trackSlots.Add(slot);
 
-            var btnKey = space.AddComponent<UIButtonKeys>();
+            var btnKey = slotObject.AddComponent<UIButtonKeys>();
             // Builds left/right focus links between neighbouring slots. Every slot moves up to the
             // settings button.
             btnKey.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
 
             if (i == 0)
             {
-                MainMenu.SetTopToBottomReturnButton(space);
+                MainMenu.SetTopToBottomReturnButton(slotObject);
             }
             else
             {
