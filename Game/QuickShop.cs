@@ -385,7 +385,7 @@ public class QuickShop : MonoBehaviour
         UITweener[] tweeners = localTweenTarget.GetComponentsInChildren<UITweener>();
         if (tweeners.Length > 0)
         {
-            bool needsActivation = false;
+            bool activated = false;
             for (int i = 0, imax = tweeners.Length; i < imax; ++i)
             {
                 UITweener current = tweeners[i];
@@ -393,9 +393,9 @@ public class QuickShop : MonoBehaviour
                 {
                     // The target is activated at most once and only if some tweener in the group
                     // will play, since inactive tweeners do not animate.
-                    if (!needsActivation && !NGUITools.GetActive(localTweenTarget))
+                    if (!activated && !NGUITools.GetActive(localTweenTarget))
                     {
-                        needsActivation = true;
+                        activated = true;
                         NGUITools.SetActive(localTweenTarget, true);
                     }
                     current.Play(forward);
