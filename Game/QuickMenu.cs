@@ -131,12 +131,12 @@ public class QuickMenu : RefreshAfterActivate
     /// <summary>
     /// Passing true enables every UIButtonKeys under this menu; false disables them.
     /// </summary>
-    public void BlockKeys(bool block)
+    public void BlockKeys(bool enable)
     {
         var buttons = transform.GetComponentsInChildren<UIButtonKeys>();
-        foreach (var uiButtonKeyse in buttons)
+        foreach (var buttonKeys in buttons)
         {
-            uiButtonKeyse.enabled = block;
+            buttonKeys.enabled = enable;
         }
     }
 
