@@ -44,20 +44,20 @@ public class RaceSfxPlayer : MonoBehaviour {
 		
 		for( byte i = 0; i < audioS.Length; i++){
 			
-			AudioSource temp = this.gameObject.AddComponent<AudioSource>();
-			temp.playOnAwake = false;
-			temp.loop = false;
+			AudioSource source = this.gameObject.AddComponent<AudioSource>();
+			source.playOnAwake = false;
+			source.loop = false;
 			// This depends on GameManager.Instance and its settings existing before this Awake
 			// runs.
-			temp.priority = GameManager.Instance.settings.VoicesSoundPriority;
+			source.priority = GameManager.Instance.settings.VoicesSoundPriority;
 			// Linear rolloff at full volume up to half the distance, e.g. 100 gives full volume to
 			// 50 and silence at 100.
-			temp.minDistance = soundDistance/2;
-			temp.maxDistance = soundDistance;
-			temp.rolloffMode = AudioRolloffMode.Linear;
-			temp.velocityUpdateMode = AudioVelocityUpdateMode.Fixed;
+			source.minDistance = soundDistance/2;
+			source.maxDistance = soundDistance;
+			source.rolloffMode = AudioRolloffMode.Linear;
+			source.velocityUpdateMode = AudioVelocityUpdateMode.Fixed;
 			
-			audioS[i].aSorce = temp;
+			audioS[i].aSorce = source;
 			audioS[i].imprtant = false;
 		}
 		
