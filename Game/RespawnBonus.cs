@@ -90,14 +90,14 @@ public class RespawnBonus:ABonus
 
 	private void bonusSpawn()
     {
-        foreach(var bonus in bonusesSpawner)
+        foreach(var spawner in bonusesSpawner)
         {
             // Names the pool cannot supply return null and are skipped.
-            ABonus spawnedBonus = PoolManager.Instance.spawnBonus(bonus.bonusName);
+            ABonus spawnedBonus = PoolManager.Instance.spawnBonus(spawner.bonusName);
             if (spawnedBonus != null)
             {
-                spawnedBonus.transform.position = bonus.position.position;
-                spawnedBonus.transform.rotation = bonus.position.rotation;
+                spawnedBonus.transform.position = spawner.position.position;
+                spawnedBonus.transform.rotation = spawner.position.rotation;
                 spawnedBonus.show();
             }
         }
