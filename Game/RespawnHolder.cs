@@ -152,17 +152,17 @@ public class RespawnHolder
                 // Counts whole seconds down, then waits the fractional remainder; e.g. 2.5 rounds
                 // to 3 and waits 3 seconds plus a negative remainder, so the total still comes to
                 // 3.
-                var rt = Mathf.CeilToInt(respawnTime);
+                var secondsLeft = Mathf.CeilToInt(respawnTime);
                 do
                 {
                     if (WaitingForRespawnEvent != null)
                     {
-                        WaitingForRespawnEvent(rt);
+                        WaitingForRespawnEvent(secondsLeft);
                     }
-                    rt--;
+                    secondsLeft--;
                     yield return new WaitForSeconds(1f);
 
-                } while (rt > 0);
+                } while (secondsLeft > 0);
                 yield return new WaitForSeconds(respawnTime - Mathf.CeilToInt(respawnTime));
             }
             else
