@@ -128,7 +128,7 @@ public class Rocket : MonoBehaviour, IDestroyer
                     ((IDestructable)ret).takeDamage(this);
                     if (DealtDamadgeEvent != null)
                     DealtDamadgeEvent(this, new DamadgeDealtEventArgs((IDestructable)ret));
-                    var s = ((Component) ret).GetComponent<Ship>();
+                    var s = ret.GetComponent<Ship>();
                     if (helt > 0 && ((IDestructable) ret).HP <= 0)
                     {
                         if (Owner != null && s != null)
