@@ -105,12 +105,12 @@ public class Rocket : MonoBehaviour, IDestroyer
         Target.takeDamage(this);
         if (DealtDamadgeEvent != null)
             DealtDamadgeEvent(this, new DamadgeDealtEventArgs(Target));
-        var s = Target.getTransform().GetComponent<Ship>();
+        var hitShip = Target.getTransform().GetComponent<Ship>();
         if (helt > 0 && Target.HP <= 0)
         {
-            if (Owner != null && s != null)
+            if (Owner != null && hitShip != null)
             {
-                Owner.DestroyedEnemyShip(s, weaponName);
+                Owner.DestroyedEnemyShip(hitShip, weaponName);
             }
         }
         Destroy(gameObject);
@@ -128,23 +128,23 @@ public class Rocket : MonoBehaviour, IDestroyer
                     ((IDestructable)ret).takeDamage(this);
                     if (DealtDamadgeEvent != null)
                     DealtDamadgeEvent(this, new DamadgeDealtEventArgs((IDestructable)ret));
-                    var s = ret.GetComponent<Ship>();
+                    var hitShip = ret.GetComponent<Ship>();
                     if (helt > 0 && ((IDestructable) ret).HP <= 0)
                     {
-                        if (Owner != null && s != null)
+                        if (Owner != null && hitShip != null)
                         {
-                            Owner.DestroyedEnemyShip(s, weaponName);
+                            Owner.DestroyedEnemyShip(hitShip, weaponName);
                         }
                     }
                     // Only the local human player's ship sends the hit, so each hit goes out over
                     // the network once.
-                    if (isMulti && s != null && Owner!=null && Owner.ShipEnergy.IsPlayer)
+                    if (isMulti && hitShip != null && Owner!=null && Owner.ShipEnergy.IsPlayer)
                     {
                         var multishipme = GameManager.Instance.server.MultiplayerGame.MultiplayerObjects.FirstOrDefault(multiObj =>
                            multiObj is MultiplayerShip && ((MultiplayerShip) multiObj).Ship == Owner);
                         if (multishipme != null && ((MultiplayerShip)multishipme).IsMyObject && !((MultiplayerShip)multishipme).IsAi)
                         {
-                            ((MultiplayerShip) multishipme).SendRocketHit(s);
+                            ((MultiplayerShip) multishipme).SendRocketHit(hitShip);
                         }
                     }
                     // At most one destructable component is damaged per collision.
