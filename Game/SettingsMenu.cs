@@ -54,11 +54,11 @@ public class SettingsMenu : MonoBehaviour {
         };
         // PC builds link right navigation to the manual acceleration switch, others to vibration.
         if(DeployManager.ValidateTag("PC") || DeployManager.ValidateTag("PC_Japan&Russia")) {
-            var slot = EqualizerSwitch.transform.GetComponent<UIButtonKeys>();
-            slot.selectOnRight = ManualAccSwitch.transform.GetComponent<UIButtonKeys>();
+            var equalizerKeys = EqualizerSwitch.transform.GetComponent<UIButtonKeys>();
+            equalizerKeys.selectOnRight = ManualAccSwitch.transform.GetComponent<UIButtonKeys>();
         } else {
-            var slot = EqualizerSwitch.transform.GetComponent<UIButtonKeys>();
-            slot.selectOnRight = VibrationsSwitch.transform.GetComponent<UIButtonKeys>();
+            var equalizerKeys = EqualizerSwitch.transform.GetComponent<UIButtonKeys>();
+            equalizerKeys.selectOnRight = VibrationsSwitch.transform.GetComponent<UIButtonKeys>();
         }
         // WP8 builds hide manual acceleration entirely.
         if(DeployManager.ValidateTag("WP8")) {
