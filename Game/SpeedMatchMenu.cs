@@ -229,9 +229,9 @@ public class SpeedMatchMenu : RefreshAfterActivate
         SpringPanel.Begin(TracksGrid.transform.parent.gameObject, new Vector3(-inParentPos.x, TracksGrid.transform.parent.localPosition.y, TracksGrid.transform.parent.localPosition.z), 13f);
     }
 
-    private void HandleSelectionChanged(GameObject arg1, bool arg2)
+    private void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        ScrollToSelected(arg1);
+        ScrollToSelected(sender);
     }
 
     private void KeyBindingBlock()

@@ -138,9 +138,9 @@ public class TimeTrialMenu : RefreshAfterActivate
 		this.RefreshMainStar();
 	}
 
-	void HandleSelectionChanged(GameObject arg1, bool arg2)
+	void HandleSelectionChanged(GameObject sender, bool isSelected)
 	{
-		this.ScrollToSelected(arg1);
+		this.ScrollToSelected(sender);
 	}
 
 	private void RefreshMainStar()
