@@ -149,7 +149,7 @@ public class SpeedMatchMenu : RefreshAfterActivate
 
                 RefreshInfoWindow();
                 ScrollToSelected(go);
-                TrackSelected(GameManager.Instance.tracks[(int)slot.TrackIndex].TrackDisplayedName, slot.TrackIndex);
+                TrackSelected(GameManager.Instance.tracks[slot.TrackIndex].TrackDisplayedName, slot.TrackIndex);
             };
             // Each rebuild adds handlers to the new slot buttons. The destroyed buttons take their
             // handlers with them.
