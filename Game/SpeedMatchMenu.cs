@@ -117,21 +117,21 @@ public class SpeedMatchMenu : RefreshAfterActivate
 
         for (var i = 0; i < GameManager.Instance.tracks.Length; i++)
         {
-            var ti = GameManager.Instance.tracks[i];
+            var track = GameManager.Instance.tracks[i];
             var go = NGUITools.AddChild(TracksGrid.gameObject, MultiplayerTrackSlotPrefab);
             // Named with two digits, for example "03", so the names sort in track order, which the
             // grid can use when it orders children.
             go.name = i.ToString("D2");
             go.transform.localScale = Vector3.one * 0.6f;
             var slot = go.GetComponent<MultiplayerTrackSlot>();
-            slot.SetTrackSprite(ti.TrackSpriteName);
-            slot.SetTrackName(ti.TrackDisplayedName);
+            slot.SetTrackSprite(track.TrackSpriteName);
+            slot.SetTrackName(track.TrackDisplayedName);
             // WhaleApp formats with an empty format string. The other deploy types use "N0", so
             // 12500 shows with group separators and no decimals.
             slot.HardCostLabel.text = GameManager.Instance.tracks[i].multiplayerHardPrice.ToString(GameManager.Instance.GameDeployType == GameType.WhaleApp ? string.Empty : "N0");
             slot.SoftCostLabel.text = GameManager.Instance.tracks[i].multiplayerSoftPrice.ToString(GameManager.Instance.GameDeployType == GameType.WhaleApp ? string.Empty : "N0");
             slot.TrackIndex = i;
-            // Overwritten by SetUnlocked(ti.isUnlocked) further down the loop, and both are
+            // Overwritten by SetUnlocked(track.isUnlocked) further down the loop, and both are
             // overwritten by RefreshSlots, which unlocks every slot.
             slot.SetUnlocked(true);
             slot.SetActive(GameManager.Instance.multiplayer.speedMatch.CurentTrackIndex == slot.TrackIndex);
@@ -166,7 +166,7 @@ public class SpeedMatchMenu : RefreshAfterActivate
                 selectTrack();
             };
             slot.SetActive(GameManager.Instance.multiplayer.speedMatch.CurentTrackIndex == i);
-            slot.SetUnlocked(ti.isUnlocked);
+            slot.SetUnlocked(track.isUnlocked);
             slot.SetStarLevel(GameManager.Instance.multiplayer.speedMatch.trackComponents[i].RaceStars);
             _MultiplayerTrackSlots.Add(slot);
 
