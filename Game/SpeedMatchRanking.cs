@@ -39,11 +39,10 @@ public class SpeedMatchRanking : MonoBehaviour
     
     public void init()
     {
-        // init must run before the buttons or track selection are used. The ranking server cast
-        // must be a PhotonRankingServer.
+        // init must run before the buttons or track selection are used.
         modeMenu.TrackSelected += OnTrackSelected;
         modeMenu2.TrackSelected += OnTrackSelected;
-        ((PhotonRankingServer)GameManager.Instance.server.RankingServer).tabbleReady += TableReady;
+        GameManager.Instance.server.RankingServer.tabbleReady += TableReady;
         weaklyWindowRoot.SetActive(false);
         totalWindowRoot.SetActive(false);
         
@@ -73,7 +72,7 @@ public class SpeedMatchRanking : MonoBehaviour
 
     void OnDestroy()
     {
-        ((PhotonRankingServer)GameManager.Instance.server.RankingServer).tabbleReady -= TableReady;
+        GameManager.Instance.server.RankingServer.tabbleReady -= TableReady;
     }
 
     public void ShowNowSpeed()
