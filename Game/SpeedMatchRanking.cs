@@ -92,28 +92,28 @@ public class SpeedMatchRanking : MonoBehaviour
 
     private void TableReady()
     {
-        List<RankingPosition> rpl = GameManager.Instance.server.RankingServer.GetPositionTable();
+        List<RankingPosition> positions = GameManager.Instance.server.RankingServer.GetPositionTable();
 
         string playerName = GameManager.Instance.server.User.Username;
 
-        for (int i = 0; i < rpl.Count; i++)
+        for (int i = 0; i < positions.Count; i++)
         {
             // Rows belonging to the logged-in user are wrapped in NGUI colour tags. Matching is by
             // user name, so every row with that name is coloured.
-            string place = rpl[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", (i + 1).ToString())
+            string place = positions[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", (i + 1).ToString())
                 : (i + 1).ToString();
-            string name = rpl[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", rpl[i].UserName)
-                : rpl[i].UserName;
-            string frag = rpl[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", FormatTime(rpl[i].Time))
-                : FormatTime(rpl[i].Time);
+            string name = positions[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", positions[i].UserName)
+                : positions[i].UserName;
+            string time = positions[i].UserName == playerName ? string.Format("[{0}]{1}[-]", "23DF13", FormatTime(positions[i].Time))
+                : FormatTime(positions[i].Time);
 
             if (!weakly)
             {
-                AddPosition(2, i, place, name, frag);
+                AddPosition(2, i, place, name, time);
             }
             else
             {
-                AddPosition(1, i, place, name, frag);
+                AddPosition(1, i, place, name, time);
             }
         }
     }
@@ -137,11 +137,11 @@ public class SpeedMatchRanking : MonoBehaviour
                 : results[i].place.ToString();
             string name = results[i].isPlayer ? string.Format("[{0}]{1}[-]", "23DF13", results[i].playerName)
                 : results[i].playerName;
-            string frag = results[i].isPlayer ? string.Format("[{0}]{1}[-]", "23DF13", FormatTime(results[i].totalTime)) 
+            string time = results[i].isPlayer ? string.Format("[{0}]{1}[-]", "23DF13", FormatTime(results[i].totalTime)) 
                 : FormatTime(results[i].totalTime);
 
             // lastList is cleared before refilling, so rows beyond a shorter new result stay blank.
-            AddPosition(0,i, place, name, frag);
+            AddPosition(0,i, place, name, time);
         }
     }
     
@@ -149,7 +149,7 @@ public class SpeedMatchRanking : MonoBehaviour
     /// type 0 is the last race, 1 weekly and 2 total. Missing rows are created 50 units apart, for
     /// example row 3 at y -150. Any other type leaves ranking null.
     /// </summary>
-    private void AddPosition(int type,int position,string place,string playerName,string frag)
+    private void AddPosition(int type,int position,string place,string playerName,string time)
     {
         RankingSlot ranking = null;
         if (type == 0)
@@ -200,7 +200,7 @@ public class SpeedMatchRanking : MonoBehaviour
 
         ranking.position.text = place;
         ranking.name.text = playerName;
-        ranking.value.text = frag;
+        ranking.value.text = time;
     }
 
     private void ClearList(int type)
