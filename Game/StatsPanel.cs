@@ -35,16 +35,16 @@ public class StatsPanel: MonoBehaviour
         // means the track has no result and shows "-".
         for (int i = 0; i < 10; i++)
         {
-            SingleRaceTrackComponent component = GameManager.Instance.singlePlayer.singleRaceModel.TrackComponents[i];
-            if(component.ShipUsed >= 0)
-                shipsLabels[i].SetLocalizedText(GameManager.Instance.ships[component.ShipUsed].shipName);
+            SingleRaceTrackComponent trackComponent = GameManager.Instance.singlePlayer.singleRaceModel.TrackComponents[i];
+            if(trackComponent.ShipUsed >= 0)
+                shipsLabels[i].SetLocalizedText(GameManager.Instance.ships[trackComponent.ShipUsed].shipName);
             else
                 shipsLabels[i].text = "-";
 
-            placeLabels[i].text = component.ShipUsed >= 0 ? component.BestPlace.ToString() : "-";
-            timeLabels[i].text = RuntimeUtils.FormatTime(component.BestTotalTime);
+            placeLabels[i].text = trackComponent.ShipUsed >= 0 ? trackComponent.BestPlace.ToString() : "-";
+            timeLabels[i].text = RuntimeUtils.FormatTime(trackComponent.BestTotalTime);
             // The shown diamond total is TotalWinnings times 50, for example 3 gives 150.
-            totalDiamondsLabels[i].text = component.ShipUsed >= 0 ? string.Format("{0}", component.TotalWinnings * 50) : "-";
+            totalDiamondsLabels[i].text = trackComponent.ShipUsed >= 0 ? string.Format("{0}", trackComponent.TotalWinnings * 50) : "-";
         }
     }
 }
