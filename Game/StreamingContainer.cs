@@ -9,7 +9,7 @@ public class StreamingContainer : MonoBehaviour {
 	public GameObject[] ObjectsToActivate;
 	public bool startHidden;
 
-	List<Renderer> objects = new List<Renderer>();
+	List<Renderer> renderers = new List<Renderer>();
 	List<LensFlare> flares = new List<LensFlare>();
 	Dictionary<LensFlare, float> flareSpeeds = new Dictionary<LensFlare, float>();
 	Coroutine flareFade;
@@ -20,7 +20,7 @@ public class StreamingContainer : MonoBehaviour {
 	{
 	    foreach (Renderer n in GetComponentsInChildren<Renderer>())
         {
-	        objects.Add(n);
+	        renderers.Add(n);
         }
 
         foreach (LensFlare l in GetComponentsInChildren<LensFlare>())
@@ -62,7 +62,7 @@ public class StreamingContainer : MonoBehaviour {
     /// </summary>
     IEnumerator SetVisibleRenderers(bool show)
     {
-        foreach (Renderer rend in objects)
+        foreach (Renderer rend in renderers)
         {
             rend.enabled = show;
             yield return new WaitForEndOfFrame();
