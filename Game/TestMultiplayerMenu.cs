@@ -136,8 +136,7 @@ public class TestMultiplayerMenu : ITestSubmenu
                 if (submenu == null)
                 {
                     GameManager.Instance.setMultiPlayerMode();
-                    TestMultiplayerLoggedInMenu menu = new TestMultiplayerLoggedInMenu();
-                    submenu = menu;
+                    submenu = new TestMultiplayerLoggedInMenu();
                 }
                 else
                     submenu.OnGUI();
