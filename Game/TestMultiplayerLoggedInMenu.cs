@@ -106,11 +106,11 @@ public class TestMultiplayerLoggedInMenu : ITestSubmenu
 
         // Prizes come in two ints and are printed as "a.b $". For example, 12 and 5 show as "12.5
         // $", so the second part is not padded to two digits.
-        int money_a; int money_b;
-        GameManager.Instance.multiplayer.ghosts.GetFirstPrize(out money_a, out money_b);
-        GUI.Label(new Rect(210, 120, 250, 30), string.Format("FIRST PRIZE - {0}.{1} $.", money_a, money_b));
-        GameManager.Instance.multiplayer.ghosts.GetSecondPrize(out money_a, out money_b);
-        GUI.Label(new Rect(210, 150, 250, 30), string.Format("SECOND PRIZE - {0}.{1} $.", money_a, money_b));
+        int hardPrize; int softPrize;
+        GameManager.Instance.multiplayer.ghosts.GetFirstPrize(out hardPrize, out softPrize);
+        GUI.Label(new Rect(210, 120, 250, 30), string.Format("FIRST PRIZE - {0}.{1} $.", hardPrize, softPrize));
+        GameManager.Instance.multiplayer.ghosts.GetSecondPrize(out hardPrize, out softPrize);
+        GUI.Label(new Rect(210, 150, 250, 30), string.Format("SECOND PRIZE - {0}.{1} $.", hardPrize, softPrize));
     }
 
     private void ShowGhostDebugMenu()
@@ -157,13 +157,13 @@ public class TestMultiplayerLoggedInMenu : ITestSubmenu
             if (GUI.Button(new Rect(210, 90, 100, 30), "PLAY"))
                 GameManager.Instance.multiplayer.multiplayer.loadLevel();
         }
-        int money_a; int money_b;
+        int hardPrize; int softPrize;
         // The prizes here are read from multiplayer, so they follow the multiplayer track and
         // difficulty.
-        GameManager.Instance.multiplayer.multiplayer.GetFirstPrize(out money_a, out money_b);
-        GUI.Label(new Rect(210, 120, 250, 30), string.Format("FIRST PRIZE - {0}.{1} $.", money_a, money_b));
-        GameManager.Instance.multiplayer.multiplayer.GetSecondPrize(out money_a, out money_b);
-        GUI.Label(new Rect(210, 150, 250, 30), string.Format("SECOND PRIZE - {0}.{1} $.", money_a, money_b));
+        GameManager.Instance.multiplayer.multiplayer.GetFirstPrize(out hardPrize, out softPrize);
+        GUI.Label(new Rect(210, 120, 250, 30), string.Format("FIRST PRIZE - {0}.{1} $.", hardPrize, softPrize));
+        GameManager.Instance.multiplayer.multiplayer.GetSecondPrize(out hardPrize, out softPrize);
+        GUI.Label(new Rect(210, 150, 250, 30), string.Format("SECOND PRIZE - {0}.{1} $.", hardPrize, softPrize));
     }
 
     private void garage()
