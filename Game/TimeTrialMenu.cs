@@ -159,16 +159,14 @@ public class TimeTrialMenu : RefreshAfterActivate
 	{
 		foreach (var slot in this._trackSlots)
 		{
-			var tempSlot = slot;
-
-			tempSlot.SetActive(GameManager.Instance.singlePlayer.timeTrialModel.CurentTrackIndex == tempSlot.TrackIndex);
-			if (GameManager.Instance.singlePlayer.timeTrialModel.CurentTrackIndex == tempSlot.TrackIndex)
+			slot.SetActive(GameManager.Instance.singlePlayer.timeTrialModel.CurentTrackIndex == slot.TrackIndex);
+			if (GameManager.Instance.singlePlayer.timeTrialModel.CurentTrackIndex == slot.TrackIndex)
 			{
-				this.ScrollToSelected(tempSlot.gameObject);
+				this.ScrollToSelected(slot.gameObject);
 			}
 
-			tempSlot.SetUnlocked(GameManager.Instance.tracks[tempSlot.TrackIndex].IsUnlocked);
-			tempSlot.SetStarLevel(GameManager.Instance.singlePlayer.timeTrialModel.trackComponents[tempSlot.TrackIndex].RaceStars);
+			slot.SetUnlocked(GameManager.Instance.tracks[slot.TrackIndex].IsUnlocked);
+			slot.SetStarLevel(GameManager.Instance.singlePlayer.timeTrialModel.trackComponents[slot.TrackIndex].RaceStars);
 		}
 	}
 
