@@ -187,12 +187,12 @@ public class TimeTrialMenu : RefreshAfterActivate
 
 	private void ScrollToSelected(GameObject slot)
 	{
-		Vector3 relativeWaypointPos = slot.transform.position;
-		Vector3 parentWaypointPos = TracksGrid.transform.parent.InverseTransformPoint(relativeWaypointPos);
+		Vector3 slotWorldPosition = slot.transform.position;
+		Vector3 inParentPos = TracksGrid.transform.parent.InverseTransformPoint(slotWorldPosition);
 
 		// Springs the scroll panel horizontally so the slot is centred, keeping the panel's y and
 		// z.
-		SpringPanel.Begin(TracksGrid.transform.parent.gameObject, new Vector3(-parentWaypointPos.x, TracksGrid.transform.parent.localPosition.y, TracksGrid.transform.parent.localPosition.z), 13f);
+		SpringPanel.Begin(TracksGrid.transform.parent.gameObject, new Vector3(-inParentPos.x, TracksGrid.transform.parent.localPosition.y, TracksGrid.transform.parent.localPosition.z), 13f);
 	}
 
 	private void StartButtonUnblock()
