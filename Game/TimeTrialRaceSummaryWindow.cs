@@ -82,10 +82,10 @@ public class TimeTrialRaceSummaryWindow : MonoBehaviour
 
         AddedSoft.text = string.Format("+{0}", points);
         AddedHard.text = "+0";
-        // Deploy type 0 prints the raw number; every other type uses "N0", which adds group
+        // Mobile deploys print the raw number; every other type uses "N0", which adds group
         // separators, so 12345 shows as 12,345.
-        TotalSoft.text = GameManager.Instance.dummy.player.SmallPoints.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
-        TotalHard.text = GameManager.Instance.dummy.player.BigPoints.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+        TotalSoft.text = GameManager.Instance.dummy.player.SmallPoints.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
+        TotalHard.text = GameManager.Instance.dummy.player.BigPoints.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
         Star.SetStarLevel(GameManager.Instance.CurrentModel.CurrentTrackComponent.RaceStars);
 
         BestLapTimeLabel.text = FormatTime(((TimeRace)(GameManager.Instance.CurrentModel.RaceRules)).BestLapTime);

@@ -65,8 +65,8 @@ public class VersusRaceSummaryWindow : MonoBehaviour
         AddedHard.text = "+ 0";
         // The total adds the race points to the stored balance, which here is taken to be without
         // them.
-        TotalSoft.text = (race.Player.SmallPoints + GameManager.Instance.dummy.player.SmallPoints).ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
-        TotalHard.text = GameManager.Instance.dummy.player.BigPoints.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+        TotalSoft.text = (race.Player.SmallPoints + GameManager.Instance.dummy.player.SmallPoints).ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
+        TotalHard.text = GameManager.Instance.dummy.player.BigPoints.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
 
         ShowForVersus((VersusRace)race);
         timeStart = Time.realtimeSinceStartup;
