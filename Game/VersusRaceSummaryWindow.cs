@@ -58,8 +58,7 @@ public class VersusRaceSummaryWindow : MonoBehaviour
 			}
         };
 
-        Action afterCountCallback = callback;
-        ccallback = afterCountCallback;
+        ccallback = callback;
 
         AddedSoft.text = string.Format("+ {0}", race.Player.SmallPoints);
         AddedHard.text = "+ 0";
