@@ -127,14 +127,14 @@ public class VersusRaceSummaryWindow : MonoBehaviour
             // A two-digit name like "03" keeps the grid sorting rows in insertion order up to 100
             // rows.
             place.name = i.ToString("D2");
-            var legendOption = place.GetComponent<SingleRaceSummaryPlace>();
+            var row = place.GetComponent<SingleRaceSummaryPlace>();
 
-            legendOption.PlaceLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, string.Format("{0}.", i + 1)) : string.Format("{0}.", i + 1);
+            row.PlaceLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, string.Format("{0}.", i + 1)) : string.Format("{0}.", i + 1);
             // A ship that did not finish gets a random extra, for example between 20 and 40 for
             // index 2, which grows with place so lower rows show later times.
             var time = ship.Stats.IsRaceCompleted ? ship.Stats.TotalTime : ship.Stats.TotalTime + UnityEngine.Random.Range(i*10,i*20);
-            legendOption.TimeLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, ship.Stats.FormatTime(time)) : ship.Stats.FormatTime(time);
-            legendOption.NameLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, PlayerDisplayName) : ship.name;
+            row.TimeLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, ship.Stats.FormatTime(time)) : ship.Stats.FormatTime(time);
+            row.NameLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, PlayerDisplayName) : ship.name;
         }
 
         NamesGrid.Reposition();
