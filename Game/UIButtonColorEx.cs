@@ -52,18 +52,18 @@ public class UIButtonColorEx : UIButtonColor
     /// </summary>
     public void ForceHover(bool isOver)
     {
-        var pw = keepState;
+        var previousKeepState = keepState;
         keepState = false;
         OnHover(isOver);
-        keepState = pw;
+        keepState = previousKeepState;
     }
 
 
     public void ForcePress(bool isPressed)
     {
-        var pw = keepState;
+        var previousKeepState = keepState;
         keepState = false;
         OnPress(isPressed);
-        keepState = pw;
+        keepState = previousKeepState;
     }
 }
