@@ -40,10 +40,10 @@ public class PlaylistMenu : MonoBehaviour {
         track.OnButtonUp += () => {
             selectTrack();
         };
-        track.SelectionChanged += (arg1, arg2) => {
-            if(arg2) {
+        track.SelectionChanged += (sender, isSelected) => {
+            if(isSelected) {
                 selectTrack();
-                ScrollToTrackSlot(arg1);
+                ScrollToTrackSlot(sender);
             }
         };
         if(GameManager.Instance.playlist.IsRandom) {
@@ -93,10 +93,10 @@ public class PlaylistMenu : MonoBehaviour {
         track.OnButtonUp += () => {
             selectTrack();
         };
-        track.SelectionChanged += (arg1, arg2) => {
-            if(arg2) {
+        track.SelectionChanged += (sender, isSelected) => {
+            if(isSelected) {
                 selectTrack();
-                ScrollToTrackSlot(arg1);
+                ScrollToTrackSlot(sender);
             }
         };
         // A track is highlighted only when the playlist is not in random mode and its index
