@@ -121,9 +121,7 @@ public class MultiplayerModel : AModeModel
     /// </summary>
     public override int getRaceSoftPrize(int place)
     {
-        int hardPrize = 0;
-        int softPrize = 0;
-        softPrize = RaceRules.Player.SmallPoints;
+        int softPrize = RaceRules.Player.SmallPoints;
 
         return softPrize;
     }
