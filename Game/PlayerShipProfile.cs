@@ -156,9 +156,9 @@ public class PlayerShipProfile : IDataComposite
     {
         int upgradesOwned = 0;
 
-        foreach (KeyValuePair<string, AShipUpgrade> up2 in upgrades)
+        foreach (KeyValuePair<string, AShipUpgrade> entry in upgrades)
         {
-            if (up2.Value.IsBought)
+            if (entry.Value.IsBought)
             {
                 upgradesOwned++;
             }
