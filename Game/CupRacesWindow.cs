@@ -27,8 +27,8 @@ public class CupRacesWindow : RefreshAfterActivate
 	{
 		// Assumes a current cup exists; a null cup fails on the prize labels.
 		var cup = GameManager.Instance.singlePlayer.career.CurrentCup;
-        HardPrizeLabel.text = cup.hardPrize.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
-        SoftPrizeLabel.text = cup.softPrize.ToString((int)GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+        HardPrizeLabel.text = cup.hardPrize.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
+        SoftPrizeLabel.text = cup.softPrize.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
 
         // Old entries are destroyed immediately so the grid does not repositon around stale
         // children.

@@ -67,7 +67,7 @@ public class CupRanking : RefreshAfterActivate
             {
                 NameLabels[i].text = scores[i].getProfileName();
                 PlaceLabels[i].SetActive(true);
-                PointsLabels[i].text = scores[i].LeaguePoints.ToString((int) GameManager.Instance.GameDeployType == 0 ? string.Empty : "N0");
+                PointsLabels[i].text = scores[i].LeaguePoints.ToString(GameManager.Instance.GameDeployType == GameType.Mobile ? string.Empty : "N0");
             }
             
         }
