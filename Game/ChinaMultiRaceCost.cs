@@ -24,24 +24,24 @@ public class ChinaMultiRaceCost : MonoBehaviour
         // Kill-match values are read first and serve as the default; speed-match overwrites all
         // four below. The level must be a valid index in both tables, since both are read for a
         // speed race.
-        int costHard = (int) GameManager.Instance.
+        int costHard = GameManager.Instance.
             multiplayer.killMatch.difficulty[this.dificultLev].CostHard;
 
-        int costSoft = (int)GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].CostSoft;
+        int costSoft = GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].CostSoft;
 
-        int prizeHard = (int)GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].PrizeHard;
+        int prizeHard = GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].PrizeHard;
 
-        int prizeSoft = (int)GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].PrizeSoft;
+        int prizeSoft = GameManager.Instance.multiplayer.killMatch.difficulty[this.dificultLev].PrizeSoft;
 
         if (this.raceType == RaceType.SpeedMatch) {
-            costHard = (int) GameManager.Instance.
+            costHard = GameManager.Instance.
                 multiplayer.speedMatch.difficulty[this.dificultLev].CostHard;
 
-            costSoft = (int)GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].CostSoft;
+            costSoft = GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].CostSoft;
 
-            prizeHard = (int)GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].PrizeHard;
+            prizeHard = GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].PrizeHard;
 
-            prizeSoft = (int)GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].PrizeSoft;
+            prizeSoft = GameManager.Instance.multiplayer.speedMatch.difficulty[this.dificultLev].PrizeSoft;
         }
 
         // A zero soft cost is taken to mean the race is paid in hard currency, so only one
