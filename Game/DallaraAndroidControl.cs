@@ -30,7 +30,7 @@ public class DallaraAndroidControl : IControl {
 	public float turning(){
 		// The D-pad turn is added after the clamp, so it can reach up to 2 × sensitivity, e.g. 1 +
 		// 1 at 0.75 gives 1.5.
-		return  Mathf.Max(new float[] {Mathf.Clamp(Dallara_Input.GetAxis("Horizontal") + hud.turning(), -1f, 1f) * sensitivity + getDPadTurn() * sensitivity});
+		return  Mathf.Max(Mathf.Clamp(Dallara_Input.GetAxis("Horizontal") + hud.turning(), -1f, 1f) * sensitivity + getDPadTurn() * sensitivity);
 	}
 	
 	public bool accelerating(){
