@@ -272,9 +272,9 @@ public class GameCenterMatchMenu : RefreshAfterActivate
 		StartCoroutine (GameManager.Instance.multiplayer.GameCenter.FindGame(GameManager.Instance.multiplayer.GameCenter.CurentTrackIndex));
 	}
 	
-	private void HandleSelectionChanged (GameObject arg1, bool arg2)
+	private void HandleSelectionChanged (GameObject sender, bool isSelected)
 	{
-		ScrollToSelected (arg1);
+		ScrollToSelected (sender);
 	}
 	
 }
