@@ -35,12 +35,12 @@ public class FullScreenTimePopup : MonoBehaviour
 
     #region Private methods
 
-    private IEnumerator CallAfterSeconds(float time, System.Action par)
+    private IEnumerator CallAfterSeconds(float time, System.Action action)
     {
         yield return new WaitForSeconds(time);
-        if (null != par)
+        if (null != action)
         {
-            par();
+            action();
         }
     }
 
