@@ -109,20 +109,20 @@ public class Frame
         }
     }
 
-    private float PlayAnimations(ComicAnimationPair[] onShowAnimations)
+    private float PlayAnimations(ComicAnimationPair[] animations)
     {
-        if (onShowAnimations.Length == 0)
+        if (animations.Length == 0)
         {
             return 0;
         }
 
-        for (int i = 0; i < onShowAnimations.Length; ++i)
+        for (int i = 0; i < animations.Length; ++i)
         {
-            onShowAnimations[i].Play();
+            animations[i].Play();
         }
         // Sorts by clip length and takes the last element, which gives the longest clip. For clips
         // of 0.5 s and 2 s it returns 2.
-        var max = onShowAnimations.OrderBy(pair => pair.ClipToPlay.length).ElementAt(onShowAnimations.Length - 1);
+        var max = animations.OrderBy(pair => pair.ClipToPlay.length).ElementAt(animations.Length - 1);
         return max.ClipToPlay.length;
     }
 }
