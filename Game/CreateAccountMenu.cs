@@ -121,7 +121,7 @@ public class CreateAccountMenu : MonoBehaviour
 
         if (tweens.Length != 0)
         {
-            bool includeChildren = false;
+            bool activated = false;
 
             for (int i = 0, imax = tweens.Length; i < imax; ++i)
             {
@@ -129,9 +129,9 @@ public class CreateAccountMenu : MonoBehaviour
 
                 if (tw.tweenGroup == tweenGroup)
                 {
-                    if (!includeChildren && !NGUITools.GetActive(go))
+                    if (!activated && !NGUITools.GetActive(go))
                     {
-                        includeChildren = true;
+                        activated = true;
                         NGUITools.SetActive(go, true);
                     }
                     tw.Play(forward);
