@@ -21,7 +21,7 @@ public class CutsceneManager : MonoBehaviour
 	
 	private Race race;
 	
-	private Camera mC;
+	private Camera mainCamera;
 	
 	private bool hideWhenQuickMenu = true;
 	
@@ -33,7 +33,7 @@ public class CutsceneManager : MonoBehaviour
 			chinaDescription.SetActive(false);	
 		}
 		
-		mC = RaceCamera.SceneMainCamera;
+		mainCamera = RaceCamera.SceneMainCamera;
 		
 		// A finished race goes straight to the end cutscene and skips registering the pre-shop
 		// sequence.
@@ -98,7 +98,7 @@ public class CutsceneManager : MonoBehaviour
 	{
 		Debug.Log("PlayingEndCutscene");
 		
-		mC.enabled = false;
+		mainCamera.enabled = false;
 		
 		quickShopAnimations.register();
 		
@@ -107,7 +107,7 @@ public class CutsceneManager : MonoBehaviour
 	
 	public void playCutsceneBeforeQuickMenu()
 	{
-		mC.enabled = false;
+		mainCamera.enabled = false;
 		
 		beforeQuickShopAnimations.playSequence();
 	}
@@ -142,7 +142,7 @@ public class CutsceneManager : MonoBehaviour
 			OnCutsceneReadyEvent(true);	
 		}
 		
-		mC.enabled = true;
+		mainCamera.enabled = true;
 		Destroy(gameObject);
 	}
 	
@@ -175,7 +175,7 @@ public class CutsceneManager : MonoBehaviour
 		}
 		
 		
-		mC.enabled = true;
+		mainCamera.enabled = true;
 		Destroy(gameObject);
 	}
 	
