@@ -158,16 +158,14 @@ public class ChinaKillMatchModel : AModeModel
        
         if (GameManager.Instance.GameDeployType == GameType.China)
         {
-            int hardprize = 0;
-            int sp = 0;
             // bonusGiven is cleared in HandleGameCreated, so the first-place prize is paid once
             // per match.
             if (!bonusGiven && this.RaceRules.Player.Stats.Place == 1)
             {
-                hardprize = GetDifficultyPrize(true);
-                sp = GetDifficultyPrize(false);
-                GameManager.Instance.dummy.player.BigPoints += hardprize;
-                GameManager.Instance.dummy.player.SmallPoints += sp;
+                int hardPrize = GetDifficultyPrize(true);
+                int softPrize = GetDifficultyPrize(false);
+                GameManager.Instance.dummy.player.BigPoints += hardPrize;
+                GameManager.Instance.dummy.player.SmallPoints += softPrize;
                 bonusGiven = true;
             }
 

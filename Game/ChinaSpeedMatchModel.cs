@@ -155,15 +155,13 @@ public class ChinaSpeedMatchModel : AModeModel
     {
 
         int place = this.RaceRules.Player.Stats.Place;
-        int hardprize = 0;
-        int sp = 0;
         // bonusGiven is reset when a game is created, so the win prize is paid once per match.
         if (!bonusGiven && place == 1)
         {
-            hardprize = GetDifficultyPrize(true);
-            sp = GetDifficultyPrize(false);
-            GameManager.Instance.dummy.player.BigPoints += hardprize;
-            GameManager.Instance.dummy.player.SmallPoints += sp;
+            int hardPrize = GetDifficultyPrize(true);
+            int softPrize = GetDifficultyPrize(false);
+            GameManager.Instance.dummy.player.BigPoints += hardPrize;
+            GameManager.Instance.dummy.player.SmallPoints += softPrize;
             bonusGiven = true;
         }
 
