@@ -241,29 +241,29 @@ public class CupLeague
     public int calculateStars()
     {
         int zeroStarCounter = 0;
-        int threeStarCounter = 0;
+        int nonThreeStarCounter = 0;
         foreach (KeyValuePair< int,ATrackComponent> trackComponent in trackComponents)
         {
             if (trackComponent.Value.RaceStars == 0)
             {
                 zeroStarCounter++;
-                threeStarCounter++;
+                nonThreeStarCounter++;
             }
             else if (trackComponent.Value.RaceStars != 3)
             { 
-                threeStarCounter++;          
+                nonThreeStarCounter++;          
             }                                               
         }
           
-        if (zeroStarCounter > 1 && threeStarCounter > 3) //zero stars!
+        if (zeroStarCounter > 1 && nonThreeStarCounter > 3) //zero stars!
         {
             return 0;
         }
-        else if (threeStarCounter > 2) // 1 star
+        else if (nonThreeStarCounter > 2) // 1 star
         {
             return 1;
         }
-        else if (threeStarCounter != 0) // 2 stars
+        else if (nonThreeStarCounter != 0) // 2 stars
         { 
             return 2;
         }
