@@ -112,10 +112,10 @@ public class GarageMenu : RefreshAfterActivate
 		BuyBtn.OnButtonUp += () => {
 
 			// A ship with a hard price is sold for hard currency only; the soft price is used only
-			// when the hard price is 0. res tells the popup which currency it is ("h" or "s").
+			// when the hard price is 0. currency tells the popup which currency it is ("h" or "s").
 			int price =GameManager.Instance.dummy.player.Selected.HardPrice>0?GameManager.Instance.dummy.player.Selected.HardPrice:GameManager.Instance.dummy.player.Selected.SoftPrice;
 					
-			string res=GameManager.Instance.dummy.player.Selected.HardPrice>0?"h":"s";
+			string currency=GameManager.Instance.dummy.player.Selected.HardPrice>0?"h":"s";
 								
 			PopupWindow.ShowLocalizedPopup (() => {
 
@@ -129,7 +129,7 @@ public class GarageMenu : RefreshAfterActivate
 							}
 			}, () => {
 											}, BuyMessage, 0,
-									 price, string.Empty, res );
+									 price, string.Empty, currency );
 		};
 		
 		NextShipBtn.OnButtonUp += () => {	
