@@ -216,14 +216,14 @@ public class GarageMenu : RefreshAfterActivate
 	/// </summary>
 	private void Refresh()
 	{
-		PlayerShipProfile currentShipProfile=GameManager.Instance.dummy.player.Selected;
+		PlayerShipProfile selectedShipProfile=GameManager.Instance.dummy.player.Selected;
 		
 		// Ships are compared by name, so two profiles with the same shipName would both show as
 		// current.
-		SelectedCheckerSprite.gameObject.SetActive(currentShipProfile.getShipProfile().shipName==GameManager.Instance.dummy.player.currentShipName());
-		ShipNameLabel.SetLocalizedText(currentShipProfile.getShipProfile().shipName);
+		SelectedCheckerSprite.gameObject.SetActive(selectedShipProfile.getShipProfile().shipName==GameManager.Instance.dummy.player.currentShipName());
+		ShipNameLabel.SetLocalizedText(selectedShipProfile.getShipProfile().shipName);
 		if (GameManager.Instance.GameDeployType==GameType.WorldPaid) {
-						AdditionalName.SetLocalizedText(currentShipProfile.getShipProfile().shipAdditionalName);		
+						AdditionalName.SetLocalizedText(selectedShipProfile.getShipProfile().shipAdditionalName);		
 		} else
 		{
 			AdditionalName.gameObject.SetActive(false);	
@@ -232,11 +232,11 @@ public class GarageMenu : RefreshAfterActivate
 		// 200-wide label scaled by 1 gives 400.
 		TopBarSprite.cachedTransform.localScale=new Vector3( WindowWidth-ShipNameLabel.relativeSize.x* ShipNameLabel.transform.localScale.x,TopBarSprite.cachedTransform.localScale.y);
 		
-		SelectedBtn.gameObject.SetActive(currentShipProfile.IsUnlocked && currentShipProfile.getShipProfile().shipName!=GameManager.Instance.dummy.player.currentShipName());
-		BuyBtn.gameObject.SetActive(!currentShipProfile.IsUnlocked);
+		SelectedBtn.gameObject.SetActive(selectedShipProfile.IsUnlocked && selectedShipProfile.getShipProfile().shipName!=GameManager.Instance.dummy.player.currentShipName());
+		BuyBtn.gameObject.SetActive(!selectedShipProfile.IsUnlocked);
 		
 		
-		PriceRoot.SetActive(!currentShipProfile.IsUnlocked);
+		PriceRoot.SetActive(!selectedShipProfile.IsUnlocked);
 		SoftPrice.text=GameManager.Instance.dummy.player.Selected.SoftPrice.ToString(GameManager.Instance.GameDeployType==GameType.WorldPaid?string.Empty:"N0");
 		HardPrice.text=GameManager.Instance.dummy.player.Selected.HardPrice.ToString(GameManager.Instance.GameDeployType==GameType.WorldPaid?string.Empty:"N0");
 		
@@ -298,7 +298,7 @@ public class GarageMenu : RefreshAfterActivate
 		
 		// Slots of a locked ship are turned off, but nothing here turns them back on for unlocked
 		// ships.
-		if(!currentShipProfile.IsUnlocked)
+		if(!selectedShipProfile.IsUnlocked)
 		{
             ArmorUpgradeSlot.Activate(false);
             GunUpgradeSlot.Activate(false);
@@ -311,10 +311,10 @@ public class GarageMenu : RefreshAfterActivate
 		// Unlike the slot code above, these reads assume "speed" and "armor" exist; without them
 		// this throws KeyNotFoundException. Each armor level adds 0.1 to energy, e.g. level 3 adds
 		// 0.3.
-		AccelerationsSlider.sliderValue=currentShipProfile.AccelerationParameter+(currentUpgrades["speed"].IsBought?0.1f:0.0f);
-		EnergySlider.sliderValue=currentShipProfile.EnergyParameter+((GradualUpgrade)currentUpgrades["armor"]).UpgradeLevel*0.1f;
-		SpeedSlider.sliderValue=currentShipProfile.SpeedParameter+(currentUpgrades["speed"].IsBought?0.1f:0.0f);
-		ManouversSlider.sliderValue=currentShipProfile.SteeringParameter;		
+		AccelerationsSlider.sliderValue=selectedShipProfile.AccelerationParameter+(currentUpgrades["speed"].IsBought?0.1f:0.0f);
+		EnergySlider.sliderValue=selectedShipProfile.EnergyParameter+((GradualUpgrade)currentUpgrades["armor"]).UpgradeLevel*0.1f;
+		SpeedSlider.sliderValue=selectedShipProfile.SpeedParameter+(currentUpgrades["speed"].IsBought?0.1f:0.0f);
+		ManouversSlider.sliderValue=selectedShipProfile.SteeringParameter;		
 	}
 	
 	private void BuyUpgrade (string upgradeId)
