@@ -328,11 +328,11 @@ public class ConnectingPlayersMenu : MonoBehaviour
 
         playerNameObj.name = _connectedPlayers.ToString();
 
-		MultiplayerPlayerName mult = playerNameObj.GetComponent<MultiplayerPlayerName>();
-		mult.Name.font = LanguageManager.Instance.GetFont();
-		mult.Place.font = LanguageManager.Instance.GetFont();
-		mult.Name.text = name + " " + (readyState ? LanguageManager.Instance.getValue(readyToPlayKey) : LanguageManager.Instance.getValue(waitingToPlayKey));
-		mult.Place.text = string.Format("{0}.", _connectedPlayers);
+		MultiplayerPlayerName playerNameRow = playerNameObj.GetComponent<MultiplayerPlayerName>();
+		playerNameRow.Name.font = LanguageManager.Instance.GetFont();
+		playerNameRow.Place.font = LanguageManager.Instance.GetFont();
+		playerNameRow.Name.text = name + " " + (readyState ? LanguageManager.Instance.getValue(readyToPlayKey) : LanguageManager.Instance.getValue(waitingToPlayKey));
+		playerNameRow.Place.text = string.Format("{0}.", _connectedPlayers);
 		PlayersGrid.repositionNow = true;
 	}
 	
