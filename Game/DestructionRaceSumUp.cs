@@ -29,18 +29,18 @@ public class DestructionRaceSumUp : MonoBehaviour
 	{
 		GameObject label = NGUITools.AddChild(Grid.gameObject, LabelPrefab);
 
-		DestructionRaceSumUpLabel script = label.GetComponent<DestructionRaceSumUpLabel>();
+		DestructionRaceSumUpLabel sumUpLabel = label.GetComponent<DestructionRaceSumUpLabel>();
 		// Adding the same ship twice throws, and the row object has already been created by then.
-		_labels.Add(ship, script);
+		_labels.Add(ship, sumUpLabel);
 		if (!(GameManager.Instance.CurrentModel is ChinaKillMatchModel))
 		{
 			// The player's row shows the dummy player's name inside an NGUI colour tag. Other rows
 			// show the ship name.
-			script.NameLabel.text = ship == GameManager.Instance.CurrentModel.RaceRules.Player ? "[" + PlayerLabelColor +"]" + GameManager.Instance.dummy.player.name + "[-]" : ship.name; 
+			sumUpLabel.NameLabel.text = ship == GameManager.Instance.CurrentModel.RaceRules.Player ? "[" + PlayerLabelColor +"]" + GameManager.Instance.dummy.player.name + "[-]" : ship.name; 
 		}
 		else
 		{
-			script.NameLabel.text = ship == GameManager.Instance.CurrentModel.RaceRules.Player ? "[" + PlayerLabelColor +"]" + cutShipName(ship.name, 10) + "[-]" : ship.name; 
+			sumUpLabel.NameLabel.text = ship == GameManager.Instance.CurrentModel.RaceRules.Player ? "[" + PlayerLabelColor +"]" + cutShipName(ship.name, 10) + "[-]" : ship.name; 
 		}
 	}
 	
