@@ -110,9 +110,8 @@ public class DestructionModeMenu : RefreshAfterActivate
 
     private void RefreshSlots()
     {
-        foreach (var trackSlot in _trackSlots)
+        foreach (var slot in _trackSlots)
         {
-            var slot = trackSlot;
             slot.SetActive(GameManager.Instance.singlePlayer.destructionRaceModel.CurentTrackIndex == slot.TrackIndex);
             if (GameManager.Instance.singlePlayer.destructionRaceModel.CurentTrackIndex == slot.TrackIndex)
             {

@@ -111,9 +111,8 @@ public class EliminationModeMenu : RefreshAfterActivate
 
     private void RefreshSlots()
     {
-        foreach (var trackSlot in _trackSlots)
+        foreach (var slot in _trackSlots)
         {
-            var slot = trackSlot;
             slot.SetActive(GameManager.Instance.singlePlayer.eliminationRaceModel.CurentTrackIndex == slot.TrackIndex);
             if (GameManager.Instance.singlePlayer.eliminationRaceModel.CurentTrackIndex == slot.TrackIndex)
             {
