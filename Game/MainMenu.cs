@@ -1036,11 +1036,11 @@ public class MainMenu : MonoBehaviour
         InfoWindow.PopupShowChanged += popUpHandler;
     }
 
-    private void HandleSelectionChanged(GameObject arg1, bool arg2)
+    private void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        if (arg2) // if selection changed
+        if (isSelected) // if selection changed
         {
-            RuntimeUtils.ScrollToObject(BottomButtonsGrid.gameObject, arg1);
+            RuntimeUtils.ScrollToObject(BottomButtonsGrid.gameObject, sender);
         }
     }
 
