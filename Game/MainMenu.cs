@@ -1060,8 +1060,8 @@ public class MainMenu : MonoBehaviour
     {
         Action okAction = () =>
         {
-            var vs = new GameObject("_multiplayerMenuSurvival", new Type[] { typeof(MultiplayerMenuSurvival) });
-            MultiplayerMenuSurvival ms = vs.GetComponent<MultiplayerMenuSurvival>();
+            var menuSurvivalGo = new GameObject("_multiplayerMenuSurvival", new Type[] { typeof(MultiplayerMenuSurvival) });
+            MultiplayerMenuSurvival ms = menuSurvivalGo.GetComponent<MultiplayerMenuSurvival>();
             ms.LastMenu                                    = MultiplayerMenuSurvival.SubMenuType.GameCenter;
             GameManager.Instance.multiplayer.GameCenter.AutostartGame = true;
             GameManager.Instance.multiplayer.GameCenter.WasInvited    = true;
@@ -1085,8 +1085,8 @@ public class MainMenu : MonoBehaviour
     {
         Action okAction = () =>
         {
-            var vs = new GameObject("_multiplayerMenuSurvival", new Type[] { typeof(MultiplayerMenuSurvival) });
-            MultiplayerMenuSurvival ms = vs.GetComponent<MultiplayerMenuSurvival>();
+            var menuSurvivalGo = new GameObject("_multiplayerMenuSurvival", new Type[] { typeof(MultiplayerMenuSurvival) });
+            MultiplayerMenuSurvival ms = menuSurvivalGo.GetComponent<MultiplayerMenuSurvival>();
             ms.LastMenu                                    = MultiplayerMenuSurvival.SubMenuType.GooglePlay;
             GameManager.Instance.multiplayer.GameCenter.AutostartGame = true;
             GameManager.Instance.multiplayer.GameCenter.WasInvited    = true;
@@ -1488,14 +1488,14 @@ public class MainMenu : MonoBehaviour
         // the load saves it again, so the second reuses the first (a leftover would be restored,
         // stale, after the next race).
         var      existing = (MenuSurvival)FindObjectOfType(typeof(MenuSurvival));
-        var      ms = existing != null ? existing.gameObject : new GameObject("_menuSurvival", new Type[] { typeof(MenuSurvival) });
+        var      survivalGo = existing != null ? existing.gameObject : new GameObject("_menuSurvival", new Type[] { typeof(MenuSurvival) });
 
-        MenuSurvival mss = ms.GetComponent<MenuSurvival>();
-        mss.LeagueIndex = _leagueIndex;
-        mss.LastMenu    = _prevMenu;
+        MenuSurvival survival = survivalGo.GetComponent<MenuSurvival>();
+        survival.LeagueIndex = _leagueIndex;
+        survival.LastMenu    = _prevMenu;
         if (GameManager.Instance.IsSimpleVersion)
         {
-            mss.LastMenu = MenuSurvival.SubMenuType.SingleRace;
+            survival.LastMenu = MenuSurvival.SubMenuType.SingleRace;
         }
     }
 
