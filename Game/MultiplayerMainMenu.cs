@@ -1644,11 +1644,11 @@ public class MultiplayerMainMenu : MonoBehaviour
     /// Scrolls the bottom grid so that a newly selected mode button is in view. Deselection is
     /// ignored.
     /// </summary>
-    void HandleSelectionChanged(GameObject arg1, bool arg2)
+    void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        if(arg2)
+        if(isSelected)
         {
-            BottomButtonsGrid.gameObject.ScrollToObject(arg1);
+            BottomButtonsGrid.gameObject.ScrollToObject(sender);
         }
     }
 
