@@ -187,9 +187,9 @@ public class MultiDestructionMenu : RefreshAfterActivate{
         SpringPanel.Begin(TracksGrid.transform.parent.gameObject, constraintPos, 13f);
     }
 
-    void HandleSelectionChanged(GameObject arg1, bool arg2)
+    void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        ScrollToSelected(arg1);
+        ScrollToSelected(sender);
     }
 	
 	//--------------------------------
