@@ -208,13 +208,13 @@ public class MultiplayerMainMenu : MonoBehaviour
 	/// </summary>
 	void OnLevelWasLoaded(int index)
 	{
-		string foo = string.Empty;
-		foreach (string str in DeployManager.Settings.Setups[ DeployManager.Settings.CurrentDeployIndex ].Tags)
+		string tagList = string.Empty;
+		foreach (string deployTag in DeployManager.Settings.Setups[ DeployManager.Settings.CurrentDeployIndex ].Tags)
 		{
-			foo = foo + str + ", ";
+			tagList = tagList + deployTag + ", ";
 		}
 
-		Debug.Log(string.Format("Deploy tags {0}.", foo));
+		Debug.Log(string.Format("Deploy tags {0}.", tagList));
 
 		GameManager.Instance.settings.IsSoundTemporaryMuted = false;
 
@@ -950,9 +950,9 @@ public class MultiplayerMainMenu : MonoBehaviour
 
 	void ChangeUIButtonKeyBindingEnabled(GameObject goToChange, bool isEnabled)
 	{
-		UIButtonKeyBinding[] backbtnButtonKeyBindings =
+		UIButtonKeyBinding[] keyBindings =
 			goToChange.GetComponents<UIButtonKeyBinding>();
-		foreach (UIButtonKeyBinding keyBinding in backbtnButtonKeyBindings)
+		foreach (UIButtonKeyBinding keyBinding in keyBindings)
 		{
 			keyBinding.enabled = isEnabled;
 		}
@@ -1009,7 +1009,7 @@ public class MultiplayerMainMenu : MonoBehaviour
             {
                 PopupWindow.ShowLocalizedPopup(()=>
                 {
-                    int soft = GameManager.Instance.dummy.player.SmallPoints;
+                    int startSmallPoints = GameManager.Instance.dummy.player.SmallPoints;
 
                     // Takes a snapshot of coins before the exchange, so the shortfall left over
                     // can be measured from the change in the balance rather than from the
@@ -1019,7 +1019,7 @@ public class MultiplayerMainMenu : MonoBehaviour
                     // Coins still missing after the exchange. Example: missing 300, exchange added
                     // 200, so requiredSoft is 100. Zero or less means the exchange covered it and
                     // nothing is bought.
-                    int requiredSoft = e.MissingSoftFounds - (GameManager.Instance.dummy.player.SmallPoints - soft);
+                    int requiredSoft = e.MissingSoftFounds - (GameManager.Instance.dummy.player.SmallPoints - startSmallPoints);
                     
                     if(requiredSoft > 0)
                     {
@@ -1361,10 +1361,10 @@ public class MultiplayerMainMenu : MonoBehaviour
 			}
 		}
 
-		GameObject src = ShipModels.First(s => s.name.Equals(shipName, System.StringComparison.InvariantCultureIgnoreCase) ||
+		GameObject shipToShow = ShipModels.First(s => s.name.Equals(shipName, System.StringComparison.InvariantCultureIgnoreCase) ||
 		                                         s.name.Equals(multuplayerShipName, System.StringComparison.InvariantCultureIgnoreCase));
 
-		_currentSelectedShip = src;
+		_currentSelectedShip = shipToShow;
 
 		_currentSelectedShip.SetActive(true);
 	}
@@ -1397,10 +1397,10 @@ public class MultiplayerMainMenu : MonoBehaviour
 		DateTime date;
 		if (DateTime.TryParse(lastPlayedDate, out date))
 		{
-			TimeSpan t = DateTime.Today.Subtract(date);
+			TimeSpan sinceLastPlayed = DateTime.Today.Subtract(date);
 			// Both values are midnight dates, so a difference of 0 days means today. A date in the
 			// future gives a negative value, which also counts as today.
-			return t.Days < 1;
+			return sinceLastPlayed.Days < 1;
 		}
 
 		return false;
@@ -1427,10 +1427,10 @@ public class MultiplayerMainMenu : MonoBehaviour
 
 	void MarkTodayPlayed()
 	{
-		DateTime t = DateTime.Today;
+		DateTime today = DateTime.Today;
 		// Saved in the short date format of the current culture and read back with TryParse. A
 		// culture change between runs can make the parse fail, and that counts as not played.
-		PreferencesWrapper.savePropery("LAST_PLAYED_MULTIPLAYER_DATE", t.ToShortDateString());
+		PreferencesWrapper.savePropery("LAST_PLAYED_MULTIPLAYER_DATE", today.ToShortDateString());
 	}
 		
 	/// <summary>
@@ -1529,7 +1529,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 	private void PreparePopups()
 	{
 		var ListOfActiveBtns = new List<UIButtonKeyBinding>();
-		Action<bool> shouldListenToAction = isShowing =>
+		Action<bool> popUpHandler = isShowing =>
 		{
 			if (isShowing)
 			{
@@ -1577,8 +1577,8 @@ public class MultiplayerMainMenu : MonoBehaviour
 			}
 		};
 		
-		PopupWindow.PopupShowChanged += shouldListenToAction;
-		InfoWindow.PopupShowChanged += shouldListenToAction;
+		PopupWindow.PopupShowChanged += popUpHandler;
+		InfoWindow.PopupShowChanged += popUpHandler;
 	}
 
 	void SugestTutorial()
