@@ -15,7 +15,7 @@ public class Mine : MonoBehaviour, IDestroyer
     public event EventHandler<DamadgeDealtEventArgs> DealtDamadgeEvent;
 
 	void OnTriggerEnter(Collider other) {
-		Ship s = other.GetComponent<Ship>() as Ship;
+		Ship s = other.GetComponent<Ship>();
 		// The owner's own ship never sets off its mine.
 		if (s != null && s == Owner)
 		{
