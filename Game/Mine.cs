@@ -21,19 +21,19 @@ public class Mine : MonoBehaviour, IDestroyer
 		{
 			return;
 		}
-        Component[] returned = other.GetComponents<MonoBehaviour>();
-        foreach (Component ret in returned)
+        Component[] behaviours = other.GetComponents<MonoBehaviour>();
+        foreach (Component behaviour in behaviours)
         {
-            if (ret is IDestructable)
+            if (behaviour is IDestructable)
             {
-                var hp = ((IDestructable)ret).HP;
-                ((IDestructable)ret).takeDamage(this);
+                var hp = ((IDestructable)behaviour).HP;
+                ((IDestructable)behaviour).takeDamage(this);
                 if (DealtDamadgeEvent != null)
-                    DealtDamadgeEvent(this, new DamadgeDealtEventArgs((IDestructable)ret));
+                    DealtDamadgeEvent(this, new DamadgeDealtEventArgs((IDestructable)behaviour));
                 // Destroy takes effect at the end of the frame, so the loop still damages every
                 // destructable component on the collider.
                 Destroy(gameObject);
-                if (hp > 0 && ((IDestructable)ret).HP <= 0 && Owner !=null)
+                if (hp > 0 && ((IDestructable)behaviour).HP <= 0 && Owner !=null)
                 {
                     // Kill credit passes s, which is null when the collider has no Ship.
                     Owner.DestroyedEnemyShip(s, weaponName);
