@@ -22,7 +22,7 @@ public class MoneyItem : ShopItem {
 
 	public override string getName()
 	{
-		string str = "{0} HARD $;\n {1} SOFT $";
-		return string.Format(str, this.hardMoney, this.softMoney);
+		string format = "{0} HARD $;\n {1} SOFT $";
+		return string.Format(format, this.hardMoney, this.softMoney);
 	}
 }
