@@ -10,8 +10,8 @@ public class ModelFloatingAnimation : MonoBehaviour
 
     public float tiltMultiplier = 2.0f;
 
-    private float range;
-    private float range2;
+    private float rangeX;
+    private float rangeY;
 
     Quaternion resRot = Quaternion.identity;
 	
@@ -22,13 +22,13 @@ public class ModelFloatingAnimation : MonoBehaviour
     void Update()
     {
         // Sine plus 2 keeps the value between 1 and 3, so with 10 it spans 0.1 to 0.3.
-        range = (Mathf.Sin(Time.time) + 2) / randomMoveX;
-        range2 = (Mathf.Sin(Time.time) + 2) / randomMoveY;
+        rangeX = (Mathf.Sin(Time.time) + 2) / randomMoveX;
+        rangeY = (Mathf.Sin(Time.time) + 2) / randomMoveY;
 
         // Halving the range gives an offset of 0.05 to 0.15, so the model bobs without crossing
         // zero.
-        transform.localPosition = new Vector3(range - (range / 2),
-                                              range2 - (range2 / 2),
+        transform.localPosition = new Vector3(rangeX - (rangeX / 2),
+                                              rangeY - (rangeY / 2),
                                               0);
 
         if (jump)
