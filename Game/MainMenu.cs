@@ -1655,20 +1655,20 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public void BlockAllStartButton(bool block)
+    public void BlockAllStartButton(bool isEnabled)
     {
         // Passing true enables the bindings. The name reads the other way: false blocks them.
         for (int i = 0; i < allStartButtons.Length; ++i)
         {
-            allStartButtons[i].enabled = block;
+            allStartButtons[i].enabled = isEnabled;
         }
     }
 
-    public void BlockAllBackButton(bool block)
+    public void BlockAllBackButton(bool isEnabled)
     {
         for (int i = 0; i < allBackButtons.Length; ++i)
         {
-            allBackButtons[i].enabled = block;
+            allBackButtons[i].enabled = isEnabled;
         }
     }
 

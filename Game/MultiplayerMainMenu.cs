@@ -1655,19 +1655,19 @@ public class MultiplayerMainMenu : MonoBehaviour
 	/// <summary>
 	/// Despite the name, true enables the bindings and false disables them.
 	/// </summary>
-	public void BlockAllStartButton( bool block )
+	public void BlockAllStartButton( bool isEnabled )
 	{
 		for(int i = 0; i < allStartButtons.Length; i++)
 		{
-			allStartButtons[ i ].enabled = block;
+			allStartButtons[ i ].enabled = isEnabled;
 		}
 	}
 
-	public void BlockAllBackButton( bool block )
+	public void BlockAllBackButton( bool isEnabled )
 	{
 		for(int i = 0; i < allBackButtons.Length; i++)
 		{
-			allBackButtons[ i ].enabled = block;
+			allBackButtons[ i ].enabled = isEnabled;
 		}
 	}
 
