@@ -147,16 +147,16 @@ public class MultiDestructionRaceModel : AModeModel
     /// </summary>
     public void GetFirstPrize(out int hardPrize, out int softPrize)
     {
-        float multiplayer = GetDifficultyPrizeMultiplyer();
+        float multiplier = GetDifficultyPrizeMultiplyer();
         hardPrize = 0;
-        softPrize = Mathf.RoundToInt(SoftFirstPrize * multiplayer);
+        softPrize = Mathf.RoundToInt(SoftFirstPrize * multiplier);
     }
 
     public void GetSecondPrize(out int hardPrize, out int softPrize)
     {
-        float multiplayer = GetDifficultyPrizeMultiplyer();
+        float multiplier = GetDifficultyPrizeMultiplyer();
         hardPrize = 0;
-        softPrize = Mathf.RoundToInt(SoftSecondPrize * multiplayer);
+        softPrize = Mathf.RoundToInt(SoftSecondPrize * multiplier);
     }
 
     float GetDifficultyPrizeMultiplyer()
