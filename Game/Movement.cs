@@ -390,9 +390,9 @@ public class Movement : MonoBehaviour {
 	{
 		// Steering fades as the ship faces away from the Origin-to-Direction line. With a dot of
 		// 0.5 the factor is 0.25, and facing backwards gives 0, so there is no turning.
-		float debugFactor =  debug?1:Mathf.Pow(Mathf.Clamp01(Vector3.Dot((Direction-Origin).normalized,ForwardDirection.normalized)),2);
+		float steeringFactor =  debug?1:Mathf.Pow(Mathf.Clamp01(Vector3.Dot((Direction-Origin).normalized,ForwardDirection.normalized)),2);
 
-        this.turningForce = groundNormal* ( this.engineForceMultiplier*turning*horizontal*debugFactor );
+        this.turningForce = groundNormal* ( this.engineForceMultiplier*turning*horizontal*steeringFactor );
 		modelAnimation.Tilt = horizontal;
 	}
 	
