@@ -605,13 +605,13 @@ public class MultiplayerDestructionRace:ARace,IDestructionRace
 				{
 					profile = new MultiplayerAIProfile(GetRandomEnemies(this.DifficultLevel), 
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
-					                                   (int)GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
+					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}else
 				{
 					// botsInNextMatch needs at least aiCount entries.
 					profile = new MultiplayerAIProfile(GameManager.Instance.singlePlayer.Enemies[GameManager.Instance.multiplayer.killMatch.botsInNextMatch[i]],
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
-					                                   (int)GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
+					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}
 				profile.initCurrentShip();
 			}
@@ -837,13 +837,13 @@ public class MultiplayerRace : ARace
 				{
 					 profile = new MultiplayerAIProfile(GetRandomEnemies(this.DifficultLevel), 
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
-					                                   (int)GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
+					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}else
 				{
 					 // speedMatch.botsInNextMatch needs at least aiCount entries.
 					 profile = new MultiplayerAIProfile(GameManager.Instance.singlePlayer.Enemies[GameManager.Instance.multiplayer.speedMatch.botsInNextMatch[i]],
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
-					                                   (int)GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
+					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}
                 profile.initCurrentShip();
             }
