@@ -484,7 +484,7 @@ public class MultiplayerDestructionRace:ARace,IDestructionRace
 		OnFinalLapEvent += player.Hud.showFinalLap;
 	}
 
-    private void HandleFragged(Ship obj)
+    private void HandleFragged(Ship ship)
     {
         Race.ForceUpdateShipPositionsAndUpdateOnHUD();
 
@@ -528,8 +528,8 @@ public class MultiplayerDestructionRace:ARace,IDestructionRace
             // 6. For example, 4 becomes 6, 6 becomes 9 and 7 becomes 9. Even an exact multiple of
             // 3 gains three.
             int remainder = sh.ShipFight.rockets.Ammo % 3;
-            int rembremainder = 3 - remainder;
-            sh.ShipFight.rockets.Ammo = Mathf.Max(6, sh.ShipFight.rockets.Ammo + rembremainder);
+            int rocketsToAdd = 3 - remainder;
+            sh.ShipFight.rockets.Ammo = Mathf.Max(6, sh.ShipFight.rockets.Ammo + rocketsToAdd);
 		}
 		player.Hud.EnemyInfoController.HideInfos();
 		// Every ship other than the player's own.
