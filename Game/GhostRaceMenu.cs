@@ -227,9 +227,9 @@ public class GhostRaceMenu : RefreshAfterActivate
 			13);
 	}
 	
-	void HandleSelectionChanged (GameObject arg1, bool arg2)
+	void HandleSelectionChanged (GameObject sender, bool isSelected)
 	{
-		ScrollToSelected(arg1);
+		ScrollToSelected(sender);
 	}
 	
 	private void KeyBindingBlock()
