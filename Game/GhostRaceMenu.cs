@@ -98,11 +98,11 @@ public class GhostRaceMenu : RefreshAfterActivate
 			: GameManager.Instance.dummy.player.Current.getShipProfile().multiplayerDiffCategory;
 		
 		RefreshLabels();
-		foreach(var ghost in _MultiplayerTrackSlots)
+		foreach(var slot in _MultiplayerTrackSlots)
 		{
 			// Old slots are destroyed straight away rather than at frame end, so Reposition below
 			// sees only the new children.
-			DestroyImmediate(ghost.gameObject);	
+			DestroyImmediate(slot.gameObject);	
 		}
 		_MultiplayerTrackSlots.Clear();
 		
