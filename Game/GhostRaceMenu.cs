@@ -167,7 +167,7 @@ public class GhostRaceMenu : RefreshAfterActivate
 			
 			_MultiplayerTrackSlots.Add(slot);
 
-			UIButtonKeys buttonKey = go.AddComponent<UIButtonKeys>() as UIButtonKeys;
+			UIButtonKeys buttonKey = go.AddComponent<UIButtonKeys>();
 			buttonKey.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
             if (trackIndex == 0)
             {
@@ -177,8 +177,8 @@ public class GhostRaceMenu : RefreshAfterActivate
 			{
 				// Links left and right navigation to the previous slot; this relies on the list
 				// index matching trackIndex, which holds because slots are added in order.
-				buttonKey.selectOnLeft = _MultiplayerTrackSlots[trackIndex-1].GetComponent<UIButtonKeys>() as UIButtonKeys;
-				UIButtonKeys buttonKeyRight = _MultiplayerTrackSlots[trackIndex-1].GetComponent<UIButtonKeys>() as UIButtonKeys;
+				buttonKey.selectOnLeft = _MultiplayerTrackSlots[trackIndex-1].GetComponent<UIButtonKeys>();
+				UIButtonKeys buttonKeyRight = _MultiplayerTrackSlots[trackIndex-1].GetComponent<UIButtonKeys>();
 				if (null != buttonKeyRight)
 				{
 					buttonKeyRight.selectOnRight = buttonKey;
