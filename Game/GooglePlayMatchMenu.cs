@@ -260,8 +260,8 @@ public class GooglePlayMatchMenu : RefreshAfterActivate
         StartCoroutine(GameManager.Instance.multiplayer.GooglePlayModel.FindGame(GameManager.Instance.multiplayer.GooglePlayModel.CurentTrackIndex));
 	}
 
-	private void HandleSelectionChanged(GameObject arg1, bool arg2)
+	private void HandleSelectionChanged(GameObject sender, bool isSelected)
 	{
-		ScrollToSelected(arg1);
+		ScrollToSelected(sender);
 	}
 }
