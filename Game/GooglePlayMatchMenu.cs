@@ -136,7 +136,7 @@ public class GooglePlayMatchMenu : RefreshAfterActivate
 			DestroyImmediate(slot.gameObject);
 		}
 		_MultiplayerTrackSlots.Clear();
-		GameObject firstGameObject = null;
+		GameObject currentTrackSlot = null;
 		for (int i = 0; i < GameManager.Instance.tracks.Length; i++)
 		{
 				Track track = GameManager.Instance.tracks[i];
@@ -180,11 +180,11 @@ public class GooglePlayMatchMenu : RefreshAfterActivate
 				};
 				
                 // The slot for the current track index starts highlighted and focused; if no index
-                // matches, firstGameObject stays null.
+                // matches, currentTrackSlot stays null.
                 slot.SetActive(GameManager.Instance.multiplayer.GooglePlayModel.CurentTrackIndex == i);
                 if (GameManager.Instance.multiplayer.GooglePlayModel.CurentTrackIndex == i)
 				{
-					firstGameObject = go;
+					currentTrackSlot = go;
 					UICamera.selectedObject = go;
 					
 				}
@@ -218,7 +218,7 @@ public class GooglePlayMatchMenu : RefreshAfterActivate
 			}
 		TracksGrid.Reposition();
 		// Assumes one slot matched the current track index; with none, ScrollToSelected gets null.
-		ScrollToSelected(firstGameObject);
+		ScrollToSelected(currentTrackSlot);
 	}
 
 	private void RefreshInfoWindow()
