@@ -94,7 +94,7 @@ public class KillMatchMenu : RefreshAfterActivate
 			DestroyImmediate(slot.gameObject);
 		}
 		_MultiplayerTrackSlots.Clear();
-		GameObject firstGameObject = null;
+		GameObject currentTrackSlot = null;
 		for (int i = 0; i < GameManager.Instance.tracks.Length; i++)
 		{
 			Track track = GameManager.Instance.tracks[i];
@@ -171,7 +171,7 @@ public class KillMatchMenu : RefreshAfterActivate
 			// The slot for the current kill-match track gets focus and is the scroll target.
 			if(GameManager.Instance.multiplayer.killMatch.CurentTrackIndex == i)
 			{
-				firstGameObject = go;
+				currentTrackSlot = go;
 				UICamera.selectedObject = go;
 				
 			}
@@ -179,7 +179,7 @@ public class KillMatchMenu : RefreshAfterActivate
 		TracksGrid.Reposition();
 		// Runs after Reposition so ScrollToSelected reads the slots at their final grid places.
 		RefreshSlots();
-		ScrollToSelected(firstGameObject);
+		ScrollToSelected(currentTrackSlot);
 	}
 
 	private void RefreshInfoWindow()
