@@ -228,7 +228,7 @@ public class GooglePlayModel : AModeModel
 	/// <summary>
 	/// Same reconnect-then-report flow as a found match, but it ends in the cancelled event.
 	/// </summary>
-	private void MathmakingFailed(string obj)
+	private void MathmakingFailed(string reason)
 	{
         UnsubscribeEvents();
 		if (GameManager.Instance.server.IsConnected)
