@@ -201,9 +201,9 @@ public class KillMatchMenu : RefreshAfterActivate
 
 	
 
-	private void HandleSelectionChanged(GameObject arg1, bool arg2)
+	private void HandleSelectionChanged(GameObject sender, bool isSelected)
 	{
-		ScrollToSelected(arg1);
+		ScrollToSelected(sender);
 	}
 	
 	/// <summary>
