@@ -221,12 +221,11 @@ public class KillMatchMenu : RefreshAfterActivate
 	{
 		foreach(var slot in _MultiplayerTrackSlots)
 		{
-			var currSlot = slot;
-            currSlot.SetActive(GameManager.Instance.multiplayer.killMatch.CurentTrackIndex == currSlot.TrackIndex);
-            if (GameManager.Instance.multiplayer.killMatch.CurentTrackIndex == currSlot.TrackIndex)
-				ScrollToSelected(currSlot.gameObject);
+            slot.SetActive(GameManager.Instance.multiplayer.killMatch.CurentTrackIndex == slot.TrackIndex);
+            if (GameManager.Instance.multiplayer.killMatch.CurentTrackIndex == slot.TrackIndex)
+				ScrollToSelected(slot.gameObject);
 
-			currSlot.SetUnlocked(true);
+			slot.SetUnlocked(true);
 		}
 	}
 	
