@@ -96,10 +96,10 @@ public class KillMatchRanking : MonoBehaviour
 		for(int i = 0; i < results.Count; i++)
 		{
 			// The player's own row is coloured green with NGUI colour tags.
-			string name = results[i].isPlayer?string.Format("[{0}]{1}[-]","23DF13", results[i].place.ToString()):results[i].place.ToString();
-			string place = results[i].isPlayer?string.Format("[{0}]{1}[-]","23DF13", results[i].playerName):results[i].playerName;
+			string place = results[i].isPlayer?string.Format("[{0}]{1}[-]","23DF13", results[i].place.ToString()):results[i].place.ToString();
+			string playerName = results[i].isPlayer?string.Format("[{0}]{1}[-]","23DF13", results[i].playerName):results[i].playerName;
 			string frag =  results[i].isPlayer?string.Format("[{0}]{1}[-]","23DF13", results[i].frags.ToString()):results[i].frags.ToString();
-			AddPosition(0, i, name, place, frag);
+			AddPosition(0, i, place, playerName, frag);
 		}
 	}
 	
@@ -208,16 +208,16 @@ public class KillMatchRanking : MonoBehaviour
 		{
 			// Places are counted from 1 in the order the server returns; the current user's row is
 			// coloured green.
-			string name = positions[j].UserName == user?string.Format("[{0}]{1}[-]","23DF13", (j+1).ToString()):(j+1).ToString();
-			string place = positions[j].UserName == user?string.Format("[{0}]{1}[-]","23DF13", positions[j].UserName):positions[j].UserName;
+			string place = positions[j].UserName == user?string.Format("[{0}]{1}[-]","23DF13", (j+1).ToString()):(j+1).ToString();
+			string playerName = positions[j].UserName == user?string.Format("[{0}]{1}[-]","23DF13", positions[j].UserName):positions[j].UserName;
 			string frag = positions[j].UserName == user?string.Format("[{0}]{1}[-]","23DF13", positions[j].Kills.ToString()):positions[j].Kills.ToString();
 			if(!weakly)
 			{
-				AddPosition(2, j, name, place, frag);
+				AddPosition(2, j, place, playerName, frag);
 			}
 			else
 			{
-				AddPosition(1, j, name, place, frag);			
+				AddPosition(1, j, place, playerName, frag);			
 			}
 		}
 	}
