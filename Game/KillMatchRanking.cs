@@ -40,7 +40,7 @@ public class KillMatchRanking : MonoBehaviour
 	{
 		modeMenu.TrackSelected += OnTrackSelected;
         modeMenu2.TrackSelected += OnTrackSelected;
-		((PhotonRankingServer)GameManager.Instance.server.RankingServer).tabbleReady += TableReady;
+		GameManager.Instance.server.RankingServer.tabbleReady += TableReady;
 		weaklyWindowRoot.SetActive(false);
 		totalWindowRoot.SetActive(false);
 		
@@ -68,7 +68,7 @@ public class KillMatchRanking : MonoBehaviour
 	
 	private void OnDestroy()
 	{
-		((PhotonRankingServer)GameManager.Instance.server.RankingServer).tabbleReady -= TableReady;
+		GameManager.Instance.server.RankingServer.tabbleReady -= TableReady;
 	}
 	
 	public void ShowNowKill()
