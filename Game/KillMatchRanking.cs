@@ -202,9 +202,8 @@ public class KillMatchRanking : MonoBehaviour
 	{
 		List<RankingPosition> positions = GameManager.Instance.server.RankingServer.GetPositionTable();
 		string user = GameManager.Instance.server.User.Username;
-		int j = 0;
 	
-		for(j=0; j < positions.Count; j++)
+		for(int j=0; j < positions.Count; j++)
 		{
 			// Places are counted from 1 in the order the server returns; the current user's row is
 			// coloured green.
