@@ -42,9 +42,9 @@ public class KillEnemy:TutorialCondition
 
         // Every ship that is not the player counts as an enemy; the arrow goes on the first one
         // found.
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship bonus) =>
+        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
                                                               {
-            return !(bonus is PlayerShip);
+            return !(ship is PlayerShip);
         }).ToArray();
 
 

@@ -27,9 +27,9 @@ public class KillWithGun: TutorialCondition
 
         _ship.ShipFight.gun.DealtDamadgeEvent += HandleDealtDamadgeEvent;
         // The enemy list is every ship other than the player; index 0 carries the arrow.
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship bonus) =>
+        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
-            return !(bonus is PlayerShip);
+            return !(ship is PlayerShip);
         }).ToArray();
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
         arrow.transform.parent = _enemy[0].transform;

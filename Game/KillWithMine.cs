@@ -41,9 +41,9 @@ public class KillWithMine: TutorialCondition
             _destroyers.Clear();
         }
 
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship bonus) =>
+        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
-            return !(bonus is PlayerShip);
+            return !(ship is PlayerShip);
         }).ToArray();
 
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;

@@ -37,9 +37,9 @@ public class KillWithRocket: TutorialCondition
             _destroyers.Clear();
         }
 
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship bonus) =>
+        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
-            return !(bonus is PlayerShip);
+            return !(ship is PlayerShip);
         }).ToArray();
 
 
