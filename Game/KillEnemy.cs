@@ -17,7 +17,7 @@ public class KillEnemy:TutorialCondition
     [System.NonSerialized]
     List<IDestroyer> _destroyers;
     [System.NonSerialized]
-    Ship[] _enemy;
+    Ship[] _enemies;
 
     public override void InitializeCondition()
     {
@@ -42,7 +42,7 @@ public class KillEnemy:TutorialCondition
 
         // Every ship that is not the player counts as an enemy; the arrow goes on the first one
         // found.
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
+        _enemies = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
                                                               {
             return !(ship is PlayerShip);
         }).ToArray();
@@ -51,7 +51,7 @@ public class KillEnemy:TutorialCondition
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
         // Parenting the arrow to the enemy makes it follow that ship, and lets FinalizeCondition
         // find it again through the enemy's children.
-        arrow.transform.parent = _enemy[0].transform;
+        arrow.transform.parent = _enemies[0].transform;
         arrow.transform.localPosition = Vector3.up*3;
     }
 
@@ -94,7 +94,7 @@ public class KillEnemy:TutorialCondition
         }
         _destroyers.Clear();
 
-        var arrow = _enemy[0].gameObject.GetComponentInChildren<TutorialArrow>();
+        var arrow = _enemies[0].gameObject.GetComponentInChildren<TutorialArrow>();
         if(arrow != null)
         {
             UnityEngine.Object.Destroy(arrow.gameObject);

@@ -15,7 +15,7 @@ public class KillWithGun: TutorialCondition
     [NonSerialized]
     bool _killed;
     [NonSerialized]
-    Ship[] _enemy;
+    Ship[] _enemies;
 
 
 
@@ -27,12 +27,12 @@ public class KillWithGun: TutorialCondition
 
         _ship.ShipFight.gun.DealtDamadgeEvent += HandleDealtDamadgeEvent;
         // The enemy list is every ship other than the player; index 0 carries the arrow.
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
+        _enemies = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
             return !(ship is PlayerShip);
         }).ToArray();
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
-        arrow.transform.parent = _enemy[0].transform;
+        arrow.transform.parent = _enemies[0].transform;
         // Zero local rotation keeps the arrow upright relative to the enemy ship.
         arrow.transform.localEulerAngles = Vector3.zero;
         arrow.transform.localPosition = Vector3.up*3;
@@ -61,7 +61,7 @@ public class KillWithGun: TutorialCondition
     {
         _ship.ShipFight.gun.DealtDamadgeEvent -= HandleDealtDamadgeEvent;
 
-        var arrow = _enemy[0].gameObject.GetComponentInChildren<TutorialArrow>();
+        var arrow = _enemies[0].gameObject.GetComponentInChildren<TutorialArrow>();
         if(arrow != null)
         {
             UnityEngine.Object.Destroy(arrow.gameObject);

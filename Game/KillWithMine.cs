@@ -18,7 +18,7 @@ public class KillWithMine: TutorialCondition
     [NonSerialized]
     List<IDestroyer> _destroyers;
     [NonSerialized]
-    Ship[] _enemy;
+    Ship[] _enemies;
 
 
     public override void InitializeCondition()
@@ -41,7 +41,7 @@ public class KillWithMine: TutorialCondition
             _destroyers.Clear();
         }
 
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
+        _enemies = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
             return !(ship is PlayerShip);
         }).ToArray();
@@ -49,7 +49,7 @@ public class KillWithMine: TutorialCondition
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
         // The arrow hangs under the first non-player ship and is looked up there again on
         // finalize.
-        arrow.transform.parent = _enemy[0].transform;
+        arrow.transform.parent = _enemies[0].transform;
         arrow.transform.localEulerAngles = Vector3.zero;
         arrow.transform.localPosition = Vector3.up*3;
     }
@@ -70,7 +70,7 @@ public class KillWithMine: TutorialCondition
         _destroyers.Clear();
 
 
-        var arrow = _enemy[0].gameObject.GetComponentInChildren<TutorialArrow>();
+        var arrow = _enemies[0].gameObject.GetComponentInChildren<TutorialArrow>();
         if(arrow != null)
         {
             UnityEngine.Object.Destroy(arrow.gameObject);

@@ -18,7 +18,7 @@ public class KillWithRocket: TutorialCondition
     [NonSerialized]
     List<IDestroyer> _destroyers;
     [NonSerialized]
-    Ship[] _enemy;
+    Ship[] _enemies;
 
     public override void InitializeCondition()
     {
@@ -37,7 +37,7 @@ public class KillWithRocket: TutorialCondition
             _destroyers.Clear();
         }
 
-        _enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
+        _enemies = UnityEngine.Object.FindObjectsOfType<Ship>().Where((Ship ship) =>
         {
             return !(ship is PlayerShip);
         }).ToArray();
@@ -46,7 +46,7 @@ public class KillWithRocket: TutorialCondition
         TutorialArrow arrow = UnityEngine.Object.Instantiate(GameManager.Instance.TutorialManager.tutArrow) as TutorialArrow;
         // The arrow is a child of the first non-player ship so it moves with it and can be found
         // for removal.
-        arrow.transform.parent = _enemy[0].transform;
+        arrow.transform.parent = _enemies[0].transform;
         arrow.transform.localEulerAngles = Vector3.zero;
         arrow.transform.localPosition = Vector3.up*3;
         // HUD arrow slot 3 points at the rocket control during this step.
@@ -68,7 +68,7 @@ public class KillWithRocket: TutorialCondition
         }
         _destroyers.Clear();
 
-        var arrow = _enemy[0].gameObject.GetComponentInChildren<TutorialArrow>();
+        var arrow = _enemies[0].gameObject.GetComponentInChildren<TutorialArrow>();
         if(arrow != null)
         {
             UnityEngine.Object.Destroy(arrow.gameObject);
