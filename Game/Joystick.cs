@@ -56,8 +56,8 @@ public class Joystick : MonoBehaviour {
 		// to +range on the left, -range to 0 on the right.
 		newPos.x = Mathf.Clamp(newPos.x + delta.x, IsLeft ? 0 : -transform.localScale.x * HorizontalJoystickRange, IsLeft ? transform.localScale.x * HorizontalJoystickRange : 0);
 
-		var calc = transform.parent.TransformPoint(newPos);
-		JoystickSprite.transform.position = calc;
+		var newWorldPos = transform.parent.TransformPoint(newPos);
+		JoystickSprite.transform.position = newWorldPos;
 		JoystickSprite.transform.localPosition = new Vector3(JoystickSprite.transform.localPosition.x, JoystickSprite.transform.localPosition.y, 0);
 	}
 
