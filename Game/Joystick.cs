@@ -63,12 +63,12 @@ public class Joystick : MonoBehaviour {
 
 	private void OnPress(bool press) {
 
-		var vector = (Vector2)UICamera.lastTouchPosition;
+		var screenPoint = UICamera.lastTouchPosition;
 		// Only the z of the touch is kept; x and y are replaced by a fixed anchor point, so the
 		// stick always appears at the same spot.
-		vector.x = Screen.width * (IsLeft ? joystickCenter : inversedJoystickCenter);
-		vector.y = Screen.height * verticalSpritePosition;
-		var spriteWorldPos = (Vector2)UICamera.currentCamera.ScreenToWorldPoint(vector);
+		screenPoint.x = Screen.width * (IsLeft ? joystickCenter : inversedJoystickCenter);
+		screenPoint.y = Screen.height * verticalSpritePosition;
+		var spriteWorldPos = (Vector2)UICamera.currentCamera.ScreenToWorldPoint(screenPoint);
 		JoystickSprite.transform.position = spriteWorldPos;
 		JoystickSprite.transform.localPosition = new Vector3(JoystickSprite.transform.localPosition.x, JoystickSprite.transform.localPosition.y, 0);
 		JoystickSprite.gameObject.SetActive(press);
