@@ -185,10 +185,10 @@ public class LeagueMenu : RefreshAfterActivate
         }
     }
 
-    private void HandleSelectionChanged(GameObject arg1, bool arg2)
+    private void HandleSelectionChanged(GameObject sender, bool isSelected)
     {
-        Debug.Log("Handle selection changed for " + arg1.name + " with parameter " + arg2);
-        ScrollToSelected(arg1);
+        Debug.Log("Handle selection changed for " + sender.name + " with parameter " + isSelected);
+        ScrollToSelected(sender);
     }
 
     /// <summary>
