@@ -94,14 +94,14 @@ public class LeagueMenu : RefreshAfterActivate
 
             foreach (KeyValuePair<int, ATrackComponent> track in cup.league.TrackComponents)
             {
-                var obj = NGUITools.AddChild(RaceSlotsGrid.gameObject, TrackSlotPrefab);
+                var slotObj = NGUITools.AddChild(RaceSlotsGrid.gameObject, TrackSlotPrefab);
                 // Two-digit names such as "03" keep the grid's name-based ordering correct past
                 // nine tracks.
-                obj.name = track.Key.ToString("D2");
+                slotObj.name = track.Key.ToString("D2");
 
-                obj.transform.localScale *= 0.6f;
+                slotObj.transform.localScale *= 0.6f;
 
-                TrackSlot element = obj.GetComponent<TrackSlot>();
+                TrackSlot element = slotObj.GetComponent<TrackSlot>();
                 element.SetTrackSprite(GameManager.Instance.tracks[track.Value.trackIndex].TrackSpriteName);
                 element.SetTrackName(GameManager.Instance.tracks[track.Value.trackIndex].TrackDisplayedName);
                 element.SetStarLevel(track.Value.RaceStars);
@@ -121,13 +121,13 @@ public class LeagueMenu : RefreshAfterActivate
                 element.SetActive(cup.CurrentTrackComponent == track.Value);
                 if (cup.CurrentTrackComponent == track.Value)
                 {
-                    firstUnlockedButton = obj;
+                    firstUnlockedButton = slotObj;
                 }
 
                 TrackSlots.Add(element);
-                var button = obj.GetComponent<HUDButton>();
+                var button = slotObj.GetComponent<HUDButton>();
                 button.SelectionChanged += HandleSelectionChanged;
-                var comp =  obj.AddComponent<UIButtonKeys>();
+                var comp =  slotObj.AddComponent<UIButtonKeys>();
                                 // Up from any slot moves focus to the settings button.
                                 comp.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
             }
