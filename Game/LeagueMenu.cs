@@ -127,9 +127,9 @@ public class LeagueMenu : RefreshAfterActivate
                 TrackSlots.Add(element);
                 var button = slotObj.GetComponent<HUDButton>();
                 button.SelectionChanged += HandleSelectionChanged;
-                var comp =  slotObj.AddComponent<UIButtonKeys>();
+                var buttonKeys =  slotObj.AddComponent<UIButtonKeys>();
                                 // Up from any slot moves focus to the settings button.
-                                comp.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
+                                buttonKeys.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
             }
 
             // The versus slot is appended after the league tracks, named by the track count so it
@@ -162,8 +162,8 @@ public class LeagueMenu : RefreshAfterActivate
             }
             versusElement.SetActive(cup.CurrentTrackComponent == cup.versus);
 
-                var comp2 = versusObj.AddComponent<UIButtonKeys>();
-                comp2.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
+                var versusButtonKeys = versusObj.AddComponent<UIButtonKeys>();
+                versusButtonKeys.selectOnUp = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
 
             if (cup.CurrentTrackComponent == cup.versus)
             {
@@ -177,9 +177,9 @@ public class LeagueMenu : RefreshAfterActivate
             // Gives keyboard focus to the current slot and links down from settings to it;
             // firstUnlockedButton stays null if no slot matches the current track.
             UICamera.selectedObject = firstUnlockedButton;
-            var script = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
-            if(null != script)
-              script.selectOnDown=firstUnlockedButton.GetComponent<UIButtonKeys>();
+            var settingsButtonKeys = MainMenu.SettingsBtn.GetComponent<UIButtonKeys>();
+            if(null != settingsButtonKeys)
+              settingsButtonKeys.selectOnDown=firstUnlockedButton.GetComponent<UIButtonKeys>();
             else if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
               Debug.Log(string.Format("Brakuje UIButtonKeys na {0} [indeks: {1}]", "MainMenu.SettingsBtn","nie dotyczy"));
         }
