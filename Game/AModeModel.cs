@@ -140,7 +140,7 @@ public abstract class AModeModel
     /// Returns a random variant of a loaded ai profile, but don't get the duplicates to this route
     /// </summary>
     /// <returns>an ai bot</returns>
-    protected int GetRandomEnemies()
+    protected int GetRandomEnemyIndex()
     {
         int enemyIndex = UnityEngine.Random.Range(0, GameManager.Instance.singlePlayer.Enemies.Length);
         // Retries at most 30 times, so once every enemy is taken a duplicate index is still

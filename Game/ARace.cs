@@ -334,7 +334,7 @@ public abstract class ARace
         choosenIdx.Clear();
     }
     
-    protected RacerProfile GetRandomEnemies(DifficultLevel diff)
+    protected RacerProfile GetRandomEnemy(DifficultLevel diff)
     {
         // The integer Range excludes its maximum. An empty Enemies array makes the index below
         // throw.

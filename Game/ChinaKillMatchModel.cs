@@ -273,6 +273,6 @@ public class ChinaKillMatchModel : AModeModel
         // Clears the picks so the four bots are distinct within this match only.
         this.choosenIdx.Clear();
         for (byte i = 0; i < 4; i++)
-            botsInNextMatch.Add(GetRandomEnemies());
+            botsInNextMatch.Add(GetRandomEnemyIndex());
     }
 }

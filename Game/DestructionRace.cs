@@ -34,7 +34,7 @@ public class DestructionRace : ARace, IDestructionRace
 		// The enemies take the grid but its last place, the player's.
 		int free;
 		while ((free = shipsRoot.firstFreePosition()) >= 0 && free < shipsRoot.Count - 1)
-			shipsRoot.setElementToFirstFreePosition(GetRandomEnemies(difficultLevel).initCurrentShip());
+			shipsRoot.setElementToFirstFreePosition(GetRandomEnemy(difficultLevel).initCurrentShip());
 		shipsRoot.setElementToFirstFreePosition(player);
 
 		endInit(s =>

@@ -603,7 +603,7 @@ public class MultiplayerDestructionRace:ARace,IDestructionRace
 				MultiplayerAIProfile profile = null;
 				if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
 				{
-					profile = new MultiplayerAIProfile(GetRandomEnemies(this.DifficultLevel), 
+					profile = new MultiplayerAIProfile(GetRandomEnemy(this.DifficultLevel), 
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
 					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}else
@@ -835,7 +835,7 @@ public class MultiplayerRace : ARace
 				MultiplayerAIProfile profile = null;
 				if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
 				{
-					 profile = new MultiplayerAIProfile(GetRandomEnemies(this.DifficultLevel), 
+					 profile = new MultiplayerAIProfile(GetRandomEnemy(this.DifficultLevel), 
 					                                   GameManager.Instance.singlePlayer.diffLevels[GameManager.Instance.GameDeployType == GameType.WorldDemo?2:0],
 					                                   GameManager.Instance.server.MultiplayerGame.NumberOfPlayers + i);
 				}else

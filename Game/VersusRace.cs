@@ -33,7 +33,7 @@ public class VersusRace : ARace
 		else
 		{
 			while (enemyIndex < shipsRoot.Count - 1)
-				addEnemy(GetRandomEnemies(difficultLevel).initCurrentShip(), enemyIndex++);
+				addEnemy(GetRandomEnemy(difficultLevel).initCurrentShip(), enemyIndex++);
 		}
 		shipsRoot.setElementToFirstFreePosition(player);
 
