@@ -131,12 +131,12 @@ public class GhostRaceMenu : RefreshAfterActivate
 				{
 					// Start and Back are blocked while the popup is up and released in its close
 					// callback.
-					MainMenu.BlockAllStartButton(false);
-					MainMenu.BlockAllBackButton(false);
+					MainMenu.EnableAllStartButtons(false);
+					MainMenu.EnableAllBackButtons(false);
 					InfoWindow.ShowLocalizedPopup(() =>
 					{
-						MainMenu.BlockAllStartButton(true);
-						MainMenu.BlockAllBackButton(true);
+						MainMenu.EnableAllStartButtons(true);
+						MainMenu.EnableAllBackButtons(true);
 						KeyBindingUnblock();
 					},
                         WinCupToUnlock, "ok");

@@ -274,9 +274,9 @@ public class MainMenu : MonoBehaviour
             };
 
             FacebookBtn.OnButtonHover += () =>
-            { BlockAllStartButton(false); };
+            { EnableAllStartButtons(false); };
             FacebookBtn.OnButtonUnHover += () =>
-            { BlockAllStartButton(true); };
+            { EnableAllStartButtons(true); };
 
             WeldedexGamesBtn.OnButtonUp += () =>
             {
@@ -284,9 +284,9 @@ public class MainMenu : MonoBehaviour
             };
 
             WeldedexGamesBtn.OnButtonHover += () =>
-            { BlockAllStartButton(false); };
+            { EnableAllStartButtons(false); };
             WeldedexGamesBtn.OnButtonUnHover += () =>
-            { BlockAllStartButton(true); };
+            { EnableAllStartButtons(true); };
 
             MoreGamesBtn.OnButtonUp += () =>
             {
@@ -466,17 +466,17 @@ public class MainMenu : MonoBehaviour
                 GameManager.Instance.dummy.player.Selected.getShipProfile().MultiplayerShip
             );
             ChangeBackToChoiceEnabled(false);
-            BlockAllBackButton(false);
+            EnableAllBackButtons(false);
         };
 
         GarageBtn.OnButtonHover += () =>
         {
-            BlockAllStartButton(false);
+            EnableAllStartButtons(false);
         };
 
         GarageBtn.OnButtonUnHover += () =>
         {
-            BlockAllStartButton(true);
+            EnableAllStartButtons(true);
         };
 
         TutorialBtn.OnButtonUp += () =>
@@ -588,7 +588,7 @@ public class MainMenu : MonoBehaviour
                 );
             }
 
-            BlockAllBackButton(true);
+            EnableAllBackButtons(true);
         };
 
         ShopBtn.OnButtonUp += () =>
@@ -603,7 +603,7 @@ public class MainMenu : MonoBehaviour
                 ChangeInputOnHierarchy(ShopHierarchyRoot, true);
                 ChangeBackToChoiceEnabled(false);
 
-                BlockAllBackButton(false);
+                EnableAllBackButtons(false);
             }
             else
             {
@@ -622,7 +622,7 @@ public class MainMenu : MonoBehaviour
             // Focus returns to the button set by SetTopToBottomReturnButton. This is only set in
             // WorldPaid builds, so in other builds it may be null.
             UICamera.selectedObject = _selectAfterShopBack;
-            BlockAllBackButton(true);
+            EnableAllBackButtons(true);
         };
 
         // Right bottom buttons
@@ -661,18 +661,18 @@ public class MainMenu : MonoBehaviour
 
             PlaylistMenu.FocusOnSelected();
             ChangeBackToChoiceEnabled(false);
-            BlockAllBackButton(false);
+            EnableAllBackButtons(false);
 
         };
 
         MusicBtn.OnButtonHover += () =>
         {
-            BlockAllStartButton(false);
+            EnableAllStartButtons(false);
         };
 
         MusicBtn.OnButtonUnHover += () =>
         {
-            BlockAllStartButton(true);
+            EnableAllStartButtons(true);
         };
 
         SettingsBtn.OnButtonUp += () =>
@@ -709,7 +709,7 @@ public class MainMenu : MonoBehaviour
             }
 
             ChangeBackToChoiceEnabled(false);
-            BlockAllBackButton(false);
+            EnableAllBackButtons(false);
             var settButton = SettingsBtn.GetComponent<UIButtonKeys>();
             if (settButton != null)
             {
@@ -733,12 +733,12 @@ public class MainMenu : MonoBehaviour
 
         SettingsBtn.OnButtonHover += () =>
         {
-            BlockAllStartButton(false);
+            EnableAllStartButtons(false);
         };
 
         SettingsBtn.OnButtonUnHover += () =>
         {
-            BlockAllStartButton(true);
+            EnableAllStartButtons(true);
         };
 
         // Sandbar menu buttons
@@ -752,7 +752,7 @@ public class MainMenu : MonoBehaviour
             }
             allowSettingsBack = false;
             SwitchPrevMenu(_prevMenu, _leagueIndex, true);
-            BlockAllBackButton(true);
+            EnableAllBackButtons(true);
             var settButton = SettingsBtn.GetComponent<UIButtonKeys>();
             if (settButton != null)
             {
@@ -788,7 +788,7 @@ public class MainMenu : MonoBehaviour
         MusicBackBtn.OnButtonUp += () =>
         {
             SwitchPrevMenu(_prevMenu, _leagueIndex, true);
-            BlockAllBackButton(true);
+            EnableAllBackButtons(true);
         };
 
         LeagueBackBtn[0].OnButtonUp += () =>
@@ -1179,12 +1179,12 @@ public class MainMenu : MonoBehaviour
         {
             // Start and back buttons are disabled while the message is open, and they are enabled
             // again only from the OK callback.
-            BlockAllStartButton(false);
-            BlockAllBackButton(false);
+            EnableAllStartButtons(false);
+            EnableAllBackButtons(false);
             InfoWindow.ShowLocalizedPopup(() =>
             {
-                BlockAllStartButton(true);
-                BlockAllBackButton(true);
+                EnableAllStartButtons(true);
+                EnableAllBackButtons(true);
             }, InsufficientFunds, OkText);
         }
         else
@@ -1655,16 +1655,15 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public void BlockAllStartButton(bool isEnabled)
+    public void EnableAllStartButtons(bool isEnabled)
     {
-        // Passing true enables the bindings. The name reads the other way: false blocks them.
         for (int i = 0; i < allStartButtons.Length; ++i)
         {
             allStartButtons[i].enabled = isEnabled;
         }
     }
 
-    public void BlockAllBackButton(bool isEnabled)
+    public void EnableAllBackButtons(bool isEnabled)
     {
         for (int i = 0; i < allBackButtons.Length; ++i)
         {

@@ -397,21 +397,21 @@ public class MultiplayerMainMenu : MonoBehaviour
 			// not also start a mode. They are turned back on when the hover ends.
 			FacebookBtn.OnButtonHover += () =>
 			                             {
-											BlockAllStartButton(false);
+											EnableAllStartButtons(false);
 			                             };
 			FacebookBtn.OnButtonUnHover += () =>
 			                               {
-											BlockAllStartButton(true);
+											EnableAllStartButtons(true);
 			                               };
 
 			WeldedexGamesBtn.OnButtonUp += () => { Application.OpenURL(GameManager.Instance.WeldedexGamesUrl); };
 			WeldedexGamesBtn.OnButtonHover += () =>
 			                                 {
-											BlockAllStartButton(false);
+											EnableAllStartButtons(false);
 			                                 };
 			WeldedexGamesBtn.OnButtonUnHover += () =>
 			                                   {
-											BlockAllStartButton(true);
+											EnableAllStartButtons(true);
 			                                   };
 
 			MoreGamesBtn.OnButtonUp += () =>
@@ -507,15 +507,15 @@ public class MultiplayerMainMenu : MonoBehaviour
 			                        ShowShip(GameManager.Instance.dummy.player.Selected.getShipProfile().ship != null ? GameManager.Instance.dummy.player.Selected.getShipProfile().ship.name : string.Empty, GameManager.Instance.dummy.player.Selected.getShipProfile().MultiplayerShip.name);
 
 			                        ChangeBackToChoiceEnabled(false);
-									BlockAllBackButton(false);
+									EnableAllBackButtons(false);
 		                        };
 		GarageBtn.OnButtonHover += () =>
 		                             {
-			                             BlockAllStartButton(false);
+			                             EnableAllStartButtons(false);
 		                             };
 		GarageBtn.OnButtonUnHover += () =>
 		                               {
-			                               BlockAllStartButton(true);
+			                               EnableAllStartButtons(true);
 		                               };
 
 		GarageBackBtn.OnButtonUp += () =>
@@ -530,7 +530,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 				                            ShowShip(GameManager.Instance.dummy.player.Current.getShipProfile().ship == null ? string.Empty : GameManager.Instance.dummy.player.Current.getShipProfile().ship.name, GameManager.Instance.dummy.player.Current.getShipProfile().MultiplayerShip.name);
 			                            }
 
-										BlockAllBackButton(true);
+										EnableAllBackButtons(true);
 		                            };
 
 		ShopBtn.OnButtonUp += () =>
@@ -545,7 +545,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 			                        OpenShop();
 			                        ChangeInputOnHierarchy(ShopHierarchyRoot, true);
 			                        ChangeBackToChoiceEnabled(false);
-									BlockAllBackButton(false);
+									EnableAllBackButtons(false);
 								}
                                 else
                                 {
@@ -563,7 +563,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 									// SetTopToBottomReturnButton.
 									UICamera.selectedObject = _selectAfterShopBack;
 
-									BlockAllBackButton(true);
+									EnableAllBackButtons(true);
 		                          };
 
 		GhostModeBackBtn.OnButtonUp += () =>
@@ -747,15 +747,15 @@ public class MultiplayerMainMenu : MonoBehaviour
 
 			                       PlaylistMenu.FocusOnSelected();
 			                       ChangeBackToChoiceEnabled(false);
-			                       BlockAllBackButton(false);
+			                       EnableAllBackButtons(false);
 		                       };
 		MusicBtn.OnButtonHover += () =>
 		                             {
-			                             BlockAllStartButton(false);
+			                             EnableAllStartButtons(false);
 		                             };
 		MusicBtn.OnButtonUnHover += () =>
 		                               {
-			                               BlockAllStartButton(true);
+			                               EnableAllStartButtons(true);
 		                               };
 
 		SettingsBtn.OnButtonUp += () =>
@@ -783,7 +783,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 			                          }
 
 			                          ChangeBackToChoiceEnabled(false);
-			                          BlockAllBackButton(false);
+			                          EnableAllBackButtons(false);
 
 			                          UIButtonKeys ubk = SettingsBtn.GetComponent<UIButtonKeys>();
 			                          if (ubk != null)
@@ -807,11 +807,11 @@ public class MultiplayerMainMenu : MonoBehaviour
 		                          };
 		SettingsBtn.OnButtonHover += () =>
 		                                {
-			                                BlockAllStartButton(false);
+			                                EnableAllStartButtons(false);
 		                                };
 		SettingsBtn.OnButtonUnHover += () =>
 		                                  {
-			                                  BlockAllStartButton(true);
+			                                  EnableAllStartButtons(true);
 		                                  };
 
 		SettingsBackBtn.OnButtonUp += () =>
@@ -819,7 +819,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 			                              SwitchPrevMenu(_prevMenu, true);
 
 
-									BlockAllBackButton(true);
+									EnableAllBackButtons(true);
 			                              UIButtonKeys ubk = SettingsBtn.GetComponent<UIButtonKeys>();
 			                              if (ubk != null)
 			                              {
@@ -990,12 +990,12 @@ public class MultiplayerMainMenu : MonoBehaviour
 		{
 			// Key bindings are switched off while the message is shown, and switched back on when
 			// it is closed, so pad input cannot go through the popup.
-			BlockAllStartButton(false);
-			BlockAllBackButton(false);
+			EnableAllStartButtons(false);
+			EnableAllBackButtons(false);
 			InfoWindow.ShowLocalizedPopup(
 				() => { 
-					BlockAllStartButton(true);
-					BlockAllBackButton(true);
+					EnableAllStartButtons(true);
+					EnableAllBackButtons(true);
 				},
 				InsufficientFunds,
 				OkText
@@ -1653,9 +1653,9 @@ public class MultiplayerMainMenu : MonoBehaviour
     }
 
 	/// <summary>
-	/// Despite the name, true enables the bindings and false disables them.
+	/// True enables the bindings and false disables them.
 	/// </summary>
-	public void BlockAllStartButton( bool isEnabled )
+	public void EnableAllStartButtons( bool isEnabled )
 	{
 		for(int i = 0; i < allStartButtons.Length; i++)
 		{
@@ -1663,7 +1663,7 @@ public class MultiplayerMainMenu : MonoBehaviour
 		}
 	}
 
-	public void BlockAllBackButton( bool isEnabled )
+	public void EnableAllBackButtons( bool isEnabled )
 	{
 		for(int i = 0; i < allBackButtons.Length; i++)
 		{

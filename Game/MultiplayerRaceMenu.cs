@@ -36,8 +36,8 @@ public class MultiplayerRaceMenu : RefreshAfterActivate
 			{
                 // Back and start are disabled for the lobby's lifetime and enabled again in
                 // HandleQuitFromLobby.
-                MainMenu.BlockAllBackButton(false);
-                MainMenu.BlockAllStartButton(false);
+                MainMenu.EnableAllBackButtons(false);
+                MainMenu.EnableAllStartButtons(false);
 				GameManager.Instance.multiplayer.multiplayer.loadLevel();
 				RuntimeUtils.TweenHierarchy(gameObject, false, 0);
 				GameManager.Instance.server.MultiplayerGame.QuitFromLobby += HandleQuitFromLobby;
@@ -54,8 +54,8 @@ public class MultiplayerRaceMenu : RefreshAfterActivate
     void HandleQuitFromLobby(object sender, EventArgs e)
     {
         // Restores the back and start buttons disabled when the lobby opened.
-        MainMenu.BlockAllBackButton(true);
-        MainMenu.BlockAllStartButton(true);
+        MainMenu.EnableAllBackButtons(true);
+        MainMenu.EnableAllStartButtons(true);
         UnsubscribeEvents();
         RuntimeUtils.TweenHierarchy(gameObject, true, 0);
     }
@@ -96,11 +96,11 @@ public class MultiplayerRaceMenu : RefreshAfterActivate
 				// Selecting a locked track shows the popup and leaves the current index unchanged,
 				// unlike the destruction menu.
 				if(!track.IsUnlocked){
-                    MainMenu.BlockAllStartButton(false);
-                    MainMenu.BlockAllBackButton(false);
+                    MainMenu.EnableAllStartButtons(false);
+                    MainMenu.EnableAllBackButtons(false);
 					InfoWindow.ShowLocalizedPopup(()=>{
-                        MainMenu.BlockAllStartButton(true);
-                        MainMenu.BlockAllBackButton(true);
+                        MainMenu.EnableAllStartButtons(true);
+                        MainMenu.EnableAllBackButtons(true);
                         // The delayed unblock also moves focus back to the current unlocked track.
                         KeyBindingUnblock();
                     }, WinCupToUnlock, "ok");

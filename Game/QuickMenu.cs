@@ -131,7 +131,7 @@ public class QuickMenu : RefreshAfterActivate
     /// <summary>
     /// Passing true enables every UIButtonKeys under this menu; false disables them.
     /// </summary>
-    public void BlockKeys(bool enable)
+    public void EnableKeys(bool enable)
     {
         var buttons = transform.GetComponentsInChildren<UIButtonKeys>();
         foreach (var buttonKeys in buttons)

@@ -193,13 +193,13 @@ public class SingleRaceMenu : RefreshAfterActivate
                         // Passing false here presumably blocks the menu buttons while the popup is
                         // open. Closing the popup passes true and unblocks the start button after
                         // a short delay.
-                        MainMenu.BlockAllStartButton(false);
-                        MainMenu.BlockAllBackButton(false);
+                        MainMenu.EnableAllStartButtons(false);
+                        MainMenu.EnableAllBackButtons(false);
                         InfoWindow.ShowLocalizedPopup(
                             () =>
                             {
-                                MainMenu.BlockAllStartButton(true);
-                                MainMenu.BlockAllBackButton(true);
+                                MainMenu.EnableAllStartButtons(true);
+                                MainMenu.EnableAllBackButtons(true);
                                 StartButtonUnblock();
                             }, WinCupToUnlock, "ok");
                     }

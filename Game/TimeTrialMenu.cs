@@ -66,13 +66,13 @@ public class TimeTrialMenu : RefreshAfterActivate
 					{
 						// Menu buttons are blocked while the popup is open and re-enabled from its
 						// close callback.
-						this.MainMenu.BlockAllStartButton(false);
-						this.MainMenu.BlockAllBackButton(false);
+						this.MainMenu.EnableAllStartButtons(false);
+						this.MainMenu.EnableAllBackButtons(false);
 
 						this.InfoWindow.ShowLocalizedPopup(() =>
 						{
-							this.MainMenu.BlockAllStartButton(true);
-							this.MainMenu.BlockAllBackButton(true);
+							this.MainMenu.EnableAllStartButtons(true);
+							this.MainMenu.EnableAllBackButtons(true);
                             this.StartButtonUnblock();
 						}, WinCupToUnlock, "ok");
 						return;
